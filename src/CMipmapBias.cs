@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CMipmapBias : MonoBehaviour
+{
+	public float bias;
+
+	void Start () 
+	{
+		renderer.material.mainTexture.mipMapBias = bias;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CTimeFadeText : MonoBehaviour
+{
+    void Start()
+    {
+		Destroy( gameObject );
+    }
+}
