@@ -1,4 +1,3 @@
-using NSLIB;
 using System;
 using System.Text;
 
@@ -7,7 +6,7 @@ using System.Text;
  * 이 파일의 이름은 "서버사이드_문서화_모바일.xlsx" or "서버사이드_문서화_모바일_차이나.xlsx" 파일명과 동일하게 작성해주세요. 
  */
 
-public class CCommand
+public partial class CCommand
 {
     //---------------------------------------------------
     // 에러 코드 시작 값
@@ -229,6 +228,9 @@ public class CCommand
         // 연결 첫 패킷
         SESSION_KEY_REQUEST = 105,
         SESSION_KEY_OK = 106,
+
+        // 버전 체크 요청 (메시지 서버 명령)
+        CHECK_VERSION = (int)MessageServerCommand.MSG_VERSION_CHECK_REQUEST,
 
         // 서버 메시지를 사용해 클라이언트에 메시지 알리기...
         SYSTEM_MESSAGE = 107,

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CPacket;
+using static CPacket;
 
 /// <summary>
 /// Modal dialog for setting a new password, either changing the known one or, after

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CPacket;
+using static CPacket;
 
 /// <summary>
 /// Regular account creation; the entered ID becomes both the account name and the nickname.

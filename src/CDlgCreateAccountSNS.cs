@@ -1,5 +1,5 @@
 using UnityEngine;
-using CPacket;
+using static CPacket;
 
 /// <summary>
 /// Nickname and optional e-mail entry for an account tied to a social login; set m_facebookType
@@ -102,7 +102,7 @@ public class CDlgCreateAccountSNS : CDialog
 		string accountPrefix = (m_facebookType) ? "#" : "@";
 
         MsgCreateSnsAccountRequest request = new MsgCreateSnsAccountRequest();
-		request.accountType = (ushort)(m_facebookType ? eLobbyDefines.eLOGIN_ACCOUNT_TYPE.eTYPE_FACEBOOK : eLobbyDefines.eLOGIN_ACCOUNT_TYPE.eTYPE_TWITTER);
+		request.accountType = (ushort)(m_facebookType ? CPacket.eAccountType.eAT_FACEBOOK : CPacket.eAccountType.eAT_TWITTER);
 		CUtil.SafeBlockCopy_WSTR(accountPrefix+PlugInManager.GetSNSAccount(), request.account);
         CUtil.SafeBlockCopy_WSTR(m_strID, request.nickname);
 		CUtil.SafeBlockCopy_WSTR(m_strEmail, request.emailAddress);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using CPacket;
+using static CPacket;
 
 /// <summary>
 /// Account deletion; the entered password must equal the one stored in global state before anything

@@ -69,14 +69,14 @@ public class CDlgDisconnect : CDialog
         CGUI.DrawTexture(new Vector2(m_rcBox.x + m_vecAddTitle.x, m_rcBox.y + m_vecAddTitle.y), m_texAddPoint);
 
         int addPoint = GlobalDefines.DISCONNECT_PENALTY;
-        m_scpLobby.PackTexLocal.DrawIconNumbers((int)eLOBBY_TEX_LOCAL.eLT_SCORE, addPoint.ToString(), 0, (int)(m_rcBox.x + m_vecAdd.x), (int)(m_rcBox.y + m_vecAdd.y), true);
+        m_scpLobby.PackTexLocal.DrawIconNumbers((int)CLobby.PACK_LOCAL.GP_NUMBER_00, addPoint.ToString(), 0, (int)(m_rcBox.x + m_vecAdd.x), (int)(m_rcBox.y + m_vecAdd.y), true);
 
         CGUI.DrawTexture(new Vector2(m_rcBox.x + m_vecNowTitle.x, m_rcBox.y + m_vecNowTitle.y), m_texNowPoint);
 
         int myPoint = m_scpLobby.m_scpGlobal.m_sBaseScoreEx.abnormalLogoutPoint;
         // The current total is drawn in the red number set, with 41 passed where the added-points
         // call passes 0.
-        m_scpLobby.PackTexLocal.DrawIconNumbers((int)eLOBBY_TEX_LOCAL.eLT_SCORE_RED, myPoint.ToString(), 41, (int)(m_rcBox.x + m_vecNow.x), (int)(m_rcBox.y + m_vecNow.y), true);
+        m_scpLobby.PackTexLocal.DrawIconNumbers((int)CLobby.PACK_LOCAL.DISCONNECT_NUMBER_00, myPoint.ToString(), 41, (int)(m_rcBox.x + m_vecNow.x), (int)(m_rcBox.y + m_vecNow.y), true);
 
         ///*확인
         CUtil.BeginFontScale();

@@ -164,7 +164,7 @@ public class CDlgLogInSelect : CDialog
     {
         // With no network, the failure goes straight to the connection-failure handler and the
         // dialog stays open.
-        if(PlugInManager.GetNetworkReachable() == NetworkReachability.NotReachable)
+        if(PlugInManager.GetNetworkReachable() == PlugInManager.eNetworkReachable.eNR_NONE)
             m_scpLobby.m_scpGlobal.m_scpSocketMessage.on_login_fail(CSocketBase.ConnectResult.OFFLINE);
         else
         {

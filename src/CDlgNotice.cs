@@ -304,7 +304,7 @@ public class CDlgNotice : CDialog
 		Show(str, bShowCancel, CStringTable.GetString("ST_OK"), CStringTable.GetString("ST_CANCEL"), okCallback, cancelCallback);
 	}
 
-	public void Show(string str, bool bShowCancel, string okString, string cancelString, DelegateOK okCallback, DelegateCancel cancelCallback)
+	public void Show(string str, bool bShowCancel, string okString, string cancelString, DelegateOK okCallback, DelegateCancel cancelCallback = null)
 	{
 		Msg msg = new Msg(str, bShowCancel, okString, cancelString, okCallback, cancelCallback);
 		m_Msgs.Push(msg);

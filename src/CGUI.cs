@@ -9,7 +9,7 @@ public class CGUI
     /// Characters with no texture are skipped and add no width. Each glyph adds x_offset, including
     /// the last one. For example, two 10 px glyphs with offset 2 give 24.
     /// </summary>
-    public static int StringTextureWidth(string str, Dictionary<char, Texture> texDic, int x_offset) {
+    public static int StringTextureWidth(string str, Dictionary<char, Texture> texDic, int x_offset = 0) {
         int width = 0;
         char[] chars = str.ToCharArray();
 

@@ -31,8 +31,8 @@ public partial class CGame : CMsgHandler
             {
                 // Picks one of four consecutive round-start effects by hand within the wind; m_guk
                 // 6 gives offset 2. This relies on those four effect values being contiguous after
-                // TE_GUKSTART_TONNAN.
-                C2DEffectManager.Instance.playEffect((C2DEffectManager.EFFECT)((int)(C2DEffectManager.EFFECT.TE_GUKSTART_TONNAN) + m_guk % 4));
+                // TE_GUKSTART_DONG01.
+                C2DEffectManager.Instance.playEffect((C2DEffectManager.EFFECT)((int)(C2DEffectManager.EFFECT.TE_GUKSTART_DONG01) + m_guk % 4));
             }
         }
         else if(m_jan == 1)
@@ -44,9 +44,9 @@ public partial class CGame : CMsgHandler
             }
             else
             {
-                // Same offset scheme for the second wind, based on TE_GUKSTART_SYAN; m_guk 5 gives
+                // Same offset scheme for the second wind, based on TE_GUKSTART_NAM01; m_guk 5 gives
                 // offset 1.
-                C2DEffectManager.Instance.playEffect((C2DEffectManager.EFFECT)((int)(C2DEffectManager.EFFECT.TE_GUKSTART_SYAN) +m_guk % 4));
+                C2DEffectManager.Instance.playEffect((C2DEffectManager.EFFECT)((int)(C2DEffectManager.EFFECT.TE_GUKSTART_NAM01) +m_guk % 4));
             }
         }
 
@@ -87,7 +87,7 @@ public partial class CGame : CMsgHandler
         m_visiable_ui = true;
     }
 
-    public virtual void on_guk_input_end(bool bgm_off, bool sound_off)
+    public virtual void on_guk_input_end(bool bgm_off, bool sound_off = false)
     {
         CPlayer cpl = m_listPlayers[m_player_mine];
         ArrayList ack_tile = cpl.get_hand_tile_cont();

@@ -243,7 +243,7 @@ public partial class CGame : CMsgHandler
     /// viewpoint in replay mode. When UI or visibility is off, it clears the turn marker, hides the
     /// tiles, stops the buttons and hides the timer.
     /// </summary>
-    public virtual void on_update_ui(bool visible)
+    public virtual void on_update_ui(bool visible = true)
     {
         if (m_scpHud.GetUiInfo() == null) return;
 
@@ -374,7 +374,7 @@ public partial class CGame : CMsgHandler
             {
                 m_flags.Set(32u, true);
 
-                if (m_bgm_level == BGM_LEVEL.BGM_LEVEL_NORMAL)
+                if (m_bgm_level == BGM_LEVEL.BGM_LEVEL_NONE)
                 {
                     m_bgm_level = BGM_LEVEL.BGM_LEVEL_REMAIN;
                     CSoundManager.Instance.PlayBGM(CSoundManager.BGM.BGM_GAMEPAEREMAIN, true);

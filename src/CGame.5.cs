@@ -680,7 +680,7 @@ public partial class CGame : CMsgHandler
 		}
 		else if(type == CDialog.eDLG_ID.eDID_ANDROID_QUIT)
 		{
-			m_scpHud.ShowNotice(msg, new CSceneHud.DelegateYES(PlugInManager.ExitApp), new CSceneHud.DelegateNO(AndroidPlugInManager.setExitDialogCalcel));
+			m_scpHud.ShowNotice(msg, new CSceneHud.DelegateYES(PlugInManager.ExitApp), new CSceneHud.DelegateNO(() => AndroidPlugInManager.setExitDialogCalcel()));
 		}
 		else
 		{
@@ -766,7 +766,7 @@ public partial class CGame : CMsgHandler
 	public void OnGesture(CGestureManager.Gesture gesture)
 	{
 		CUiButton Button = m_scpHud.GetUiButton();
-		CUiButton.DECLARE_BUTTONS db = CUiButton.DECLARE_BUTTONS.DB_NONE;
+		CUiButton.DECLARE_BUTTONS db = CUiButton.DECLARE_BUTTONS.DB_INVALID;
 		switch(gesture)
 		{
 		case CGestureManager.Gesture.Chi:	db = CUiButton.DECLARE_BUTTONS.DB_CHI;		break;

@@ -683,7 +683,7 @@ public partial class CGame : CMsgHandler
 			case 0:
 				if (this.hand_animation_done() || this.IsReplayMode())
 				{
-					CTile tile = this.GetTile((int)this.m_pk_dora.m_tile.index);
+					CTile tile = this.GetTile((short)this.m_pk_dora.m_tile.index);
 					// An invalid index is only logged, so the next line is still reached with that
 					// tile.
 					if (!tile)
@@ -737,7 +737,7 @@ public partial class CGame : CMsgHandler
 			case 2:
 				if ((this.tile_animation_done() && this.hand_animation_done()) || this.IsReplayMode())
 				{
-					CTile tile2 = this.GetTile((int)this.m_pk_dora.m_tile.index);
+					CTile tile2 = this.GetTile((short)this.m_pk_dora.m_tile.index);
                     tile2.set_enable_color(true);
                     this.on_dora_appear(tile2.get_tile_index());
 					this.m_nActionState = 3;
@@ -754,7 +754,7 @@ public partial class CGame : CMsgHandler
 				this.m_nActionState = 4;
 				// The state moves to 4 before the tutorial cut loads, so the next update waits for
 				// that pause to clear.
-				this.on_tuto_load_cut(CTutorial.MJ_TUTORIAL_CONDITION_TYPE.MJTT_CON_DORA, (int)this.m_player_turn);
+				this.on_tuto_load_cut(CTutorial.MJ_TUTORIAL_CONDITION_TYPE.MJTT_CON_DORA, (sbyte)this.m_player_turn);
 				break;
 			case 4:
 				if (!this.m_tutorial_info.get_pause())

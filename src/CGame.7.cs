@@ -256,7 +256,7 @@ public partial class CGame : CMsgHandler {
         m_scpEffectManager.ClearLateLoadAssets();
         CUtil.unloadLateLoadObject();
 
-        m_scpEffectManager.PreLoad((IsRinjankaihoo() ? CEffectManager.TYPE.ET_TSUMO_RINJANKAIHO : CEffectManager.TYPE.ET_TSUMO));
+        m_scpEffectManager.PreLoad((IsRinjankaihoo() ? CEffectManager.TYPE.RINJANKAIHOO : CEffectManager.TYPE.TSUMO_AGARI_TILE));
         m_nActionState = 0;
         on_tuto_load_cut(CTutorial.MJ_TUTORIAL_CONDITION_TYPE.MJTT_CON_TSUMO);
         break;

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using CPacket;
+using static CPacket;
 using UnityEngine;
 using System.Runtime.InteropServices;
 
 public partial class CGame : CMsgHandler
 {
-    public mj_winner_s[] m_player_winner;
 
     /// <summary>
     /// Runs the win-declaration sequence as a state machine: ENTER loads the packet and resets the
@@ -260,7 +259,7 @@ public partial class CGame : CMsgHandler
                                     // The last argument flags a result at or above counted
                                     // yakuman, which selects the stronger presentation for that
                                     // winner.
-                                    on_ron(m_player_loser, 0, ( CYakuUtilities.calc_game_result_type(ron_player.pan, ron_player.point) >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYT_KAZOE_YAKUMAN));
+                                    on_ron(m_player_loser, 0, ( CYakuUtilities.calc_game_result_type(ron_player.pan, ron_player.point) >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_YAKUMAN));
                                 }
 
                                 m_nActionState = 6;
@@ -279,12 +278,12 @@ public partial class CGame : CMsgHandler
                                 // 단일 화료시에만 결과를 보여주는 시간을 별도로 조정한다.
                                 if (m_pk_ron_deal.m_player_count == 1)
                                 {
-                                    if ( (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYT_BAIMAN <= game_result) && (game_result < CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYT_KAZOE_YAKUMAN) )
+                                    if ( (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_BAIMAN <= game_result) && (game_result < CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_YAKUMAN) )
                                         DelayTime = 2.5f;
                                 }
 
                                 // 영역을 넘은 역만화료 모션은 더욱 보여줄 필요가 있고,
-                                if ( CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYT_KAZOE_YAKUMAN <= game_result )
+                                if ( CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_YAKUMAN <= game_result )
                                     DelayTime = 4.0f;
 
                                 m_nActionState = 7;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Get = msg_config.Get;
-using MsgKeyType = msg_config.KeyType;
 
 public partial class CGame : CMsgHandler
 {
@@ -13,6 +11,13 @@ public partial class CGame : CMsgHandler
 		CJF_PLAYED_WAITTILE_ALL_OPEN = 1 << 3,	// 대기패 모두 노출된 상황인 가?
 		CJF_FIRST_NAKU_YAKUHAI	= 1 << 4,		// 대기패에 여행패가 있는 가?
 		CJF_REMAIN_TILE			= 1 << 5,
+	};
+
+	// m_flags bits beside CLIENT_JP_FLAG
+	public enum eFlag : uint
+	{
+		MELD_CHANCE				= 1 << 6,
+		RYAN_ONE_CALL_SELF_HU	= 1 << 7,
 	};
 
 	public enum BGM_LEVEL : int

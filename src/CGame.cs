@@ -147,7 +147,7 @@ public partial class CGame : CMsgHandler
 	public virtual void on_tuto_chapter_select(){}
 	public virtual void on_tuto_chapter_intro(){}
 	public virtual void on_tuto_scene_intro(){}
-	public virtual void on_tuto_load_cut( CTutorial.MJ_TUTORIAL_CONDITION_TYPE condition, sbyte condition_player ) { }
+	public virtual void on_tuto_load_cut( CTutorial.MJ_TUTORIAL_CONDITION_TYPE condition, sbyte condition_player = -1 ) { }
 	public virtual void on_tuto_auto_mystudent() { }
 	public virtual void on_check_scene_deal_ani() { }
 

@@ -1,4 +1,3 @@
-using Get = msg_config.Get;
 
 using UnityEngine;
 

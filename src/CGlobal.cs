@@ -40,8 +40,8 @@ public class CGlobal : MonoBehaviour
 	private CPacket.MatchProcessingRoomJoinRequest m_game_room_info = new CPacket.MatchProcessingRoomJoinRequest();
 	public  bool m_bRematchOneUser = false;
 	
-	public  CLobbyMatch.MATCH_MAKING_TYPE m_matchMakingType = CLobbyMatch.MATCH_MAKING_TYPE.MMT_GAME_MODE;
-	public  CLobbyMatch.MATCH_PLAY_TYPE m_matchPlayType = CLobbyMatch.MATCH_PLAY_TYPE.MPT_AIM;
+	public  CLobbyMatch.MATCH_MAKING_TYPE m_matchMakingType = CLobbyMatch.MATCH_MAKING_TYPE.MATCHMAKING_TYPE_MIN;
+	public  CLobbyMatch.MATCH_PLAY_TYPE m_matchPlayType = CLobbyMatch.MATCH_PLAY_TYPE.PLAY_TYPE_MIN;
 	
 	private GlobalDefines.GAME_MODE_TYPE m_eGameMode = GlobalDefines.GAME_MODE_TYPE.GMT_TUTORIAL_VSCPU;
 	public byte[] m_receipt;
@@ -924,7 +924,7 @@ public class CGlobal : MonoBehaviour
         // use the same CAES pair.
         m_strPassword = CAES.GetDecryptText(PlayerPrefs.GetString("password"));
     }
-	public Font GetFont(GlobalDefines.MJ_LANGUAGE_TYPE type)
+	public Font GetFont(GlobalDefines.MJ_LANGUAGE_TYPE type = GlobalDefines.MJ_LANGUAGE_TYPE.MJLT_DEFAULT)
 	{
 		GlobalDefines.FONT_TYPE fontType;
 		switch(type)

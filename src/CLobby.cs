@@ -139,7 +139,9 @@ public class CLobby : CMsgHandler
         TOTALRANK_RECORD_NUMBER_07 = 75,
         TOTALRANK_RECORD_NUMBER_08 = 76,
         TOTALRANK_RECORD_NUMBER_09 = 77,
-        TOTALRANK_RECORD_NUMBER_DOT = 78
+        TOTALRANK_RECORD_NUMBER_DOT = 78,
+        MAIN_CLOSE_WINDOW = 79,
+        SHOP_ETC_QUESTION_MARK = 80
     };
 
     public enum BG_COLOR
@@ -334,6 +336,7 @@ public class CLobby : CMsgHandler
 		m_bgRenderer[1].transform.localScale = new Vector3(-CUtil.UiWidth() / 4, 0, CUtil.UiHeigth() / 2);
 
         CSoundManager.Instance.PlayBGM(CSoundManager.BGM.BGM_ROBBY01, true);
+        ReadServerAdress();
         m_scpGlobal.m_scpSocketMessage.ConnectAsync();
 
         // PlayerPrefs.GetInt returns 0 when the key is missing. A first launch therefore opens the
@@ -385,10 +388,6 @@ public class CLobby : CMsgHandler
         }
 		
         Input.multiTouchEnabled = false;
-
-        // The server address is read after ConnectAsync has already been started above, so the
-        // first connect attempt uses whatever address the socket had before.
-        ReadServerAdress();
     }
 
     private void ReadServerAdress()
@@ -1913,7 +1912,7 @@ public class CLobby : CMsgHandler
         }
     }
 
-    public override void ShowDialog(bool bShow, CDialog.eDLG_ID type, string msg)
+    public override void ShowDialog(bool bShow, CDialog.eDLG_ID type, string msg = "")
     {
         if (bShow)
         {
@@ -2005,7 +2004,7 @@ public class CLobby : CMsgHandler
                 m_scpDlgFullVersion.Show(bShow);
                 break;
             case CDialog.eDLG_ID.eDID_ANDROID_QUIT:
-                m_scpDlgNotice.Show(msg, true, CStringTable.GetString("ST_YES"), CStringTable.GetString("ST_NO"), PlugInManager.ExitApp, AndroidPlugInManager.setExitDialogCalcel);
+                m_scpDlgNotice.Show(msg, true, CStringTable.GetString("ST_YES"), CStringTable.GetString("ST_NO"), PlugInManager.ExitApp, () => AndroidPlugInManager.setExitDialogCalcel());
                 break;
         }
 

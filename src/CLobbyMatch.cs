@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
-using CPacket;
-using MJDefines;
+using static CPacket;
 
 public class CLobbyMatch : CLobbyBasePage
 {

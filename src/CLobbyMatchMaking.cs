@@ -40,8 +40,8 @@ public class CLobbyMatchMaking : CLobbyBasePage
 	private string			m_strMatchCode = string.Empty;
 
 	private CPackTexture	m_packMatch = new CPackTexture();
-	private Texture2D[]		m_txtrPhoto = new Texture2D[CGlobal.MAX_PLAYER];
-	private Texture2D[]		m_txtrTitle = new Texture2D[CGlobal.MAX_PLAYER];
+	private Texture2D[]		m_txtrPhoto = new Texture2D[GlobalDefines.MJ_NUMBER_OF_PLAYER];
+	private Texture2D[]		m_txtrTitle = new Texture2D[GlobalDefines.MJ_NUMBER_OF_PLAYER];
 
 	private Texture2D	m_texTitle;
 	private Texture2D	m_texConditionBg;
@@ -167,7 +167,7 @@ public class CLobbyMatchMaking : CLobbyBasePage
 	{
 		m_scpLobby = gameObject.GetComponent(typeof(CLobby)) as CLobby;
 
-		for ( int i = 0 ; i < CGlobal.MAX_PLAYER ; ++i )
+		for ( int i = 0 ; i < GlobalDefines.MJ_NUMBER_OF_PLAYER ; ++i )
 		{
 			// Placeholder textures of photo size; LoadImage later replaces their contents and size
 			// with the downloaded photo.
@@ -178,7 +178,7 @@ public class CLobbyMatchMaking : CLobbyBasePage
 
 	public void ReloadPhoto()
 	{
-		for ( int i = 0 ; i < CGlobal.MAX_PLAYER ; ++i )
+		for ( int i = 0 ; i < GlobalDefines.MJ_NUMBER_OF_PLAYER ; ++i )
 		{
 			GlobalDefines.ClientMatchUserInfo scpUser = m_scpLobby.m_scpGlobal.GetMatchUserInfo(i);
 			if ( null == scpUser )
@@ -245,7 +245,7 @@ public class CLobbyMatchMaking : CLobbyBasePage
 	{
 		// A room that is already full on entry goes straight to the found state instead of showing
 		// the search text.
-		if ( CGlobal.MAX_PLAYER == m_scpLobby.m_scpGlobal.GetMatchUserCount() )
+		if ( GlobalDefines.MJ_NUMBER_OF_PLAYER == m_scpLobby.m_scpGlobal.GetMatchUserCount() )
 		{
 			SetState(eSTATE.FOUND_ALL_PLAYERS);
 		}
@@ -331,7 +331,7 @@ public class CLobbyMatchMaking : CLobbyBasePage
 		int nPosY = ( CLobbyMatch.MATCH_MAKING_TYPE.MATCHMAKING_FRIEND == m_eMakingType ) ? 142 : 157;
 
 		CPackTexture scpPackIcon = m_scpLobby.m_scpGlobal.m_packId;
-		for ( int i = 0; i < CGlobal.MAX_PLAYER; ++i )
+		for ( int i = 0; i < GlobalDefines.MJ_NUMBER_OF_PLAYER; ++i )
 		{
 			// Slot x grows by 230 per player plus a fifth of the extra wide-screen width per slot,
 			// so four slots spread evenly on wider displays.
@@ -356,7 +356,7 @@ public class CLobbyMatchMaking : CLobbyBasePage
 					else
 						nDeco = scpUser.m_defaultImageNum;
 
-					scpPackIcon.Draw( (int)CLobbyMatch.DEFAULT_IMG_PACK.MULTI_BG + nDeco, nPosX + 51, nPosY + 31 );
+					scpPackIcon.Draw( (int)CGlobal.UI_ID.CHARACTER_PHOTO_UNKNOWN + nDeco, nPosX + 51, nPosY + 31 );
 				}
 				// 사진 프레임.
 				m_scpLobby.DrawPhotoRect(new Rect(nPosX+51, nPosY+31, 120, 160));
@@ -427,14 +427,14 @@ public class CLobbyMatchMaking : CLobbyBasePage
 		// GP UI..
 		m_posGPValue.x = m_packMatch.Draw((int)UI_PACK.IMATCH_ROOM_INFO_POINT_TITLE, m_posGPTitle) + m_posGPTitle.x;
 
-		scpPackLocal.DrawIconNumbers((int)CPackTexture.LOCAL_PACK.NUMBER_SMALL_YELLOW, m_needGP, 40, m_posGPValue, true);
+		scpPackLocal.DrawIconNumbers((int)CLobby.PACK_LOCAL.GP_NUMBER_00, m_needGP, 40, m_posGPValue, true);
 
 		// Score UI..
 		m_posStartScoreTitle.x = m_packMatch.Draw((int)UI_PACK.IMATCH_ROOM_INFO_SCORE_TITLE, m_posScore) + m_posScore.x;
 		m_posStartScoreValue.x = m_packMatch.Draw((int)UI_PACK.IMATCH_ROOM_INFO_START_SCORE, m_posStartScoreTitle) + m_posStartScoreTitle.x;
 		m_posStartScore.x = m_packMatch.Draw((int)m_needStartScore, m_posStartScoreValue) + m_posStartScoreValue.x;
 
-		scpPackLocal.Draw((int)CPackTexture.LOCAL_PACK.SHOP_ETC_QUESTION_MARK, m_posStartScore);
+		scpPackLocal.Draw((int)CLobby.PACK_LOCAL.SHOP_ETC_QUESTION_MARK, m_posStartScore);
 		#endregion # 방 정보..
 
 		// Only the room master of a friend match sees the start button.
@@ -445,7 +445,7 @@ public class CLobbyMatchMaking : CLobbyBasePage
 			// flag, so the start request is sent only once per visit.
 			if ( false == m_bStartByMasterForFriendMatch )
 			{
-				if ( CGlobal.MAX_PLAYER == m_scpLobby.m_scpGlobal.GetMatchUserCount() )
+				if ( GlobalDefines.MJ_NUMBER_OF_PLAYER == m_scpLobby.m_scpGlobal.GetMatchUserCount() )
 				{
 					m_btnStartForFriendMatch.setEnable(true);
 				}
@@ -497,7 +497,7 @@ public class CLobbyMatchMaking : CLobbyBasePage
 
 	public void UpdateUserList()
 	{
-		for ( int i = 0; i < CGlobal.MAX_PLAYER; ++i )
+		for ( int i = 0; i < GlobalDefines.MJ_NUMBER_OF_PLAYER; ++i )
 		{
 			GlobalDefines.ClientMatchUserInfo skpUserInfo = m_scpLobby.m_scpGlobal.GetMatchUserInfo(i);
 			// Only users still marked -1 get a photo request, which avoids asking again for users
@@ -510,7 +510,7 @@ public class CLobbyMatchMaking : CLobbyBasePage
 			}
 		}
 
-		if ( CGlobal.MAX_PLAYER == m_scpLobby.m_scpGlobal.GetMatchUserCount() )
+		if ( GlobalDefines.MJ_NUMBER_OF_PLAYER == m_scpLobby.m_scpGlobal.GetMatchUserCount() )
 		{
 			SetState(eSTATE.FOUND_ALL_PLAYERS);
 		}

@@ -715,11 +715,11 @@ public class CLobbySetting : CLobbyBasePage
     }
 
     /// <summary>
-    /// Access needs the game connection at eLoggedIn or later, and a non-device account type.
+    /// Access needs the game connection at SGS_LOGGED_IN or later, and a non-device account type.
     /// </summary>
     bool AccessPersonalSetting()
     {
-        return m_scpLobby.m_scpGlobal.m_scpSocketGame.get_state() >= CConnection.eState.eLoggedIn
+        return m_scpLobby.m_scpGlobal.m_scpSocketGame.get_state() >= CSocketGame.SG_STATE.SGS_LOGGED_IN
             && !(CPacket.eAccountType.eAT_DEVICE == m_scpLobby.m_scpGlobal.LastLoginAccoutType);
     }
 
@@ -769,8 +769,8 @@ public class CLobbySetting : CLobbyBasePage
             case eSettingCategory.eSC_FLAG: GUI.Window(4, m_rcRightWindow, FlagWindow, string.Empty, m_styleWindow); break;
             default: CUtil.LogError("wrong category: " + m_eActiveCategory); break;
         }
-        m_scpLobby.PackTexLocal.Draw((int)CLobby.eImageLocal.eIL_MAIN_CLOSE_WINDOW, (int)m_rcLeftWindow.x + 2, (int)m_rcLeftWindow.y + 2, false);
-        m_scpLobby.PackTexLocal.Draw((int)CLobby.eImageLocal.eIL_MAIN_CLOSE_WINDOW, (int)m_rcRightWindow.x + 2, (int)m_rcRightWindow.y + 2, false);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.MAIN_CLOSE_WINDOW, (int)m_rcLeftWindow.x + 2, (int)m_rcLeftWindow.y + 2, false);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.MAIN_CLOSE_WINDOW, (int)m_rcRightWindow.x + 2, (int)m_rcRightWindow.y + 2, false);
 
         EndGUI();
     }
@@ -1112,7 +1112,7 @@ public class CLobbySetting : CLobbyBasePage
             float x = 151 + (i % 4) * 130 + 24 + m_wideGap / 2;
             float y = 14 + (i / 4) * 148 + 20;
 
-            packId.DrawWide((int)eSprName.ID_SPR_PIC01 + i + 1, (int)x, (int)y, 75, 100, true);
+            packId.DrawWide((int)CGlobal.UI_ID.CHARACTER_PHOTO_UNKNOWN + i + 1, (int)x, (int)y, 75, 100, true);
             m_scpLobby.DrawPhotoRect(new Rect(x, y, 75, 100));
             // A default picture shows as selected only while no custom photo is used.
             // m_defaultImageNum is 1-based, so button i stands for picture i+1.
@@ -1330,7 +1330,7 @@ public class CLobbySetting : CLobbyBasePage
         if (myUserInfo.m_bUsePhotoImage)
             GUI.DrawTexture(new Rect(17, 70, 120, 160), m_scpLobby.m_scpGlobal.m_txtrMyPhoto as Texture);
         else
-            packId.Draw((int)eSprName.ID_SPR_PIC01 + myUserInfo.m_defaultImageNum, 17, 70, false);
+            packId.Draw((int)CGlobal.UI_ID.CHARACTER_PHOTO_UNKNOWN + myUserInfo.m_defaultImageNum, 17, 70, false);
         m_scpLobby.DrawPhotoRect(new Rect(17, 70, 120, 160));
 
         // The equipped index is 1-based, and 0 means none. The texture slot is index-1, to match
@@ -1393,7 +1393,7 @@ public class CLobbySetting : CLobbyBasePage
                 CPacket.MSGUpdateUserDefaultPhotoRequest packet = new CPacket.MSGUpdateUserDefaultPhotoRequest();
                 int packetSize = System.Runtime.InteropServices.Marshal.SizeOf(packet);
                 packet.h_psize = (ushort)packetSize;
-                packet.h_cmd = (ushort)CPacket.ePacketCmd.UPDATE_USER_DEFAULTPHOTO_REQ;
+                packet.h_cmd = (ushort)CCommand.MessageServerCommand.MSG_UPDATE_USER_DEFAULT_PHOTO_REQUEST;
 
                 packet.defaultPhotoIdx = m_scpLobby.m_scpGlobal.m_myUserInfo.m_defaultImageNum;
                 m_scpLobby.m_scpGlobal.m_scpSocketMessage.SendPacket(packet, packetSize);
@@ -1405,7 +1405,7 @@ public class CLobbySetting : CLobbyBasePage
             CPacket.GsSetEquipedTitleRequest packet = new CPacket.GsSetEquipedTitleRequest();
             int packetSize = System.Runtime.InteropServices.Marshal.SizeOf(packet);
             packet.h_psize = (ushort)packetSize;
-            packet.h_cmd = (ushort)CPacket.ePacketCmdGame.SET_EQUIPED_TITLE_REQ;
+            packet.h_cmd = (ushort)CCommand.GameServerCommand.GS_SET_EQUIPED_TITLE_REQUEST;
             packet.titleIndex = m_scpLobby.m_scpGlobal.m_sBaseScoreEx.equiped_title_index;
 
             m_scpLobby.m_scpGlobal.m_scpSocketGame.SendPacket(packet, packetSize);
@@ -1416,7 +1416,7 @@ public class CLobbySetting : CLobbyBasePage
             CPacket.MSGUpdateUserCountryRequest packet = new CPacket.MSGUpdateUserCountryRequest();
             int packetSize = System.Runtime.InteropServices.Marshal.SizeOf(packet);
             packet.h_psize = (ushort)packetSize;
-            packet.h_cmd = (ushort)CPacket.ePacketCmd.UPDATE_USER_COUNTRY_REQ;
+            packet.h_cmd = (ushort)CCommand.MessageServerCommand.MSG_UPDATE_USER_COUNTRY_REQUEST;
             // The stored country is a ushort, but the packet field is a short.
             packet.country = (short)m_scpLobby.m_scpGlobal.m_cMessageInfo.country;
 

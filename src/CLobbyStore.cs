@@ -319,12 +319,12 @@ public class CLobbyStore : CLobbyBasePage
 
         // 아이템 금액 표기용 숫자 정보
         for (int i = 0; i < 10; ++i)
-            m_gpNumTex[(char)(48 + i)] = (int)Support.GP_NUM_POS._0 + i;
-        m_gpNumTex[','] = (int)Support.GP_NUM_POS.DOT_01;
+            m_gpNumTex[(char)(48 + i)] = (int)CLobby.PACK_LOCAL.GP_NUMBER_00 + i;
+        m_gpNumTex[','] = (int)CLobby.PACK_LOCAL.GP_NUMBER_DOT;
 
         for (int i = 0; i < 10; ++i)
-            m_dayNumTex[(char)(48 + i)] = (int)Support.DAY_NUM_POS._0 + i;
-        m_dayNumTex[','] = (int)Support.DAY_NUM_POS.DOT_01;
+            m_dayNumTex[(char)(48 + i)] = (int)CLobby.PACK_LOCAL.DAY_NUMBER_00 + i;
+        m_dayNumTex[','] = (int)CLobby.PACK_LOCAL.DAY_NUMBER_DOT;
 
         m_bonusBox.normal.background = CResourceManager.Instance.Load(strPath + "event_gp_num_bg", "png") as Texture2D;
         // The 5 px border keeps the background's corners from stretching. DrawItemName pads the
@@ -436,18 +436,18 @@ public class CLobbyStore : CLobbyBasePage
 
         m_packTexLocal.Draw((int)Pack.TITLE_MY_INFO, m_myInfotTitlePos);
 
-        m_scpLobby.PackTexLocal.Draw((int)Lobby.Pack.GP, m_infoGPTitle);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.TITLE_GAMEPOINT, m_infoGPTitle);
         string strNum = CUtil.CommaNumber(nBaseScore.ToString(), CItem.CURRENCY_COMMA.DEFAULT);
         // The number and the unit are drawn at the same x position, offset by half the wide gap to
         // follow the shifted window.
         m_scpLobby.PackTexLocal.DrawString(strNum, m_gpNumTex, (int)m_wideGap + (int)m_infoGpPos, (int)m_infoGPTitle.y,
             false, 0, false);
-        m_scpLobby.PackTexLocal.Draw((int)Lobby.Pack.UNIT_GP, (int)m_wideGap + (int)m_infoGpPos, (int)m_infoGPTitle.y);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.ICON_GP, (int)m_wideGap + (int)m_infoGpPos, (int)m_infoGPTitle.y);
 
-        m_scpLobby.PackTexLocal.Draw((int)Lobby.Pack.DAY, m_infoDayTitle, true);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.TITLE_DDAY, m_infoDayTitle, true);
         strNum = CUtil.CommaNumber(nDayBase.ToString(), CItem.CURRENCY_COMMA.DEFAULT);
         m_scpLobby.PackTexLocal.DrawString(strNum, m_dayNumTex, (int)m_wideGap + (int)m_infoDayPos, (int)m_infoDayTitle.y, false, 0, false);
-        m_scpLobby.PackTexLocal.Draw((int)Lobby.Pack.UNIT_DAY, (int)m_wideGap + (int)m_infoDayPos, (int)m_infoDayTitle.y);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.ICON_DDAY, (int)m_wideGap + (int)m_infoDayPos, (int)m_infoDayTitle.y);
 
         
         GUI.Box(m_infoMiddleLineRect, "", m_scpLobby.CustomStyle("ListLine"));
@@ -491,7 +491,7 @@ public class CLobbyStore : CLobbyBasePage
             }
 
             // gp 수량 텍스쳐
-            pos.x = CGUI.DrawStringTextureFontScale(amount.ToString("F0"), m_chargeNumTex, pos, true, (int)CGUI.ALIGN.LEFT);
+            pos.x = CGUI.DrawStringTextureFontScale(amount.ToString("F0"), m_chargeNumTex, pos, true, (int)CQuadGroup.ALIGN.LEFT);
             // gp 또는 day 텍스쳐
             CGUI.DrawTextureFontScale(pos, unitTexture);
             pos.x += unitTexture.width;
@@ -586,7 +586,7 @@ public class CLobbyStore : CLobbyBasePage
         // LoadResource.
         m_priceNumTex['c'] = m_priceTex[item.m_currency];
 
-        posPrice.x = CGUI.DrawStringTextureFontScale(priceString, m_priceNumTex, posPrice, PRICE_LEFT_ALIGN, (int)CGUI.ALIGN.LEFT);
+        posPrice.x = CGUI.DrawStringTextureFontScale(priceString, m_priceNumTex, posPrice, PRICE_LEFT_ALIGN, (int)CQuadGroup.ALIGN.LEFT);
 
         // 구매 버튼 상태 설정
         bool enabled = GUI.enabled;
@@ -683,7 +683,7 @@ public class CLobbyStore : CLobbyBasePage
         m_packTexLocal.Draw((int)Pack.TITLE_CHARGE, m_shoppingTitlePos);
 
         //라이트 깜박임.
-        m_scpLobby.PackTexLocal.Draw((int)Lobby.Pack.LIGHT_STORE, m_shoppingLightPos);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.BOX_LIGHT, m_shoppingLightPos);
     }
 
     /// <summary>
@@ -715,7 +715,7 @@ public class CLobbyStore : CLobbyBasePage
         m_packTexLocal.Draw((int)Pack.TITLE_SUPPORT, m_shoppingTitlePos);
 
         //라이트 깜박임.
-        m_scpLobby.PackTexLocal.Draw((int)Lobby.Pack.LIGHT_STORE, m_shoppingLightPos);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.BOX_LIGHT, m_shoppingLightPos);
     }
 
     private void BuyConfirmItem()

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using GlobalDefines;
+using static GlobalDefines;
 
 public class COptionRule
 {

@@ -153,7 +153,7 @@ public class CPackTexture  {
 		}
 	}
 	
-	public int Draw(int _index, Vector2 pos, bool bUseGUI) 
+	public int Draw(int _index, Vector2 pos, bool bUseGUI = false) 
 	{
 		return Draw(_index, (int)pos.x, (int)pos.y, bUseGUI);
 	}
@@ -162,7 +162,7 @@ public class CPackTexture  {
 	/// Returns the sprite width so callers can advance x; 0 for an unknown index, -1 when skipped
 	/// outside Repaint.
 	/// </summary>
-	public int Draw(int _index, int _x, int _y, bool bUseGUI)
+	public int Draw(int _index, int _x, int _y, bool bUseGUI = false)
 	{
 		int retX = 0;
 		if (_index >= 0 && _index < mData.Count) {
@@ -220,12 +220,12 @@ public class CPackTexture  {
 		return retX;
 	}
 	
-	public int DrawWide(int _index, Rect rc, bool bUseGUI)
+	public int DrawWide(int _index, Rect rc, bool bUseGUI = false)
 	{
 		return DrawWide(_index, rc.x, rc.y, rc.width, rc.height, bUseGUI);
 	}
 	
-	public int DrawWide(int _index, float _x, float _y, float _width, float _height, bool bUseGUI)
+	public int DrawWide(int _index, float _x, float _y, float _width, float _height, bool bUseGUI = false)
 	{
 		int retX = 0;
 		if (_index >= 0 && _index < mData.Count) {
@@ -250,7 +250,7 @@ public class CPackTexture  {
 		return retX;
 	}
 	
-	public int DrawWideBorder(int _index, Rect rc, RectOffset border, bool bUseGUI)
+	public int DrawWideBorder(int _index, Rect rc, RectOffset border, bool bUseGUI = false)
 	{
 		int retX = 0;
 		if (_index >= 0 && _index < mData.Count) {
@@ -297,7 +297,7 @@ public class CPackTexture  {
 	/// Right alignment walks the string backwards, ending at x; characters missing from texDic are
 	/// skipped. Returns the final x.
 	/// </summary>
-	public int DrawString(string str, Dictionary<char, int> texDic, int x, int y, bool align_left, int x_offset, bool bUseGUI)
+	public int DrawString(string str, Dictionary<char, int> texDic, int x, int y, bool align_left, int x_offset, bool bUseGUI = false)
 	{
 		char[] cs = str.ToCharArray();
 		if( align_left ) {
@@ -320,7 +320,7 @@ public class CPackTexture  {
 		return x;
 	}
 
-	public int DrawIconNumbers(int _base, string szNumber, int _icon, Vector2 pos, bool _align_left, bool bUseGUI)
+	public int DrawIconNumbers(int _base, string szNumber, int _icon, Vector2 pos, bool _align_left, bool bUseGUI = false)
 	{
 		return DrawIconNumbers(_base, szNumber, _icon, (int)pos.x, (int)pos.y, _align_left, bUseGUI);
 	}
@@ -329,7 +329,7 @@ public class CPackTexture  {
 	/// Left alignment draws the digits, then the icon; right alignment puts the icon rightmost at
 	/// _x and ends the digits at its left edge.
 	/// </summary>
-	public int DrawIconNumbers(int _base, string szNumber, int _icon, int _x, int _y, bool _align_left, bool bUseGUI)
+	public int DrawIconNumbers(int _base, string szNumber, int _icon, int _x, int _y, bool _align_left, bool bUseGUI = false)
 	{
 		if (_align_left) {
 			int ii = DrawNumbers(_base, (_base-1), szNumber, _x, _y, _align_left, bUseGUI);		
@@ -348,7 +348,7 @@ public class CPackTexture  {
 		return DrawNumbers(_base, szNumber, (int)pos.x, (int)pos.y, _align_left, bUseGUI);
 	}
 
-	public int DrawNumbers(int _base, string szNumber, int _x, int _y, bool _align_left, bool bUseGUI) 
+	public int DrawNumbers(int _base, string szNumber, int _x, int _y, bool _align_left, bool bUseGUI = false) 
 	{		
 		return DrawNumbers(_base, (_base-1), szNumber, _x, _y, _align_left, bUseGUI);	
 	}

@@ -1337,8 +1337,8 @@ public class CPlayer : MonoBehaviour
 			return false;
 
         // Mangan or higher adds the tile effect, and yakuman or higher adds the gold effect.
-        bool agari_tile_special_effect = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYG_MANGAN <= CYakuUtilities.calc_game_result_type(pan, point));
-        bool gold_special_effect       = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYG_YAKUMAN <= CYakuUtilities.calc_game_result_type(pan, point));
+        bool agari_tile_special_effect = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_MANKAN <= CYakuUtilities.calc_game_result_type(pan, point));
+        bool gold_special_effect       = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_YAKUMAN <= CYakuUtilities.calc_game_result_type(pan, point));
 
         agari_tile.Show(true);
         agari_tile.set_shift(m_kan_shift);
@@ -1371,7 +1371,7 @@ public class CPlayer : MonoBehaviour
 	/// The riichi index is the discard count before this tile is added, so it is the index the
 	/// riichi tile will occupy. The flag and index are set even when the tile is not found.
 	/// </summary>
-	public bool riichi(short tile_index, CYaku.MJ_YAKU_RIICHI riichi, sbyte style)
+	public bool riichi(short tile_index, CYaku.MJ_YAKU_RIICHI riichi, sbyte style = 0)
 	{
 		m_riichi		= true;
 		m_riichi_index	= (short)m_listDiscardTile.Count;
@@ -1469,7 +1469,7 @@ public class CPlayer : MonoBehaviour
 	/// </summary>
 	public bool ron(int pan, int point, short roned_tile, CYaku.MJ_YAKU_TYPE yakuman_effect_yaku)
 	{
-		bool gold_special_effect = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYG_MANGAN <= CYakuUtilities.calc_game_result_type(pan, point));
+		bool gold_special_effect = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_MANKAN <= CYakuUtilities.calc_game_result_type(pan, point));
 		short first_tile = (short)m_listHandTile[0];
 		short last_tile = (short)m_listHandTile[m_listHandTile.Count - 1];
 
@@ -1520,7 +1520,7 @@ public class CPlayer : MonoBehaviour
 	public void on_ron(int pan, int point, short roned_tile, CYaku.MJ_YAKU_TYPE yakuman_effect_yaku)
 	{
 		CYaku.MJ_YAKU_GAME_RESULT_TYPE grtype = CYakuUtilities.calc_game_result_type(pan, point);
-		bool showCutInCamera = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYG_MANGAN <= grtype);
+		bool showCutInCamera = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_MANKAN <= grtype);
 
 		if (showCutInCamera)
 		{
@@ -1531,7 +1531,7 @@ public class CPlayer : MonoBehaviour
 	public void on_agari(int pan, int point, bool rinjankaihoo, CYaku.MJ_YAKU_TYPE yakuman_effect_yaku)
 	{
 		CYaku.MJ_YAKU_GAME_RESULT_TYPE grtype = CYakuUtilities.calc_game_result_type(pan, point);
-		bool showCutInCamera = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYG_MANGAN <= grtype);
+		bool showCutInCamera = (CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_MANKAN <= grtype);
 
 		if (showCutInCamera)
 		{
@@ -1691,7 +1691,7 @@ public class CPlayer : MonoBehaviour
 	/// </summary>
 	public bool IsTenpai()
 	{
-		if(GlobalDefines.MJ_YAKU_RIICHI.MJYR_NONE != m_yaku.get_info_anal().riichi)
+		if(CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NONE != m_yaku.get_info_anal().riichi)
 		{
 			if(GlobalDefines.MJ_TILE_TYPE.MJT_ERROR != m_yaku.get_riichi_tenpai().tile)
 				return true;
@@ -1711,13 +1711,13 @@ public class CPlayer : MonoBehaviour
 	/// </summary>
 	public bool is_agariable_tenpai()
 	{
-		if(GlobalDefines.MJ_YAKU_RIICHI.MJYR_NONE != m_yaku.get_info_anal().riichi)
+		if(CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NONE != m_yaku.get_info_anal().riichi)
 		{
 			CYaku.player_tenpai_s riichi_tenpai = m_yaku.get_riichi_tenpai();
 			
 			for(int i=0;i<riichi_tenpai.waiting_tile_count;i++)
 			{
-				if(riichi_tenpai.waiting_type[i] == (int)CYaku.MJ_YAKU_WAITING_TILE_TYPE.MJY_WAITING_TSUMO)
+				if(riichi_tenpai.waiting_type[i] == (int)CYaku.MJ_YAKU_WAITING_TILE_TYPE.MJY_WAITING_NONE)
 					return true;
 			}
 			return false;
@@ -1766,13 +1766,19 @@ public class CPlayer : MonoBehaviour
 			{
 				for(int i=0;i<tenpai.waiting_tile_count;i++)
 				{
-					if(tenpai.waiting_type[i] == (int)CYaku.MJ_YAKU_WAITING_TILE_TYPE.MJY_WAITING_TSUMO)
+					if(tenpai.waiting_type[i] == (int)CYaku.MJ_YAKU_WAITING_TILE_TYPE.MJY_WAITING_NONE)
 						return true;
 				}
 			}
 		}
 
 		return false;
+	}
+
+	// Draws without delay: the reset and normal draws
+	public bool Draw(short tileIndex, CTile.TILE_DRAW_STYLE style, bool hand = false)
+	{
+		return Draw(tileIndex, style, 0f, hand);
 	}
 
 	/// <summary>
@@ -1822,7 +1828,7 @@ public class CPlayer : MonoBehaviour
 	/// Fails without changing anything when the hand is empty, the tile is not in the hand, or the
 	/// tile object is missing.
 	/// </summary>
-	public bool discard(short tile_index, sbyte discard_style, bool discard_style_type, bool arrange_style_type)
+	public bool discard(short tile_index, sbyte discard_style, bool discard_style_type, bool arrange_style_type = false)
 	{
 		if(m_listHandTile.Count == 0)
 			return false;
@@ -1873,7 +1879,7 @@ public class CPlayer : MonoBehaviour
 	/// drawn state with a drawn tile present, that tile is taken out, the rest is sorted, and the
 	/// tile is put back last. Otherwise, the last sort_offset entries are left unsorted.
 	/// </summary>
-	public void sort_tiles_by_the_sort_order(ArrayList tile_cont, bool forced_sort, int sort_offset)
+	public void sort_tiles_by_the_sort_order(ArrayList tile_cont, bool forced_sort = false, int sort_offset = 0)
 	{
 		if(false == m_scpGame.IsReplayMode() && m_scpGame.GetMyIndex() == m_player_index && !forced_sort)
 		{
@@ -1908,7 +1914,7 @@ public class CPlayer : MonoBehaviour
 	/// re-layout. Other seats use the offsets to animate the tiles shifting after a draw and a
 	/// discard.
 	/// </summary>
-	public void sort_hand_tiles(int drawed_offset, int discard_offset)
+	public void sort_hand_tiles(int drawed_offset = -1, int discard_offset = -1)
 	{
 		if(m_listHandTile.Count == 0)
 			return;
@@ -2200,7 +2206,7 @@ public class CPlayer : MonoBehaviour
 
 	public bool is_tenpai_with_waiting_type(CYaku.MJ_YAKU_WAITING_TILE_TYPE type)
 	{
-		if(GlobalDefines.MJ_YAKU_RIICHI.MJYR_NONE != m_yaku.get_info_anal().riichi)
+		if(CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NONE != m_yaku.get_info_anal().riichi)
 		{
 			CYaku.player_tenpai_s riichi_tenpai = m_yaku.get_riichi_tenpai();
 			
@@ -2232,7 +2238,7 @@ public class CPlayer : MonoBehaviour
 		if(0 == (m_yaku.get_info_anal().ready & (int)CYaku.MJ_YAKU_READY.MJYR_NEARLY_PREPARED_HAND))
 			return false;
 		
-		if(GlobalDefines.MJ_YAKU_RIICHI.MJYR_NONE != m_yaku.get_info_anal().riichi)
+		if(CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NONE != m_yaku.get_info_anal().riichi)
 		{
 			if(m_yaku.get_riichi_tenpai().waiting_tile_count != 1)
 				return false;

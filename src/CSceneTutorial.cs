@@ -296,7 +296,7 @@ public class CSceneTutorial : MonoBehaviour
 			}
 			
 			// Layout: parts are split on "," and tiles within a part on "/". After each part a GAP
-			// marker is appended to m_data, so "1m/2m,3p" stores 1m 2m GAP 3p GAP, and getPartData
+			// marker is appended to m_data, so "m1/m2,t3" stores m1 m2 GAP t3 GAP, and getPartData
 			// relies on every part ending in GAP.
 			m_partCount = strSplit.Length;
 			for(int part=0; part<strSplit.Length; part++)
@@ -650,7 +650,7 @@ public class CSceneTutorial : MonoBehaviour
 		private GlobalDefines.MJ_TILE_TYPE StrToPae(string str, ref bool rotate)
 		{
 			// A "_" anywhere in a tile code marks it as rotated and is stripped before parsing,
-			// e.g. "_5m" becomes a rotated 5m.
+			// e.g. "_m5" becomes a rotated m5.
 			rotate = false;
 			
 			string check = (String)str.Clone();

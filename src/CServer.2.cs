@@ -674,7 +674,7 @@ public partial class CServer : MonoBehaviour {
                 {
                     packet.m_ippatsu = true;
                     m_game.players[winner.player_index].set_wininfo_flag(MJ_PLAYER_WININFO_FLAG.MJ_PWF_IPPATSU);
-                } else if (yaku.yaku_type == (sbyte)CYaku.MJ_YAKU_TYPE.MJYT_JP_HAITEI_RON)
+                } else if (yaku.yaku_type == (sbyte)CYaku.MJ_YAKU_TYPE.MJYT_JP_HAIDEI_RON)
                 {
                     m_game.players[winner.player_index].set_wininfo_flag(MJ_PLAYER_WININFO_FLAG.MJ_PWF_HITEI);
                 }

@@ -273,7 +273,7 @@ public partial class CServer : MonoBehaviour {
 
 					w.m_melds[a] = m;
 				}
-				if( player.riichi != CServer.MJ_PLAYER_RIICHI.MJPR_NONE ) {
+				if( player.riichi != CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NONE ) {
 					
 					w.m_uradora_count	= m_game.dora_count;
 				}
@@ -470,7 +470,7 @@ public partial class CServer : MonoBehaviour {
 				pk.player_winner[i].m_grade_alone	= w.grade_alone;
 				
 				pk.player_winner[i].m_winner_state	= (sbyte)w.winner_state;
-				if( m_game.players[w.player_index].riichi != CServer.MJ_PLAYER_RIICHI.MJPR_NONE ) {
+				if( m_game.players[w.player_index].riichi != CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NONE ) {
 					pk.player_winner[i].m_riichi	= true;
 				} else {
 					pk.player_winner[i].m_riichi	= false;
@@ -735,7 +735,7 @@ public partial class CServer : MonoBehaviour {
 			// are counted, and four of them set the 4RIICHI flag.
 			if( player.menzen_open == true ) {
 				basescoreChannel.record[record_id].total_open_count++;
-			} else if( player.riichi == CServer.MJ_PLAYER_RIICHI.MJPR_NONE ) {
+			} else if( player.riichi == CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NONE ) {
 				basescoreChannel.record[record_id].total_close_count++;
 			} else {
 				open_hand_count++;

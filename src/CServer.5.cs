@@ -11,17 +11,10 @@ using int_t = System.Int32;
 using uint_t = System.UInt32;
 
 using Random = CRandom;
-using MJMode = GlobalDefines.MJMode;
-using MJRule = GlobalDefines.MJRule;
-using MJWright = GlobalDefines.MJWright;
-using MJGameMode = GlobalDefines.MJGameMode;
 
 using MJ_WIND = GlobalDefines.MJ_WIND;
 using string_hash_t = System.UInt32;
 
-using MJ_STEAL_TYPE = GlobalDefines.MJ_STEAL_TYPE;
-using MJ_CONTROLLER = GlobalDefines.MJ_CONTROLLER;
-using MJ_TUTORIAL_LESSON_CHANGE_TYPE = CTutorial.MJ_TUTORIAL_LESSON_CHANGE_TYPE;
 
 using MJ_TILE_TYPE = GlobalDefines.MJ_TILE_TYPE;
 using MJ_PLAYER_DECLARE = GlobalDefines.MJ_PLAYER_DECLARE;
@@ -34,7 +27,7 @@ public partial class CServer : MonoBehaviour {
 	private Boolean OnDeclareTsumo(uint_t uid, Object packet) {
 		var req = (CPacket.pk_guk_tsumo_c)packet;
 
-        if (req.game_cmdtype != (sbyte)CPacket.GAME_CMD_TYPE.CT_REQ) {
+        if (req.game_cmdtype != (sbyte)CPacket.mj_packet_base_c.CMDTYPE.CT_REQ) {
 			CUtil.Log("OnDeclareTsumo : Invalid cmdtype " +  req.game_cmdtype);
             return true;
         }
@@ -230,7 +223,7 @@ public partial class CServer : MonoBehaviour {
                 gs.set_wininfo_flag(MJ_PLAYER_WININFO_FLAG.MJ_PWF_1FAN);
             }
 
-            if (CYakuUtilities.calc_game_result_type(yr.fan_sum, yr.point.total_ceiling_point) >= CYaku.MJ_GAME_RESULT_TYPE.MJGR_BAIMAN) {
+            if (CYakuUtilities.calc_game_result_type(yr.fan_sum, yr.point.total_ceiling_point) >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_BAIMAN) {
                 gs.set_player_check_flag(MJ_PLAYER_CHECK_FLAG.MJ_PCF_BAIMAN_TSUMO);
             }
 
@@ -303,7 +296,7 @@ public partial class CServer : MonoBehaviour {
 	// 폐기패킷(pk_guk_kan_close_c) - 안깡선언
 	private Boolean OnDeclareKanClose(uint_t uid, Object packet) {
 		var req = (CPacket.pk_guk_kan_close_c)packet;
-        if (req.game_cmdtype != (sbyte)CPacket.GAME_CMD_TYPE.CT_REQ) {
+        if (req.game_cmdtype != (sbyte)CPacket.mj_packet_base_c.CMDTYPE.CT_REQ) {
 			CUtil.Log("OnDeclareKanClose : Invalid cmdtype " + req.game_cmdtype);
             return true;
         }
@@ -411,7 +404,7 @@ public partial class CServer : MonoBehaviour {
 	// 폐기패킷(pk_guk_kan_late_c) - 가카선언
 	private Boolean OnDeclareKanLate(uint_t uid, Object packet) {
 		var req = (CPacket.pk_guk_kan_late_c)packet;
-        if (req.game_cmdtype != (sbyte)CPacket.GAME_CMD_TYPE.CT_REQ) {
+        if (req.game_cmdtype != (sbyte)CPacket.mj_packet_base_c.CMDTYPE.CT_REQ) {
 			CUtil.Log("OnDeclareKanLate : Invalid cmdtype " + req.game_cmdtype);
             return true;
         }
@@ -523,7 +516,7 @@ public partial class CServer : MonoBehaviour {
 	private Boolean OnDeclareRiichi(uint_t uid, Object packet) {
 		var req = (CPacket.pk_guk_riichi_c)packet;
 
-        if (req.game_cmdtype != (sbyte)CPacket.GAME_CMD_TYPE.CT_REQ) {
+        if (req.game_cmdtype != (sbyte)CPacket.mj_packet_base_c.CMDTYPE.CT_REQ) {
             CUtil.Log("OnDeclareRiichi : cmdtype != CT_REQ ~ " + req.game_cmdtype);
             return true;
         }
@@ -594,7 +587,7 @@ public partial class CServer : MonoBehaviour {
 	// 폐기패킷(pk_guk_discard_c) - 타패선언
 	private Boolean OnDeclareDiscard(uint_t uid, Object packet) {
 		var req = (CPacket.pk_guk_discard_c)packet;
-        if (req.game_cmdtype != (sbyte)CPacket.GAME_CMD_TYPE.CT_REQ) {
+        if (req.game_cmdtype != (sbyte)CPacket.mj_packet_base_c.CMDTYPE.CT_REQ) {
 			CUtil.Log("OnDeclareDiscard : Invalid cmdtype " + req.game_cmdtype);
             return true;
         }

@@ -233,7 +233,7 @@ public partial class CServer : MonoBehaviour
 					break;
 					}
 				}
-				else if ((int)play_winner.yakus[i].yaku_type == (int)CYaku.MJ_YAKU_TYPE.MJYT_JP_KANGSANBARO &&
+				else if ((int)play_winner.yakus[i].yaku_type == (int)CYaku.MJ_YAKU_TYPE.MJYT_JP_DORA &&
 				    play_winner.yakus[i].fan >= 8)
 				{
 					// 야쿠만 도라 8개
@@ -242,15 +242,15 @@ public partial class CServer : MonoBehaviour
 			}
 
 			//기타 플래그
-			if (packet_sl.m_etc_state != CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_NONE)
+			if (packet_sl.m_etc_state != (int)CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_NONE)
 			{
-				if (packet_sl.m_etc_state == CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_FREDARKWAIT ||
-				    packet_sl.m_etc_state == CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_BOTH)
+				if (packet_sl.m_etc_state == (int)CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_FREDARKWAIT ||
+				    packet_sl.m_etc_state == (int)CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_BOTH)
 				{
 					ptr_player.set_wininfo_flag(CServer.MJ_PLAYER_WININFO_FLAG.MJ_PWF_1WAIT_3DISCARDED);
 				}
-				else if (packet_sl.m_etc_state == CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_YAKUMANBREAK ||
-				         packet_sl.m_etc_state == CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_BOTH)
+				else if (packet_sl.m_etc_state == (int)CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_YAKUMANBREAK ||
+				         packet_sl.m_etc_state == (int)CYaku.mj_yaku_jp_c.MJ_YAKU_ETC_STATE.MJEF_BOTH)
 				{
 					ptr_player.set_wininfo_flag(CServer.MJ_PLAYER_WININFO_FLAG.MJ_PWF_YAKUMAN_BREAK);
 				}
@@ -261,7 +261,7 @@ public partial class CServer : MonoBehaviour
 				ptr_player.set_wininfo_flag(CServer.MJ_PLAYER_WININFO_FLAG.MJ_PWF_1FAN);
 			}
 
-			if (CYakuUtilities.calc_game_result_type(play_winner.fan, play_winner.point) >= GlobalDefines.MJ_GAME_RESULT.MJGR_BAIMAN)
+			if (CYakuUtilities.calc_game_result_type(play_winner.fan, play_winner.point) >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_BAIMAN)
 			{
 				ptr_player.set_player_check_flag(CServer.MJ_PLAYER_CHECK_FLAG.MJ_PCF_BAIMAN_RON);
 			}
@@ -296,7 +296,7 @@ public partial class CServer : MonoBehaviour
 					break;
 			}
 
-			play_winner.m_hand_tile_count = play_play.hand_count;
+			play_winner.m_hand_tile_count = (short)play_play.hand_count;
 			for(int i = 0; i < play_winner.m_hand_tile_count; i++)
 			{
 				play_winner.m_hand_tiles[i].index   = play_play.hands[i];
@@ -328,7 +328,7 @@ public partial class CServer : MonoBehaviour
 
 			//승자 서버 선언 정보 갱신
 			play_play.declare = GlobalDefines.MJ_PLAYER_DECLARE.MJPD_RON;
-			play_play.declare_tile_count = play_play.hand_count;
+			play_play.declare_tile_count = (short)play_play.hand_count;
 			for (short i = 0; i < play_play.declare_tile_count; i++)
 			{
 				play_play.declare_tiles[i].index = play_play.hands[i];
@@ -344,7 +344,7 @@ public partial class CServer : MonoBehaviour
 			{
 				SetState(MJ_SERVER_STATE.MJSS_GUK_DECLARED, null);
 			}
-			else if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_ALL_RESPONSE) != 0)
+			else if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_RESPONSE) != 0)
 			{
 				SetState(MJ_SERVER_STATE.MJSS_GUK_DECLARED, null);
 			}
@@ -354,7 +354,7 @@ public partial class CServer : MonoBehaviour
 			play_play.declare = GlobalDefines.MJ_PLAYER_DECLARE.MJPD_PASS;
 			
 			PlayerFlagSet(uid, MJ_PLAYER_FLAG.MJPF_RESPONSE);
-			if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_ALL_RESPONSE) != 0)
+			if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_RESPONSE) != 0)
 			{
 				SetState(MJ_SERVER_STATE.MJSS_GUK_DECLARED, null);
 			}
@@ -502,7 +502,7 @@ public partial class CServer : MonoBehaviour
 		{
 			SetState(MJ_SERVER_STATE.MJSS_GUK_DECLARED, null);
 		}
-		else if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_ALL_RESPONSE) != 0)
+		else if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_RESPONSE) != 0)
 		{
 			SetState(MJ_SERVER_STATE.MJSS_GUK_DECLARED, null);
 		}
@@ -671,7 +671,7 @@ public partial class CServer : MonoBehaviour
 		{
 			SetState(MJ_SERVER_STATE.MJSS_GUK_DECLARED, null);
 		}
-		else if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_ALL_RESPONSE) != 0)
+		else if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_RESPONSE) != 0)
 		{
 			SetState(MJ_SERVER_STATE.MJSS_GUK_DECLARED, null);
 		}
@@ -852,7 +852,7 @@ public partial class CServer : MonoBehaviour
 		{
 			SetState(MJ_SERVER_STATE.MJSS_GUK_DECLARED, null);
 		}
-		else if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_ALL_RESPONSE) != 0)
+		else if ((PlayerFlagGet(0) & (int)MJ_PLAYER_FLAG.MJPF_RESPONSE) != 0)
 		{
 			SetState(MJ_SERVER_STATE.MJSS_GUK_DECLARED, null);
 		}

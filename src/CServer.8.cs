@@ -2,6 +2,10 @@ using UnityEngine;
 using System.Collections;
 
 public partial class CServer : MonoBehaviour {
+	public const int TILE_NUM = 34;				// 벽 한 변의 타일 수 (136 / 4)
+	public const int START_HAND_NUM = 13;
+	public const int MJ_HAND_TILE_MAX = mj_player_s.MJ_HAND_TILE_MAX;
+
 	public enum MJ_SERVER_STATE {
 		MJSS_NONE = 0,
 		MJSS_WAIT_FOR_PLAYERS,
@@ -153,6 +157,7 @@ public partial class CServer : MonoBehaviour {
 	};
 
 	public class mj_player_s {
+		public const int MJ_HAND_TILE_MAX = 14;
 		public uint uid;
 		public string nickName;
 		public uint flag;

@@ -69,7 +69,7 @@ public partial class CServer : MonoBehaviour {
 
         m_game.match_type = match_type;
         m_game.option_rule.set_default_value(m_game.match_type);
-        if (m_game.option_rule.rule[(int)COptionRule.MJ_OPTION_RULE_JP_TYPE.MJOR_GAME_TYPE] == (int)GlobalDefines.MJ_GAME_TYPE.MJGT_QUARTER)
+        if (m_game.option_rule.rule[(int)COptionRule.MJ_OPTION_RULE_JP_TYPE.MJOR_MATCH_PLAY_MODE] == (int)GlobalDefines.MJ_GAME_TYPE.MJGT_QUARTER)
 		{
             m_game.game_type = GlobalDefines.MJ_GAME_TYPE.MJGT_QUARTER;
 		}
@@ -96,7 +96,7 @@ public partial class CServer : MonoBehaviour {
 	/// call can pass through several states recursively, for example GAME_STARTUP through
 	/// JAN_STARTUP, GUK_STARTUP, SETUP, DEAL, DORA, DRAW and DRAWED.
 	/// </summary>
-	public void SetState(MJ_SERVER_STATE state, object packet) {
+	public void SetState(MJ_SERVER_STATE state, object packet = null) {
 		this.m_state = state;
 
 		CUtil.Log("# VIRTUAL SERVER # SERVER STATE " + state);
@@ -519,7 +519,7 @@ public partial class CServer : MonoBehaviour {
         m_game.repeat_guk = false;
 
         m_game.player_winner_count = 0;
-        for (sbyte i = 0; i < CMahjongHandCheck.MAX_WINNER; i++)
+        for (sbyte i = 0; i < m_game.player_winner.Length; i++)
         {
             m_game.player_winner[i].player_index = -1;
             m_game.player_winner[i].fan = 0;

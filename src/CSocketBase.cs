@@ -125,7 +125,7 @@ public class CSocketBase : MonoBehaviour
     {
         m_connectState = ConnectState.GET_SESSION_KEY;
         CPacket.MsgBase packet = new CPacket.MsgBase();
-        packet.h_cmd = CCommand.CommonCommand.SESSION_KEY_REQUEST;
+        packet.h_cmd = (ushort)CCommand.CommonCommand.SESSION_KEY_REQUEST;
         SendPacket(packet, (int)packet.h_psize);
 
         //클라는 서버가 보낸 시퀀스넘을 아니까... 세션키 요청했던 패킷은 리플레이방지와 무관하니까... 뻥튀기
@@ -314,7 +314,7 @@ public class CSocketBase : MonoBehaviour
                 break;
 
             case ConnectState.VERSION_CHECKING:
-                if (packet.h_cmd != CCommand.CommonCommand.CHECK_VERSION)    //버전체크 요청 패킷만 보낼 수 있고 나머지는 버퍼에 쌓아 둠
+                if (packet.h_cmd != (ushort)CCommand.CommonCommand.CHECK_VERSION)    //버전체크 요청 패킷만 보낼 수 있고 나머지는 버퍼에 쌓아 둠
                 {
                     PushSendWaitPacket(packet, must);
                     return true;
@@ -322,7 +322,7 @@ public class CSocketBase : MonoBehaviour
                 break;
 
             case ConnectState.GET_SESSION_KEY:
-                if (packet.h_cmd != CCommand.CommonCommand.SESSION_KEY_REQUEST)
+                if (packet.h_cmd != (ushort)CCommand.CommonCommand.SESSION_KEY_REQUEST)
                 {
                     PushSendWaitPacket(packet, must);
                     return true;
@@ -486,7 +486,7 @@ public class CSocketBase : MonoBehaviour
             if (m_sessionKey == 0)
             {
                 UInt16 cmd = BitConverter.ToUInt16(packet.mBuff, 2);
-                if(cmd == CCommand.CommonCommand.SESSION_KEY_OK)
+                if(cmd == (ushort)CCommand.CommonCommand.SESSION_KEY_OK)
                 {
                     OnSessionkey(packet);
                 }
@@ -552,7 +552,7 @@ public class CSocketBase : MonoBehaviour
     {
         disconnect();
 
-        if (PlugInManager.GetNetworkReachable() == PlugInManager.eNetworkReachablity.NotReachable)
+        if (PlugInManager.GetNetworkReachable() == PlugInManager.eNetworkReachable.eNR_NONE)
         {
             return ConnectResult.OFFLINE;
         }
@@ -589,7 +589,7 @@ public class CSocketBase : MonoBehaviour
     {
         disconnect();
 
-        if (PlugInManager.GetNetworkReachable() == PlugInManager.eNetworkReachablity.NotReachable)
+        if (PlugInManager.GetNetworkReachable() == PlugInManager.eNetworkReachable.eNR_NONE)
         {
             return ConnectResult.OFFLINE;
         }

@@ -200,7 +200,7 @@ public class CSocketGame : CSocketBase
 			NetBuffer netBuffer = this.m_packetListOther[0];
 			this.m_packetListOther.RemoveAt(0);
 			ushort cmd = BitConverter.ToUInt16(netBuffer.mBuff, 2);
-			this.m_msgHandler.OnMessage((int)cmd, netBuffer, false);
+			this.m_msgHandler.OnMessage(cmd, netBuffer, false);
 		}
 		// Sync game packets wait here while CanReceive() is false; order inside the queue is kept
 		// because only the head is removed.
@@ -210,7 +210,7 @@ public class CSocketGame : CSocketBase
 			this.m_syncGamePacketList.RemoveAt(0);
 			CPacket.mj_packet_base_c mj_packet_base_c = new CPacket.mj_packet_base_c();
 			mj_packet_base_c.SetBytes(netBuffer2.mBuff);
-			this.m_msgHandler.OnMessage((int)mj_packet_base_c.game_cmd, netBuffer2, true);
+			this.m_msgHandler.OnMessage(mj_packet_base_c.game_cmd, netBuffer2, true);
 		}
 		if (this.m_asyncGameePacketList.Count > 0 && this.m_msgHandler != null)
 		{
@@ -218,7 +218,7 @@ public class CSocketGame : CSocketBase
 			this.m_asyncGameePacketList.RemoveAt(0);
 			CPacket.mj_packet_base_c mj_packet_base_c = new CPacket.mj_packet_base_c();
 			mj_packet_base_c.SetBytes(netBuffer3.mBuff);
-			this.m_msgHandler.OnMessage((int)mj_packet_base_c.game_cmd, netBuffer3, true);
+			this.m_msgHandler.OnMessage(mj_packet_base_c.game_cmd, netBuffer3, true);
 		}
 	}
 

@@ -51,7 +51,7 @@ public class CSocketMessage : CSocketBase
 			NetBuffer netBuffer = this.m_packetList[0];
 			this.m_packetList.RemoveAt(0);
 			ushort cmd = BitConverter.ToUInt16(netBuffer.mBuff, 2);
-			this.m_msgHandler.OnMessage((int)cmd, netBuffer, false);
+			this.m_msgHandler.OnMessage(cmd, netBuffer, false);
 		}
 	}
 

@@ -26,6 +26,10 @@ public class CSoundManager : MonoBehaviour
         BGM_GAME06,             // Assets/Resources/sfx/bgm/BGM_GAME06
         BGM_GAME07,             // Assets/Resources/sfx/bgm/BGM_GAME07
         BGM_GAME08,             // Assets/Resources/sfx/bgm/BGM_GAME08
+        BGM_GAME09,             // Assets/Resources/sfx/bgm/BGM_GAME09
+        BGM_GAME10,             // Assets/Resources/sfx/bgm/BGM_GAME10
+        BGM_GAME11,             // Assets/Resources/sfx/bgm/BGM_GAME11
+        BGM_GAME12,             // Assets/Resources/sfx/bgm/BGM_GAME12
         BGM_GAMERICH,           // Assets/Resources/sfx/bgm/BGM_GAMERICH
         BGM_MIDRESDEF,          // Assets/Resources/sfx/bgm/BGM_MidResDef
         BGM_MIDRESGEN,          // Assets/Resources/sfx/bgm/BGM_MidResGen
@@ -264,6 +268,10 @@ public class CSoundManager : MonoBehaviour
         "bgm/BGM_GAME06",
         "bgm/BGM_GAME07",
         "bgm/BGM_GAME08",
+        "bgm/BGM_GAME09",
+        "bgm/BGM_GAME10",
+        "bgm/BGM_GAME11",
+        "bgm/BGM_GAME12",
         "bgm/BGM_GAMERICH",
         "bgm/BGM_MidResDef",
         "bgm/BGM_MidResGen",

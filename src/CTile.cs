@@ -1204,6 +1204,44 @@ public partial class CTile : UnityEngine.MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The pond slot of this discard: six to a row, overflow past row 2 extends row 2. The riichi
+    /// tile lies sideways, so it and the later tiles of its row move along by the extra width
+    /// (0.6341, as in the melds).
+    /// </summary>
+    private void get_discarded_position(out Vector3 position, out Vector3 translation, out Vector3 rotation)
+    {
+        int p = m_discard_player_index;
+        int column = m_discard_tile_offset % 6;
+        int row = m_discard_tile_offset / 6;
+        if (row > 2)
+        {
+            column += (row - 2) * 6;
+            row = 2;
+        }
+
+        Vector3 columnDir = m_scpGame.m_discardColumnOffsets[p] / 2f;		// the column step is 2 long
+        translation = m_scpGame.m_discardRowOffsets[p] * row + m_scpGame.m_discardColumnOffsets[p] * column;
+
+        int riichi_index = m_scpGame.get_player((sbyte)p).get_riichi_index();
+        int riichi_row = Math.Min(riichi_index / 6, 2);
+        if (riichi_index >= 0 && riichi_row == row)
+        {
+            if (riichi_index == m_discard_tile_offset)
+            {
+                translation += columnDir * (0.6341f / 2f);
+                translation -= m_scpGame.m_front[p] * (0.6341f / 2f);
+            }
+            else if (riichi_index < m_discard_tile_offset)
+            {
+                translation += columnDir * 0.6341f;
+            }
+        }
+
+        position = m_scpGame.m_discardPositions[p] + translation;
+        rotation = new Vector3(0, p * -90, 0);
+    }
+
     private void get_front_tiles_interval(out int offset_s1, out int offset_e1, out int offset_s2, out int offset_e2)
     {
         offset_s1 = 0;
@@ -1448,11 +1486,11 @@ public partial class CTile : UnityEngine.MonoBehaviour
     private void on_roned(CEffectManager.TYPE ronType, CYaku.MJ_YAKU_GAME_RESULT_TYPE max_yaku_type)
     {
         // The ron sound tiers by result: yakuman and above, then mangan and above, then the rest.
-        if (max_yaku_type >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYGRT_YAKUMAN)
+        if (max_yaku_type >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_YAKUMAN)
         {
             CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_RON03);
         }
-        else if (max_yaku_type >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJYGRT_MANGAN)
+        else if (max_yaku_type >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_MANKAN)
         {
             CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_RON02);
         }
@@ -1720,7 +1758,7 @@ public partial class CTile : UnityEngine.MonoBehaviour
         }
         else if (animEvent.stringParameter == "tsumo")
         {
-            CEffectManager.TYPE eftNo = m_scpGame.IsRinjankaihoo() ? CEffectManager.TYPE.TSUMO_DUST_S : CEffectManager.TYPE.TSUMO_DUST;
+            CEffectManager.TYPE eftNo = m_scpGame.IsRinjankaihoo() ? CEffectManager.TYPE.RINJANKAIHOO : CEffectManager.TYPE.TSUMO_AGARI_TILE;
 
             Quaternion q = Quaternion.AngleAxis(m_scpGame.GetMyIndex() * -90 + 180, Vector3.up);
             Vector3 v = new Vector3(transform.position.x, 0.5f, transform.position.z);

@@ -378,7 +378,7 @@ public class CTutorial : CGame
     /// state machines below wait for the dialogue to finish, and it advances the cut index for the
     /// next lookup.
     /// </summary>
-    public override void on_tuto_load_cut(MJ_TUTORIAL_CONDITION_TYPE condition, sbyte condition_player)
+    public override void on_tuto_load_cut(MJ_TUTORIAL_CONDITION_TYPE condition, sbyte condition_player = -1)
     {
         // Once a chapter is marked ended, only the scene outro may still play. Any later game
         // event is ignored so the finishing chapter does not pick up more cuts.
@@ -506,7 +506,7 @@ public class CTutorial : CGame
         set_visiable_ui(true);
     }
 
-    public override void on_guk_input_end(bool bgm_off, bool sound_off)
+    public override void on_guk_input_end(bool bgm_off, bool sound_off = false)
     {
         set_visiable_ui(false);
         on_update_ui(false);
@@ -2829,6 +2829,8 @@ public class CTutorial : CGame
         MJTT_CON_SCENE_OUTRO,
         MJTT_CON_CHAPTER_OUTRO,
         MJTT_CON_OUTRO,
+        MJTT_CON_INDECLARE_SKIP,
+        MJTT_CON_INDECLARE_PASS,
         MJTT_CON_MAX
     }
 

@@ -34,6 +34,12 @@ public class CUiBase : MonoBehaviour
 			this.mNodes = new CBaseNode();
 	}
 
+	// Broadcast by GUIManager.Awake and by CUiResult/CUiFinalResult to the UI they instantiate.
+	void InitQuadMgr(GUIManager guiMgr)
+	{
+		init(guiMgr, (GUIQuadMgr)GetComponent(typeof(GUIQuadMgr)));
+	}
+
 	public void SetLayer(GUIManager.Layers layer)
 	{
 		if (mGuiQuadMgr != null)

@@ -390,8 +390,8 @@ public class CUiFinalResult : MonoBehaviour {
       for (int i = 0; i < GlobalDefines.user_count; ++i)
       {
         // The per-rank base effects are consecutive enum values starting at
-        // TE_FINAL_RESULT_BASE_1, one per rank slot.
-        C2DEffectManager.Instance.removeEffects((C2DEffectManager.EFFECT)((int)C2DEffectManager.EFFECT.TE_FINAL_RESULT_BASE_1 + i));
+        // TE_FINAL_SCORE_NO01_LOOP, one per rank slot.
+        C2DEffectManager.Instance.removeEffects((C2DEffectManager.EFFECT)((int)C2DEffectManager.EFFECT.TE_FINAL_SCORE_NO01_LOOP + i));
       }
 
       enabled = false;
@@ -1135,7 +1135,7 @@ public class CUiFinalResult : MonoBehaviour {
   private void addPlayer(int rank_idx)
   {
     // 랭킹별 범위 효과
-    C2DEffectManager.EFFECT BaseAni = C2DEffectManager.EFFECT.TE_FINAL_RESULT_BASE_1 + rank_idx;
+    C2DEffectManager.EFFECT BaseAni = C2DEffectManager.EFFECT.TE_FINAL_SCORE_NO01_LOOP + rank_idx;
     C2DEffectManager.Instance.playEffect(BaseAni);
 
     CFinalResultPlayer finalPlayer = resultPlayers[rank_idx];
@@ -1236,21 +1236,21 @@ public class CUiFinalResult : MonoBehaviour {
       case 1:
         v = (
             (player.get_score() <= 0)
-            ? CSoundManager.SFX.EFF_FINALRESBUST
+            ? CSoundManager.SFX.EFF_FINALRESGLOSE
             : CSoundManager.SFX.EFF_FINALRESLOSE
            );
         break;
       case 2:
         v = (
             (player.get_score() <= 0)
-            ? CSoundManager.SFX.EFF_FINALRESBUST
+            ? CSoundManager.SFX.EFF_FINALRESGLOSE
             : CSoundManager.SFX.EFF_FINALRESLOSE
            );
         break;
       case 3:
         v = (
             (player.get_score() <= 0)
-            ? CSoundManager.SFX.EFF_FINALRESBUST
+            ? CSoundManager.SFX.EFF_FINALRESGLOSE
             : CSoundManager.SFX.EFF_FINALRESLOSE
            );
         break;

@@ -729,7 +729,7 @@ public class CUiResult : MonoBehaviour {
 
 		AddUiBg (476, 137, 3);
 
-		C2DEffectManager.EFFECT effect = (C2DEffectManager.EFFECT)((int)C2DEffectManager.EFFECT.TE_GUKRESULT_GRADE_00 + resultInfo.yaku_effect);
+		C2DEffectManager.EFFECT effect = (C2DEffectManager.EFFECT)((int)C2DEffectManager.EFFECT.TE_RESULT_AGARI_REMAIN + resultInfo.yaku_effect);
 		C2DEffectManager.Instance.playEffect( effect, Vector3.zero, new Vector3(0.8f, 0.8f, 0.8f) );
 
 		CUtil.Log( " CUiResult::OnGUI => DrawBg yakuTex Start yaku : " + (CYaku.MJ_YAKU_GAME_RESULT_TYPE)(resultInfo.yaku_effect + 1));

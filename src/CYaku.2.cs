@@ -36,7 +36,7 @@ public partial class CYaku
 				tenpai_param.check = check;
 				// The remaining tile count is passed on only for a real check; any other check
 				// mode scores as if zero tiles were left.
-				tenpai_param.remain_tiles = ( check == MJ_YAKU_CHECK.MJHC_CHECK_REAL ) ? m_info_game.remain_tiles : 0;
+				tenpai_param.remain_tiles = ( check == MJ_YAKU_CHECK.MJY_CHECK_DRAWED ) ? m_info_game.remain_tiles : 0;
 				tenpai_param.passed_ron = m_info_anal.passed_ron;
 				tenpai_param.draw_tile = draw_tile;
 

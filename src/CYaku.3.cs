@@ -14,7 +14,7 @@ public partial class CYaku{
 			// when no pattern applies.
 			m_yaku_cont.Clear();	// 初期化
 
-			if(CYaku.MJ_YAKU_COMPOISITION_TYPE.MJY_COMPOSITION_INVALID == m_composition){
+			if(CYaku.MJ_YAKU_COMPOISITION_TYPE.MJY_COMPOSITION_NONE == m_composition){
 				return;
 			}
 
@@ -35,7 +35,7 @@ public partial class CYaku{
 		
 			//!立直
 			//!ダブル立直
-			if(CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_INVALID != info_anal.riichi){
+			if(CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NONE != info_anal.riichi){
 				switch(info_anal.riichi){
 				case CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NORMAL:
 					m_yaku_cont.Add(CYaku.MJ_YAKU_TYPE.MJYT_JP_RIICHI);		// 立直
@@ -48,7 +48,7 @@ public partial class CYaku{
 			}
 
 			//!一発
-		    if(info_anal.ippatsu && CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_INVALID != info_anal.riichi){
+		    if(info_anal.ippatsu && CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_NONE != info_anal.riichi){
 				m_yaku_cont.Add(CYaku.MJ_YAKU_TYPE.MJYT_JP_IPPATSU);	// 一発
 		    }
 

@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 
-using CYakuDefinition;
 
 public partial class CYaku {
 	#region CYaku.mj_yaku_jp_c
@@ -493,10 +492,10 @@ public partial class CYaku {
 					}
 				}
 				break;
-			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_TSUMO:
-			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_RON:
-			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_KAN_OPEN:
-			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_KAN_OPEN_LATE:
+			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_DRAWED:
+			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_DISCARDED:
+			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_KAN_DRAWED:
+			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_KAN_LATE:
 			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_KAN_CLOSE:
 				foreach (CYaku.mj_yaku_sub_jp_c yks in m_info_yaku.yaku_sub_cont) {
 					yks.build_melds_opened();
@@ -519,7 +518,7 @@ public partial class CYaku {
 						// On equal fan at sanbaiman or above, the point total is capped, so the
 						// reading with more fan entries is preferred. Below that, the higher point
 						// total wins. On a full tie, the later reading replaces the earlier one.
-						if(CYakuUtilities.calc_game_result_type(gr.fan_sum, gr.point.total_ceiling_point) >= GlobalDefines.MJ_GAME_RESULT.MJGR_SANBAIMAN) {
+						if(CYakuUtilities.calc_game_result_type(gr.fan_sum, gr.point.total_ceiling_point) >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_BAIMAN_X3) {
 							if(gr.fan_cont.Count < m_result.get_game_result().fan_cont.Count) {
 								continue;
 							}
@@ -540,7 +539,7 @@ public partial class CYaku {
 					m_info_anal.ready |= yks.m_ready;
 				}
 				break;
-			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_NORMAL:
+			case CYaku.MJ_YAKU_CHECK.MJY_CHECK_NONE:
 			default:
 				foreach (CYaku.mj_yaku_sub_jp_c yks in m_info_yaku.yaku_sub_cont) {
 					yks.build_melds_opened();
@@ -561,7 +560,7 @@ public partial class CYaku {
 					}else if (result_s.fan_sum < m_result.get_game_result().fan_sum){
 						continue;
 					}else if (result_s.fan_sum == m_result.get_game_result().fan_sum) {
-						if(CYakuUtilities.calc_game_result_type(result_s.fan_sum, result_s.point.total_ceiling_point) >= GlobalDefines.MJ_GAME_RESULT.MJGR_SANBAIMAN) {
+						if(CYakuUtilities.calc_game_result_type(result_s.fan_sum, result_s.point.total_ceiling_point) >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_BAIMAN_X3) {
 							if(result_s.fan_cont.Count < m_result.get_game_result().fan_cont.Count) {
 								continue;
 							}

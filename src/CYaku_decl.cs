@@ -11,7 +11,7 @@ public partial class CYaku {
 		// 行動宣言用構築
 		// -------------------------------------------
 		private void build_declaration() {
-			// Every declaration list is emptied first, so a check of MJY_CHECK_NULL or an
+			// Every declaration list is emptied first, so a check of MJY_CHECK_NONE or an
 			// unhandled check value leaves no calls offered from an earlier turn.
 			m_info_declare.chi_cont.Clear();
 			m_info_declare.pon_cont.Clear();
@@ -20,7 +20,7 @@ public partial class CYaku {
 			m_info_declare.thumo_cont.Clear();
 			m_info_declare.ron_cont.Clear();
 
-			if (m_info_game.check == MJ_YAKU_CHECK.MJY_CHECK_NULL) {
+			if (m_info_game.check == MJ_YAKU_CHECK.MJY_CHECK_NONE) {
 				return;
 			}
 

@@ -57,7 +57,7 @@ public partial class CYaku
                                     // honours, that kind's bit is flipped in the flag. Its
                                     // candidate waits then follow the hand left after the discard.
                                     CUtil.CMJTileKindCounter.KIND tempKind = tileKind.kindFlag;
-                                    GlobalDefines.MJ_TILE_ATTR kind = (GlobalDefines.MJ_TILE_ATTR)(GlobalDefines.MJGetTileAttr(old_tile) & GlobalDefines.MJ_TILE_ATTR.MJTA_KIND);
+                                    GlobalDefines.MJ_TILE_ATTR kind = (GlobalDefines.MJ_TILE_ATTR)(GlobalDefines.MJGetTileAttr(old_tile) & (ushort)GlobalDefines.MJ_TILE_ATTR.MJTA_KIND);
                                     if (kind == GlobalDefines.MJ_TILE_ATTR.MJTA_CRKS)
                                     {
                                         if (tileKind.crks_num == 1)

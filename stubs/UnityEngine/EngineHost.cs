@@ -1,0 +1,401 @@
+// Stand-in for the Unity engine: the part of the engine that the host drives (not a Unity API).
+// Scenes and prefabs are built by the host's builders, one Frame() is one step of the player loop, the
+// host feeds mouse and key events, and every draw call of the last frame is listed in LastFrame.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class EngineHost
+	{
+		public struct DrawItem
+		{
+			public string Texture;
+			public string Text;
+			public Rect Rect;
+		}
+
+		class Pending
+		{
+			public Object obj;
+			public float when;
+		}
+
+		public static string ResourcesFolder;
+		static string s_prefsFolder;
+		public static RuntimePlatform Platform = RuntimePlatform.WindowsPlayer;
+		public static List<DrawItem> LastFrame = new List<DrawItem>();
+
+		static List<GameObject> s_scene = new List<GameObject>();
+		static List<Pending> s_destroy = new List<Pending>();
+		static Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
+		internal static Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
+		static List<Event> s_events = new List<Event>();
+		static string s_level;
+		static AsyncOperation s_levelOp;
+		static Dictionary<MonoBehaviour, int> s_guiDepth = new Dictionary<MonoBehaviour, int>();
+
+		// folder of the PlayerPrefs file: a fresh temporary folder unless the host names one
+		public static string PrefsFolder
+		{
+			get
+			{
+				if (s_prefsFolder == null)
+					s_prefsFolder = Path.Combine(Path.GetTempPath(), "engine-prefs-" + Guid.NewGuid().ToString("N"));
+				return s_prefsFolder;
+			}
+			set { s_prefsFolder = value; }
+		}
+
+		public static void RegisterScene(string name, Action build)
+		{
+			s_scenes[name] = build;
+		}
+
+		// a GameObject outside the scene: no lifecycle, not found by Find; Instantiate copies it into the scene
+		public static GameObject CreatePrefab(string name)
+		{
+			GameObject.s_creatingPrefab = true;
+			try
+			{
+				return new GameObject(name);
+			}
+			finally
+			{
+				GameObject.s_creatingPrefab = false;
+			}
+		}
+
+		public static void RegisterPrefab(string resourcesPath, GameObject prefab)
+		{
+			s_prefabs[resourcesPath] = prefab;
+		}
+
+		// gives an Animation component a clip (a shared asset: pass the same clip to every object that plays it)
+		public static AnimationClip CreateClip(string name, float length)
+		{
+			AnimationClip clip = new AnimationClip();
+			clip.name = name;
+			clip.m_length = length;
+			return clip;
+		}
+
+		public static void AddClip(Animation animation, AnimationClip clip)
+		{
+			animation.AddClipState(clip, clip.name);
+		}
+
+		public static void SetScreen(int width, int height)
+		{
+			Screen.s_width = width;
+			Screen.s_height = height;
+		}
+
+		public static void MouseDown(float x, float y)
+		{
+			AddEvent(EventType.MouseDown, x, y, null, null);
+		}
+
+		public static void MouseUp(float x, float y)
+		{
+			AddEvent(EventType.MouseUp, x, y, null, null);
+		}
+
+		public static void TypeText(string text)
+		{
+			AddEvent(EventType.KeyDown, Input.s_mouseGui.x, Input.s_mouseGui.y, text, null);
+		}
+
+		public static void Key(string keyName)
+		{
+			AddEvent(EventType.KeyDown, Input.s_mouseGui.x, Input.s_mouseGui.y, null, keyName);
+		}
+
+		static void AddEvent(EventType type, float x, float y, string text, string keyName)
+		{
+			Event e = new Event();
+			e.m_type = type;
+			e.m_mousePosition = new Vector2(x, y);
+			e.m_text = text;
+			e.m_keyName = keyName;
+			s_events.Add(e);
+		}
+
+		public static void RecordDraw(string texture, string text, Rect screenRect)
+		{
+			DrawItem item = new DrawItem();
+			item.Texture = texture;
+			item.Text = text;
+			item.Rect = screenRect;
+			LastFrame.Add(item);
+		}
+
+		// OnApplicationQuit to every script, then the prefs are written
+		public static void Quit()
+		{
+			foreach (MonoBehaviour b in Behaviours())
+				b.CallMessage("OnApplicationQuit");
+			PlayerPrefs.Save();
+		}
+
+		internal static void AddToScene(GameObject go)
+		{
+			s_scene.Add(go);
+		}
+
+		internal static void RemoveFromScene(GameObject go)
+		{
+			s_scene.Remove(go);
+		}
+
+		internal static GameObject[] SceneObjects()
+		{
+			return s_scene.ToArray();
+		}
+
+		internal static void ScheduleDestroy(Object obj, float when)
+		{
+			Pending p = new Pending();
+			p.obj = obj;
+			p.when = when;
+			s_destroy.Add(p);
+		}
+
+		internal static void RequestLevel(string name, AsyncOperation op = null)
+		{
+			if (!s_scenes.ContainsKey(name))
+			{
+				Debug.Log("Level '" + name + "' couldn't be loaded: no builder registered");
+				return;
+			}
+			s_level = name;
+			s_levelOp = op;
+		}
+
+		static List<MonoBehaviour> Behaviours()
+		{
+			List<MonoBehaviour> list = new List<MonoBehaviour>();
+			foreach (GameObject go in SceneObjects())
+			{
+				if (go.m_destroyed || !go.activeInHierarchy)
+					continue;
+				foreach (Component c in go.m_components.ToArray())
+				{
+					MonoBehaviour b = c as MonoBehaviour;
+					if ((object)b != null && !b.m_destroyed && b.m_awoken)
+						list.Add(b);
+				}
+			}
+			return list;
+		}
+
+		static bool Runs(MonoBehaviour b)
+		{
+			return !b.m_destroyed && b.m_enabled && b.m_gameObject.inScene && b.m_gameObject.activeInHierarchy;
+		}
+
+		// one step of the player loop
+		public static void Frame()
+		{
+			Time.s_frameCount++;
+			if (Time.s_frameCount > 1)
+				Time.s_time += Time.deltaTime;
+
+			Event[] events = s_events.ToArray();
+			s_events.Clear();
+			Input.s_buttonDown = Input.s_buttonUp = Input.s_anyKey = false;
+			foreach (Event e in events)
+			{
+				Input.s_mouseGui = e.m_mousePosition;
+				if (e.m_type == EventType.MouseDown)
+				{
+					Input.s_buttonDown = true;
+					Input.s_button = true;
+				}
+				else if (e.m_type == EventType.MouseUp)
+				{
+					Input.s_buttonUp = true;
+					Input.s_button = false;
+				}
+				else
+					Input.s_anyKey = true;
+			}
+
+			foreach (MonoBehaviour b in Behaviours())
+			{
+				if (!b.m_started && Runs(b))
+				{
+					b.m_started = true;
+					b.CallMessage("Start");
+				}
+			}
+			foreach (MonoBehaviour b in Behaviours())
+				if (b.m_started && Runs(b))
+					b.CallMessage("Update");
+			StepCoroutines();
+			foreach (GameObject go in SceneObjects())
+			{
+				if (go.m_destroyed || !go.activeInHierarchy)
+					continue;
+				Animation a = (Animation)go.GetComponent(typeof(Animation));
+				if ((object)a != null && a.m_enabled)
+					a.Advance(Time.deltaTime);
+			}
+			foreach (MonoBehaviour b in Behaviours())
+				if (b.m_started && Runs(b))
+					b.CallMessage("LateUpdate");
+
+			// as in Unity, a Layout event comes before each input event and before the Repaint
+			List<Event> guiEvents = new List<Event>();
+			foreach (Event e in events)
+			{
+				guiEvents.Add(NewEvent(EventType.Layout, e.m_mousePosition));
+				guiEvents.Add(e);
+			}
+			guiEvents.Add(NewEvent(EventType.Layout, Input.s_mouseGui));
+			guiEvents.Add(NewEvent(EventType.Repaint, Input.s_mouseGui));
+			foreach (Event e in guiEvents)
+			{
+				if (e.m_type == EventType.Repaint)
+					LastFrame = new List<DrawItem>();
+				RunOnGUI(e);
+			}
+
+			EndOfFrame();
+		}
+
+		// input goes to the top script first (lowest GUI.depth), drawing starts at the bottom
+		static void RunOnGUI(Event e)
+		{
+			List<MonoBehaviour> list = new List<MonoBehaviour>();
+			foreach (MonoBehaviour b in Behaviours())
+				if (b.m_started && Runs(b) && Messages.Find(b.GetType(), "OnGUI") != null)
+					list.Add(b);
+			List<MonoBehaviour> ordered = new List<MonoBehaviour>(list);
+			ordered.Sort((p, q) =>
+			{
+				int c = Depth(p).CompareTo(Depth(q));
+				return c != 0 ? c : list.IndexOf(p).CompareTo(list.IndexOf(q));
+			});
+			if (e.m_type == EventType.Repaint)
+				ordered.Reverse();
+			GUI.BeginEvent(e);
+			foreach (MonoBehaviour b in ordered)
+			{
+				if (!Runs(b))
+					continue;
+				Event.s_current = e;
+				GUI.BeginOnGUI(b);
+				GUI.s_depth = Depth(b);
+				b.CallMessage("OnGUI");
+				s_guiDepth[b] = GUI.s_depth;
+			}
+			GUI.EndEvent(e);
+		}
+
+		static Event NewEvent(EventType type, Vector2 mouse)
+		{
+			Event e = new Event();
+			e.m_type = type;
+			e.m_mousePosition = mouse;
+			return e;
+		}
+
+		static int Depth(MonoBehaviour b)
+		{
+			int d;
+			return s_guiDepth.TryGetValue(b, out d) ? d : 0;
+		}
+
+		static void StepCoroutines()
+		{
+			foreach (GameObject go in SceneObjects())
+			{
+				foreach (Component c in go.m_components.ToArray())
+				{
+					MonoBehaviour b = c as MonoBehaviour;
+					if ((object)b == null)
+						continue;
+					foreach (Coroutine co in b.m_coroutines.ToArray())
+					{
+						if (b.m_destroyed || !go.activeInHierarchy)
+							Coroutines.Stop(co);
+						else if (Coroutines.Ready(co))
+							Coroutines.Step(co);
+					}
+				}
+			}
+		}
+
+		static void EndOfFrame()
+		{
+			foreach (Pending p in s_destroy.ToArray())
+			{
+				if (p.when <= Time.time + Coroutines.Epsilon)
+				{
+					s_destroy.Remove(p);
+					DestroyNow(p.obj);
+				}
+			}
+			if (s_level != null)
+			{
+				string level = s_level;
+				AsyncOperation op = s_levelOp;
+				s_level = null;
+				s_levelOp = null;
+				foreach (GameObject go in SceneObjects())
+					if ((object)go.m_transform.m_parent == null && !go.m_keepOnLoad)
+						DestroyNow(go);
+				s_scenes[level]();
+				if (op != null)
+					op.m_done = true;
+			}
+		}
+
+		static void DestroyNow(Object obj)
+		{
+			if (obj.m_destroyed)
+				return;
+			GameObject go = obj as GameObject;
+			Component c = obj as Component;
+			if ((object)go != null)
+			{
+				if ((object)go.m_transform.m_parent != null)
+					go.m_transform.m_parent.m_children.Remove(go.m_transform);
+				DestroyTree(go);
+			}
+			else if ((object)c != null)
+			{
+				if (c is Transform)
+					return;
+				c.m_gameObject.m_components.Remove(c);
+				DestroyComponent(c);
+			}
+			else
+				obj.m_destroyed = true;
+		}
+
+		static void DestroyTree(GameObject go)
+		{
+			foreach (Transform child in go.m_transform.m_children.ToArray())
+				DestroyTree(child.m_gameObject);
+			foreach (Component c in go.m_components)
+				DestroyComponent(c);
+			go.m_destroyed = true;
+			s_scene.Remove(go);
+		}
+
+		static void DestroyComponent(Component c)
+		{
+			c.m_destroyed = true;
+			MonoBehaviour b = c as MonoBehaviour;
+			if ((object)b != null)
+			{
+				foreach (Coroutine co in b.m_coroutines.ToArray())
+					Coroutines.Stop(co);
+				s_guiDepth.Remove(b);
+			}
+		}
+	}
+}
