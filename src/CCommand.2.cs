@@ -2,27 +2,9 @@
 // "이 클라이언트의 값" 이라고 적은 것은 서버 정의에 대응하는 명령이 없어 이 클라이언트가 정한 번호다 (각 대역의 MAX 뒤, 다른 명령과 겹치지 않음).
 public partial class CCommand
 {
-	public static class GameMsgCommand
-	{
-		public const ushort HEART_BEAT = (ushort)CommonCommand.HEART_BEAT;
-	}
-
-	public static class MessageCommand
-	{
-		public const ushort PING = (ushort)CommonCommand.HEART_BEAT;
-	}
-
 	public static class MSG
 	{
-		public const ushort LOBBY_CMD_SYSTEM_MESSAGE = (ushort)CommonCommand.SYSTEM_MESSAGE;
 		public const ushort LOBBY_CMD_SERVER_INFO = (ushort)CommonCommand.SERVER_STATUS_INFO;
-		public const ushort MSG_GET_PHOTO_INFO_OK = (ushort)MessageServerCommand.MSG_GET_USER_PHOTO_INFO_OK;
-		public const ushort MSG_GET_DEFAULT_PHOTO_INFO_OK = (ushort)MessageServerCommand.MSG_GET_USER_DEFAULT_PHOTO_INFO_OK;
-		public const ushort EXIT_CHANNEL_OK = (ushort)GameServerCommand.GS_EXIT_CHANNEL_OK;
-		public const ushort EXIT_CHANNEL_FAIL = (ushort)GameServerCommand.GS_EXIT_CHANNEL_FAIL;
-		public const ushort EXIT_ROOM_OK = (ushort)GameServerCommand.GS_EXIT_ROOM_OK;
-		public const ushort EXIT_ROOM_FAIL = (ushort)GameServerCommand.GS_EXIT_ROOM_FAIL;
-		public const ushort GAME_DLL_FAIL = (ushort)GameServerCommand.GS_GAME_DLL_FAIL;
 		public const ushort LOBBY_CMD_MATCH_FAIL_ACK = (ushort)GameServerCommand.GS_MATCH_FAIL_NOTIFY;
 		public const ushort LOBBY_CMD_RECON_NFY = (ushort)GameServerCommand.GS_REMATCH_GAME_INFO_NOTIFY;
 		public const ushort LOBBY_CMD_NOTIFY_BATCH_TIME = 3188;		// 이 클라이언트의 값

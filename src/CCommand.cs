@@ -229,9 +229,6 @@ public partial class CCommand
         SESSION_KEY_REQUEST = 105,
         SESSION_KEY_OK = 106,
 
-        // 버전 체크 요청 (메시지 서버 명령)
-        CHECK_VERSION = (int)MessageServerCommand.MSG_VERSION_CHECK_REQUEST,
-
         // 서버 메시지를 사용해 클라이언트에 메시지 알리기...
         SYSTEM_MESSAGE = 107,
         SYSTEM_MESSAGE_FAIL = 108,

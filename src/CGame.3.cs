@@ -763,7 +763,7 @@ public partial class CGame : CMsgHandler
         switch (cmd)
         {
             // 서버 알림 메시지 처리 
-            case (ushort)CCommand.MSG.LOBBY_CMD_SYSTEM_MESSAGE:
+            case (ushort)CCommand.CommonCommand.SYSTEM_MESSAGE:
                 {
                     CPacket.SystemMessagePacket packet = new CPacket.SystemMessagePacket();
                     packet.SetBytes(msg.mBuff);
@@ -775,7 +775,7 @@ public partial class CGame : CMsgHandler
                 }
                 break;
             // 게임 메시지 실패
-            case (ushort)CCommand.MSG.GAME_DLL_FAIL:
+            case (ushort)CCommand.GameServerCommand.GS_GAME_DLL_FAIL:
                 {
                     CPacket.ResultFail packet = new CPacket.ResultFail();
                     packet.SetBytes(msg.mBuff);
@@ -784,7 +784,7 @@ public partial class CGame : CMsgHandler
                     CUtil.LogWarning(strLog);
                 }
                 break;
-            case (ushort)CCommand.MSG.EXIT_ROOM_OK:
+            case (ushort)CCommand.GameServerCommand.GS_EXIT_ROOM_OK:
                 {
                     CPacket.GsExitRoomOk packet = new CPacket.GsExitRoomOk();
                     packet.SetBytes(msg.mBuff);
@@ -793,7 +793,7 @@ public partial class CGame : CMsgHandler
                     m_scpGlobal.m_scpSocketGame.on_room_leaving_ok(packet.exitReason);
                 }
                 break;
-            case (ushort)CCommand.MSG.EXIT_ROOM_FAIL:
+            case (ushort)CCommand.GameServerCommand.GS_EXIT_ROOM_FAIL:
                 {
                     CPacket.ResultFail packet = new CPacket.ResultFail();
                     packet.SetBytes(msg.mBuff);
@@ -802,13 +802,13 @@ public partial class CGame : CMsgHandler
                     CUtil.LogWarning(strLog);
                 }
                 break;
-            case (ushort)CCommand.MSG.EXIT_CHANNEL_OK:
+            case (ushort)CCommand.GameServerCommand.GS_EXIT_CHANNEL_OK:
                 {
                     m_scpGlobal.m_scpSocketGame.set_state(CSocketGame.SG_STATE.SGS_LOGGED_IN);
                     m_scpGlobal.m_scpSocketGame.on_channel_leaving_ok();
                 }
                 break;
-            case (ushort)CCommand.MSG.EXIT_CHANNEL_FAIL:
+            case (ushort)CCommand.GameServerCommand.GS_EXIT_CHANNEL_FAIL:
                 {
                     CPacket.ResultFail packet = new CPacket.ResultFail();
                     packet.SetBytes(msg.mBuff);
@@ -839,7 +839,7 @@ public partial class CGame : CMsgHandler
                     ShowDialog(true, CDialog.eDLG_ID.eDID_SOCKET_DISCONNECT, CStringTable.GetString("ST_LOGIN_FAIL_RESTRICT"));
                 }
                 break;
-            case (ushort)CCommand.MSG.MSG_GET_DEFAULT_PHOTO_INFO_OK:
+            case (ushort)CCommand.MessageServerCommand.MSG_GET_USER_DEFAULT_PHOTO_INFO_OK:
                 {
                     CPacket.MSGGetDefaultPhotoInfoOk receiveData = new CPacket.MSGGetDefaultPhotoInfoOk();
                     receiveData.SetBytes(msg.mBuff);
@@ -867,7 +867,7 @@ public partial class CGame : CMsgHandler
                     this.m_scpHud.GetUiUserInfo().set_avata_image(receiveData.resultUid, player_index_in_bound((SByte)(cpl.get_player_index() - m_player_mine)));
                 }
                 break;
-            case (ushort)CCommand.MSG.MSG_GET_PHOTO_INFO_OK:
+            case (ushort)CCommand.MessageServerCommand.MSG_GET_USER_PHOTO_INFO_OK:
                 {
                     CPacket.MSGGetPhotoInfoOk receiveData = new CPacket.MSGGetPhotoInfoOk();
                     receiveData.SetBytes(msg.mBuff);

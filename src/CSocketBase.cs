@@ -314,7 +314,7 @@ public class CSocketBase : MonoBehaviour
                 break;
 
             case ConnectState.VERSION_CHECKING:
-                if (packet.h_cmd != (ushort)CCommand.CommonCommand.CHECK_VERSION)    //버전체크 요청 패킷만 보낼 수 있고 나머지는 버퍼에 쌓아 둠
+                if (packet.h_cmd != (ushort)CCommand.MessageServerCommand.MSG_VERSION_CHECK_REQUEST)    //버전체크 요청 패킷만 보낼 수 있고 나머지는 버퍼에 쌓아 둠
                 {
                     PushSendWaitPacket(packet, must);
                     return true;
@@ -347,8 +347,8 @@ public class CSocketBase : MonoBehaviour
             return false;
         }
 
-        if (packet.h_cmd != CCommand.MessageCommand.PING 
-            && packet.h_cmd != CCommand.GameMsgCommand.HEART_BEAT)
+        if (packet.h_cmd != (ushort)CCommand.MessageServerCommand.MSG_PING_TEST 
+            && packet.h_cmd != (ushort)CCommand.CommonCommand.HEART_BEAT)
         { 
                 CUtil.Log("# " + NAME + " # C -> S : " + CCommand.CMD_to_String(packet.h_cmd), CUtil.eLogType.eLT_NORMAL, true);
         }
@@ -366,7 +366,7 @@ public class CSocketBase : MonoBehaviour
                 m_heartBeatTimer -= 15.0f;
 
                 CPacket.MsgBase packet = new CPacket.MsgBase();
-                packet.h_cmd = CCommand.GameMsgCommand.HEART_BEAT;
+                packet.h_cmd = (ushort)CCommand.CommonCommand.HEART_BEAT;
 
                 return SendPacket(packet, (int)packet.h_psize);
             }
