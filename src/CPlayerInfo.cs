@@ -5,9 +5,9 @@
 /// </summary>
 public class CPlayerInfo
 {
-	public const int RECORD_NUM = 3;			// 0 quarter, 1 half, 2 east only
-	public const int RANK_COUNT_ROWS = 4;
-	public const int LATEST_RANK_NUM = 10;
+	private const int RECORD_NUM = 3;			// 0 quarter, 1 half, 2 east only
+	private const int RANK_COUNT_ROWS = 4;
+	private const int LATEST_RANK_NUM = 10;
 
 	public class BaseScoreChannel
 	{

@@ -237,6 +237,11 @@ namespace UnityEngine
 
 		Coroutine StartCoroutine(IEnumerator routine, string methodName)
 		{
+			if (!gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+				return null;
+			}
 			Coroutine co = new Coroutine();
 			co.m_routine = routine;
 			co.m_methodName = methodName;

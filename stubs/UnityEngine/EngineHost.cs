@@ -222,12 +222,19 @@ namespace UnityEngine
 					Input.s_anyKey = true;
 			}
 
-			foreach (MonoBehaviour b in Behaviours())
+			// Start of the scripts that have not had it; a script that a Start creates has its own in the same pass
+			bool started = true;
+			while (started)
 			{
-				if (!b.m_started && Runs(b))
+				started = false;
+				foreach (MonoBehaviour b in Behaviours())
 				{
-					b.m_started = true;
-					b.CallMessage("Start");
+					if (!b.m_started && Runs(b))
+					{
+						b.m_started = true;
+						started = true;
+						b.CallMessage("Start");
+					}
 				}
 			}
 			foreach (MonoBehaviour b in Behaviours())

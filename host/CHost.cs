@@ -1,0 +1,98 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: names the resource and PlayerPrefs folders, registers the scenes and prefabs, loads
+/// "lobby" and runs the frame loop on the commands read from standard input, one a line.
+/// Arguments: [--prefs FOLDER] (default: a fresh temporary folder).
+/// </summary>
+public static class CHost
+{
+	public static int Main(string[] args)
+	{
+		string prefs = (args.Length >= 2 && args[0] == "--prefs") ? args[1] : Path.Combine(Path.GetTempPath(), "mj-prefs-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(prefs);
+		EngineHost.ResourcesFolder = FindResources();
+		EngineHost.PrefsFolder = prefs;
+		EngineHost.SetScreen(960, 640);
+		CHostScenes.Register();
+
+		Application.LoadLevel("lobby");
+		EngineHost.Frame();
+
+		string line;
+		while ((line = Console.In.ReadLine()) != null)
+		{
+			string[] words = line.Trim().Split(' ', 2);
+			string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+			switch (words[0])
+			{
+				case "":
+					break;
+				case "click":
+					string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					float x = float.Parse(xy[0], CultureInfo.InvariantCulture);
+					float y = float.Parse(xy[1], CultureInfo.InvariantCulture);
+					EngineHost.MouseDown(x, y);
+					EngineHost.Frame();
+					EngineHost.MouseUp(x, y);
+					EngineHost.Frame();
+					break;
+				case "type":
+					EngineHost.TypeText(arg);
+					EngineHost.Frame();
+					break;
+				case "key":
+					EngineHost.Key(arg);
+					EngineHost.Frame();
+					break;
+				case "wait":
+					int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
+					Frames((int)Math.Ceiling(double.Parse(arg, CultureInfo.InvariantCulture) * rate));
+					break;
+				case "frames":
+					Frames(int.Parse(arg, CultureInfo.InvariantCulture));
+					break;
+				case "screen":
+					foreach (EngineHost.DrawItem item in EngineHost.LastFrame)
+					{
+						string what = item.Texture != null ? "texture " + item.Texture : "text \"" + (item.Text ?? string.Empty).Replace("\n", "\\n") + "\"";
+						Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4}", what, item.Rect.x, item.Rect.y, item.Rect.width, item.Rect.height));
+					}
+					Console.Out.WriteLine("end");
+					Console.Out.Flush();
+					break;
+				case "quit":
+					EngineHost.Quit();
+					return 0;
+				default:
+					Console.Out.WriteLine("unknown command: " + line);
+					break;
+			}
+		}
+		return 0;
+	}
+
+	static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+			EngineHost.Frame();
+	}
+
+	// src/Resources, looked up from the working folder and from the program's folder upwards.
+	static string FindResources()
+	{
+		foreach (string start in new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+			{
+				string path = Path.Combine(dir.FullName, "src", "Resources");
+				if (Directory.Exists(path))
+					return path;
+			}
+		}
+		throw new DirectoryNotFoundException("src/Resources");
+	}
+}
