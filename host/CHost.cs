@@ -72,6 +72,7 @@ public static class CHost
 					break;
 			}
 		}
+		EngineHost.Quit();
 		return 0;
 	}
 
