@@ -566,7 +566,7 @@ public class CAI_Director
                 // process pon tile
                 var pon_cont = new ArrayList();
 
-                var bPon = decidePon(pon_cont);
+                var bPon = decidePon(ref pon_cont);
                 if (bPon)
                 {
                     declarePon(pon_cont);
@@ -663,7 +663,7 @@ public class CAI_Director
         return bDecide;
     }
 
-    private bool decidePon(ArrayList pon_cont)
+    private bool decidePon(ref ArrayList pon_cont)
     {
         if (m_meldProhibit || m_noAI)
         {

@@ -373,14 +373,6 @@ public partial class CPacket
 			SetSize();
 		}
 
-		public void SetBody(byte[] data, int size)
-		{
-			body = new byte[size];
-			System.Buffer.BlockCopy(data, 0, body, 0, size);
-			bodySize = (ushort)size;
-			SetSize();
-		}
-
 		public override void SetBytes(byte[] buf)
 		{
 			h_psize = BitConverter.ToUInt16(buf, 0);

@@ -889,11 +889,6 @@ public partial class CPacket
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]
 	public class pk_sound_c : mj_packet_base_c
 	{
-
-		public pk_sound_c()
-		{
-			game_cmd = (ushort)MJ_COMMAND.MJCMD_SOUND;
-		}
 	}
 
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]

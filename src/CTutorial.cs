@@ -378,7 +378,7 @@ public class CTutorial : CGame
     /// state machines below wait for the dialogue to finish, and it advances the cut index for the
     /// next lookup.
     /// </summary>
-    public override void on_tuto_load_cut(MJ_TUTORIAL_CONDITION_TYPE condition, sbyte condition_player = -1)
+    public override void on_tuto_load_cut(MJ_TUTORIAL_CONDITION_TYPE condition, sbyte condition_player)
     {
         // Once a chapter is marked ended, only the scene outro may still play. Any later game
         // event is ignored so the finishing chapter does not pick up more cuts.
@@ -506,7 +506,7 @@ public class CTutorial : CGame
         set_visiable_ui(true);
     }
 
-    public override void on_guk_input_end(bool bgm_off, bool sound_off = false)
+    public override void on_guk_input_end(bool bgm_off, bool sound_off)
     {
         set_visiable_ui(false);
         on_update_ui(false);

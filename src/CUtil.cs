@@ -285,10 +285,7 @@ public class CUtil
 	// The address as it lies in memory in network order, read as a little-endian uint.
 	public static uint IPAddressToLong(string addr)
 	{
-		IPAddress ip;
-		if (!IPAddress.TryParse(addr, out ip))
-			return 0;
-		return BitConverter.ToUInt32(ip.GetAddressBytes(), 0);
+		return BitConverter.ToUInt32(IPAddress.Parse(addr).GetAddressBytes(), 0);
 	}
 
 	public static string LongToIPAddress(uint addr)
@@ -386,9 +383,8 @@ public class CUtil
 	// RON1/2/3 by the number of winners; the _STRONG variant from a mangan up.
 	public static CEffectManager.TYPE GetRonType(int ronPlayerCount, CYaku.MJ_YAKU_GAME_RESULT_TYPE result)
 	{
-		int n = Mathf.Clamp(ronPlayerCount, 1, 3) - 1;
 		int strong = (result >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_MANKAN) ? 1 : 0;
-		return (CEffectManager.TYPE)((int)CEffectManager.TYPE.RON1 + n * 2 + strong);
+		return (CEffectManager.TYPE)((int)CEffectManager.TYPE.RON1 + (ronPlayerCount - 1) * 2 + strong);
 	}
 
 	public static string TilesString(List<GlobalDefines.MJ_TILE_TYPE> tiles)

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class HostTests
 {
-	// Runs the host (built beside the tests) on a script from the repository root; returns what each `screen` listed.
-	static List<string> RunHost(string prefs, string script, [CallerFilePath] string here = "")
+	// Runs the host (built beside the tests) on a script from the repository root; returns what each `screen` listed
+	// (and the game's log lines in `log` when given).
+	static List<string> RunHost(string prefs, string script, List<string> log = null, [CallerFilePath] string here = "")
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet");
 		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
@@ -21,7 +23,11 @@ public class HostTests
 		List<string> screens = new List<string>();
 		using (Process host = Process.Start(info))
 		{
-			host.ErrorDataReceived += delegate { };
+			host.ErrorDataReceived += delegate(object sender, DataReceivedEventArgs e)
+			{
+				if (log != null && e.Data != null)
+					log.Add(e.Data);
+			};
 			host.BeginErrorReadLine();
 			host.StandardInput.Write(script);
 			host.StandardInput.Close();
@@ -73,5 +79,55 @@ public class HostTests
 			if (Directory.Exists(prefs))
 				Directory.Delete(prefs, true);
 		}
+	}
+
+	// A first run in a fresh prefs folder: answers the language page (English, OK), then runs the script from the lobby's main page.
+	static List<string> RunHostFromMainPage(string script, List<string> log = null)
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			return RunHost(prefs, "wait 3\nclick 480 417\nclick 480 545\nwait 2\n" + script, log);
+		}
+		finally
+		{
+			if (Directory.Exists(prefs))
+				Directory.Delete(prefs, true);
+		}
+	}
+
+	[Fact]
+	public void Single_OpensTheGame_AndATappedHandTileIsDiscarded()
+	{
+		// single, then two taps on the sixth hand tile (raise, then discard) every half second until the first turn
+		string script = "click 480 309\nwait 10\nscreen\n";
+		for (int i = 0; i < 60; i++)
+			script += "click 370 590\nwait 0.5\n";
+		List<string> lines = new List<string>();
+		List<string> screens = RunHostFromMainPage(script + "screen\nquit\n", lines);
+		Assert.Equal(2, screens.Count);
+		foreach (string texture in new string[] { "game_menu_button_help_normal", "game_menu_button_lobby_normal", "game_menu_button_TimeLimit_on_normal" })
+			Assert.Contains("texture " + texture + " ", screens[0]);
+		Assert.DoesNotContain("lobby_menu_single", screens[0]);
+
+		// the hand tiles are 3D, not listed: the game's log tells the discard; on time-out the drawn tile would go
+		string log = string.Join("\n", lines);
+		string uid = Regex.Match(log, @"\*\* UID:(\d+) ").Groups[1].Value;
+		Match discard = Regex.Match(log, @"(\d) player\(uid " + uid + @"\) sending discard \(tile: (\d+)\)");
+		Assert.True(discard.Success);
+		Match drawn = Regex.Match(log.Substring(0, discard.Index), @"ACTION_GUK_DRAWED \*\* player:" + discard.Groups[1].Value + @", index:(\d+),", RegexOptions.RightToLeft);
+		Assert.True(drawn.Success);
+		Assert.NotEqual(drawn.Groups[1].Value, discard.Groups[2].Value);
+	}
+
+	[Fact]
+	public void Lecture_OpensTheFirstLesson()
+	{
+		List<string> screens = RunHostFromMainPage("click 480 411\nwait 4\nscreen\nquit\n");
+		Assert.Single(screens);
+		Assert.Contains("text \"Welcome to the mahjong lecture!\"", screens[0]);
+		Assert.Contains("texture tutorial_dialog_button_next_normal ", screens[0]);
+		Assert.Contains("texture tutorial_button_chapterSelect_normal ", screens[0]);
+		Assert.DoesNotContain("lobby_menu_lecture", screens[0]);
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the raw JNI bridge and for the app's Java helper classes behind it (Gallery, SNS,
 // AndroidMarketBilling, UtilFunction), answering as a device without a gallery, SNS accounts, billing or push
-// service would. Billing answers unpaid; only a test's call of SetReceipt puts a receipt there.
+// service would. Billing answers unpaid.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,9 +17,6 @@ public static class JNI
 	static List<string> m_classes = new List<string>();
 	static List<string> m_methods = new List<string>();
 	static Dictionary<string, IntPtr> m_strings = new Dictionary<string, IntPtr>();
-	static string m_receiptUid;
-	static string m_signedData;
-	static string m_signature;
 	static string m_openUDID;
 
 	public static IntPtr FindClass(string name)
@@ -86,10 +83,6 @@ public static class JNI
 		case "AndroidMarketBilling.PurchaseItem":
 			JavaMessages.Send("GlobalObject", "PurchaseFailed", "");
 			break;
-		case "AndroidMarketBilling.ResetReceiptReady":
-			if (Marshal.PtrToStringAnsi(args[0]) == m_receiptUid)
-				m_receiptUid = null;
-			break;
 		case "UtilFunction.OpenURL":
 			Application.OpenURL(Marshal.PtrToStringAnsi(args[0]));
 			break;
@@ -104,9 +97,8 @@ public static class JNI
 		switch (m_methods[mid])
 		{
 		case "AndroidMarketBilling.GetSignedData":
-			return NewStringUTF(m_receiptUid != null ? m_signedData : "err");
 		case "AndroidMarketBilling.GetSignature":
-			return NewStringUTF(m_receiptUid != null ? m_signature : "err");
+			return NewStringUTF("err");
 		case "UtilFunction.GetOpenUDID":
 			return NewStringUTF(GetOpenUDID());
 		case "UtilFunction.GetOSVersion":
@@ -123,8 +115,6 @@ public static class JNI
 	{
 		switch (m_methods[mid])
 		{
-		case "AndroidMarketBilling.GetReceiptReady":
-			return m_receiptUid != null && Marshal.PtrToStringAnsi(args[0]) == m_receiptUid ? 1 : 0;
 		case "UtilFunction.GetNetworkReachable":
 			// 2 = WiFi, 0 = none (PlugInManager.eNetworkReachable)
 			return NetworkInterface.GetIsNetworkAvailable() ? 2 : 0;
@@ -136,14 +126,6 @@ public static class JNI
 	{
 		// UtilFunction.GetAvailableMemory, in MB
 		return GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024.0 * 1024.0);
-	}
-
-	// For tests: the billing service has a receipt waiting for uid, as after a paid purchase.
-	public static void SetReceipt(string uid, string signedData, string signature)
-	{
-		m_receiptUid = uid;
-		m_signedData = signedData;
-		m_signature = signature;
 	}
 
 	// Made once per installation and kept in the player's folder, so the key that CAES derives from it holds.

@@ -10,19 +10,10 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
 		WindowsEditor = 7,
 		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
-	}
-
-	public enum NetworkReachability
-	{
-		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
-		ReachableViaLocalAreaNetwork = 2
+		Android = 11
 	}
 
 	public static class Application
@@ -66,10 +57,7 @@ namespace UnityEngine
 
 	public enum FullScreenMovieControlMode
 	{
-		Full = 0,
-		Minimal = 1,
-		CancelOnInput = 2,
-		Hidden = 3
+		CancelOnInput = 2
 	}
 
 	public static class Handheld

@@ -185,11 +185,6 @@ namespace UnityEngine
 			return new AsyncOperation();
 		}
 
-		internal static void Forget()
-		{
-			s_loaded.Clear();
-		}
-
 		static Object LoadFile(string path)
 		{
 			if (EngineHost.ResourcesFolder == null)
@@ -212,29 +207,23 @@ namespace UnityEngine
 			{
 				case ".xml":
 				case ".txt":
-				case ".bytes":
 					TextAsset t = new TextAsset();
 					t.m_bytes = File.ReadAllBytes(file);
 					t.m_text = File.ReadAllText(file);
 					asset = t;
 					break;
 				case ".png":
-				case ".jpg":
-				case ".jpeg":
-				case ".tga":
 					Texture2D tex = new Texture2D();
 					tex.LoadImage(File.ReadAllBytes(file));
 					asset = tex;
 					break;
 				case ".wav":
 				case ".mp3":
-				case ".ogg":
 					AudioClip clip = new AudioClip();
 					clip.m_length = AudioClip.FileLength(file);
 					asset = clip;
 					break;
 				case ".ttf":
-				case ".otf":
 					asset = new Font();
 					break;
 				case ".guiskin":
@@ -273,12 +262,6 @@ namespace UnityEngine
 					i += 2 + len;
 				}
 				return false;
-			}
-			if (d.Length >= 18 && (d[2] == 2 || d[2] == 10))
-			{
-				w = d[12] | (d[13] << 8);
-				h = d[14] | (d[15] << 8);
-				return true;
 			}
 			return false;
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the part of the engine that the host drives (not a Unity API).
 // Scenes and prefabs are built by the host's builders, one Frame() is one step of the player loop, the
-// host feeds mouse and key events, and every draw call of the last frame is listed in LastFrame.
+// host feeds mouse and key events (the mouse is also finger 0 of Input.touches), and every draw call of
+// the last frame is listed in LastFrame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -205,6 +206,7 @@ namespace UnityEngine
 			Event[] events = s_events.ToArray();
 			s_events.Clear();
 			Input.s_buttonDown = Input.s_buttonUp = Input.s_anyKey = false;
+			Input.s_mouseGuiBefore = Input.s_mouseGui;
 			foreach (Event e in events)
 			{
 				Input.s_mouseGui = e.m_mousePosition;

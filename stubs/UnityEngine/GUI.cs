@@ -45,11 +45,7 @@ namespace UnityEngine
 		UpperCenter = 1,
 		UpperRight = 2,
 		MiddleLeft = 3,
-		MiddleCenter = 4,
-		MiddleRight = 5,
-		LowerLeft = 6,
-		LowerCenter = 7,
-		LowerRight = 8
+		MiddleCenter = 4
 	}
 
 	public class GUIContent

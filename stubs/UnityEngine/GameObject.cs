@@ -68,11 +68,6 @@ namespace UnityEngine
 			set { m_layer = value; }
 		}
 
-		internal bool activeSelf
-		{
-			get { return m_activeSelf; }
-		}
-
 		internal bool activeInHierarchy
 		{
 			get

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input (mouse state fed by EngineHost, no touches), Screen and Time.
+// Stand-in for the Unity engine: Input (mouse state fed by EngineHost; the mouse is also touch finger 0, as a
+// phone would report it), Screen and Time.
 namespace UnityEngine
 {
 	public enum TouchPhase
@@ -28,6 +29,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static Vector2 s_mouseGui;
+		internal static Vector2 s_mouseGuiBefore;
 		internal static bool s_button;
 		internal static bool s_buttonDown;
 		internal static bool s_buttonUp;
@@ -43,7 +45,17 @@ namespace UnityEngine
 
 		public static Touch[] touches
 		{
-			get { return new Touch[0]; }
+			get
+			{
+				if (!s_button && !s_buttonDown && !s_buttonUp)
+					return new Touch[0];
+				Touch touch = new Touch();
+				touch.position = mousePosition;
+				touch.deltaPosition = new Vector2(s_mouseGui.x - s_mouseGuiBefore.x, s_mouseGuiBefore.y - s_mouseGui.y);
+				touch.deltaTime = Time.deltaTime;
+				touch.phase = s_buttonDown ? TouchPhase.Began : s_buttonUp ? TouchPhase.Ended : touch.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+				return new Touch[] { touch };
+			}
 		}
 
 		public static bool anyKey
