@@ -40,6 +40,20 @@ public static class CHost
 					EngineHost.MouseUp(x, y);
 					EngineHost.Frame();
 					break;
+				case "drag":
+					string[] p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					float x1 = float.Parse(p[0], CultureInfo.InvariantCulture), y1 = float.Parse(p[1], CultureInfo.InvariantCulture);
+					float x2 = float.Parse(p[2], CultureInfo.InvariantCulture), y2 = float.Parse(p[3], CultureInfo.InvariantCulture);
+					EngineHost.MouseDown(x1, y1);
+					EngineHost.Frame();
+					for (int i = 1; i <= 10; i++)
+					{
+						EngineHost.MouseMove(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
+						EngineHost.Frame();
+					}
+					EngineHost.MouseUp(x2, y2);
+					EngineHost.Frame();
+					break;
 				case "type":
 					EngineHost.TypeText(arg);
 					EngineHost.Frame();

@@ -10,7 +10,7 @@ public class HostTests
 {
 	// Runs the host (built beside the tests) on a script from the repository root; returns what each `screen` listed
 	// (and the game's log lines in `log` when given).
-	static List<string> RunHost(string prefs, string script, List<string> log = null, [CallerFilePath] string here = "")
+	internal static List<string> RunHost(string prefs, string script, List<string> log = null, [CallerFilePath] string here = "")
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet");
 		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
@@ -82,7 +82,7 @@ public class HostTests
 	}
 
 	// A first run in a fresh prefs folder: answers the language page (English, OK), then runs the script from the lobby's main page.
-	static List<string> RunHostFromMainPage(string script, List<string> log = null)
+	internal static List<string> RunHostFromMainPage(string script, List<string> log = null)
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
 		try

@@ -103,6 +103,12 @@ namespace UnityEngine
 			AddEvent(EventType.MouseUp, x, y, null, null);
 		}
 
+		// the held pointer moves to x, y
+		public static void MouseMove(float x, float y)
+		{
+			AddEvent(EventType.MouseDrag, x, y, null, null);
+		}
+
 		public static void TypeText(string text)
 		{
 			AddEvent(EventType.KeyDown, Input.s_mouseGui.x, Input.s_mouseGui.y, text, null);
@@ -220,7 +226,7 @@ namespace UnityEngine
 					Input.s_buttonUp = true;
 					Input.s_button = false;
 				}
-				else
+				else if (e.m_type != EventType.MouseDrag)
 					Input.s_anyKey = true;
 			}
 

@@ -9,6 +9,7 @@ namespace UnityEngine
 	{
 		MouseDown = 0,
 		MouseUp = 1,
+		MouseDrag = 3,
 		KeyDown = 4,
 		Repaint = 7,
 		Layout = 8,
