@@ -40,6 +40,15 @@ public static class CHost
 					EngineHost.MouseUp(x, y);
 					EngineHost.Frame();
 					break;
+				case "down":
+				case "up":
+					string[] at = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					if (words[0] == "down")
+						EngineHost.MouseDown(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture));
+					else
+						EngineHost.MouseUp(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture));
+					EngineHost.Frame();
+					break;
 				case "drag":
 					string[] p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 					float x1 = float.Parse(p[0], CultureInfo.InvariantCulture), y1 = float.Parse(p[1], CultureInfo.InvariantCulture);

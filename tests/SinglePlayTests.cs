@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class SinglePlayTests
+{
+	[Fact]
+	public void Single_WithTheTimerOn_TheTimePlaysTheLocalTurn_AndTheLobbyButtonLeaves()
+	{
+		// single, no input for 90 seconds (the timer is on by default), then lobby button and Yes
+		List<string> lines = new List<string>();
+		List<string> screens = HostTests.RunHostFromMainPage("click 480 309\nwait 90\nscreen\nclick 916 41\nwait 1\nclick 360 368\nwait 5\nscreen\nquit\n", lines);
+		Assert.Equal(2, screens.Count);
+		Assert.Contains("texture game_menu_button_TimeLimit_on_normal ", screens[0]);
+
+		// with no tap, the local seat's discard comes from the time-over, which throws the drawn tile
+		string log = string.Join("\n", lines);
+		string uid = Regex.Match(log, @"\*\* UID:(\d+) ").Groups[1].Value;
+		Match discard = Regex.Match(log, @"(\d) player\(uid " + uid + @"\) sending discard \(tile: (\d+)\)");
+		Assert.True(discard.Success);
+		Match drawn = Regex.Match(log.Substring(0, discard.Index), @"ACTION_GUK_DRAWED \*\* player:" + discard.Groups[1].Value + @", index:(\d+),", RegexOptions.RightToLeft);
+		Assert.True(drawn.Success);
+		Assert.Equal(drawn.Groups[1].Value, discard.Groups[2].Value);
+
+		Assert.Contains("texture lobby_menu_single ", screens[1]);
+		Assert.DoesNotContain("game_menu_button_lobby_normal", screens[1]);
+	}
+}
