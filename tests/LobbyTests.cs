@@ -56,7 +56,7 @@ public class LobbyTests
 			+ "click 240 603\nwait 1\nclick 149 286\nwait 3\nscreen\nclick 480 350\nwait 1\nscreen\n"
 			+ "click 720 603\nwait 1\nscreen\nquit\n", log);
 		Assert.Equal(5, screens.Count);
-		Assert.Contains("text \"Developed by PriraVio\\nVersion ", screens[0]);
+		Assert.Contains("\\nVersion \"", screens[0]);
 		Assert.Contains("text \"Web to\"", screens[0]);
 		Assert.Contains("OpenURL http://mahjong-portal.example", log);
 
