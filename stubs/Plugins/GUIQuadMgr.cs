@@ -59,12 +59,22 @@ public class GUIQuadMgr : MonoBehaviour
 			GUIQuadObj quad = s.m_quad;
 			if (quad == null || !quad.Visible || quad.Tint.a <= 0f || !quad.gameObject.active)
 				continue;
-			Vector2 pos = Vector2.zero;
-			for (GUIQuadObj q = quad; q != null; q = q.mParent)
-				pos = pos + q.Location;
-			Rect rect = new Rect(pos.x * scale, pos.y * scale, quad.mWidth * quad.Scale.x * scale, quad.mHeight * quad.Scale.y * scale);
+			// two opposite corners, through the transforms so that the rotations of the quad and its parents count
+			Vector2 a = ToScreen(quad.transform, Vector3.zero);
+			Vector2 b = ToScreen(quad.transform, new Vector3(-quad.mWidth * quad.Scale.x, -quad.mHeight * quad.Scale.y, 0f));
+			Rect rect = Rect.MinMaxRect(System.Math.Min(a.x, b.x) * scale, System.Math.Min(a.y, b.y) * scale, System.Math.Max(a.x, b.x) * scale, System.Math.Max(a.y, b.y) * scale);
 			EngineHost.RecordDraw(m_material.mainTexture.name, null, rect);
 		}
+	}
+
+	// A point of a quad's local space in UI pixels: up the transforms to the UI root (the GUIManager's object, under
+	// which every layer and result UI sits; a quad may hang under a quad of another layer), then out of the mirrored
+	// UI space. Rounded to 1/100 px against the noise of the rotations and the layers' 0.001 nudge; 0 - v turns -0 into 0.
+	Vector2 ToScreen(Transform t, Vector3 p)
+	{
+		for (; t != null && t.GetComponent(typeof(GUIManager)) == null; t = t.parent)
+			p = t.localPosition + t.localRotation * p;
+		return new Vector2(0f - (float)System.Math.Round(p.x, 2), 0f - (float)System.Math.Round(p.y, 2));
 	}
 }
 
