@@ -25,4 +25,16 @@ public class SinglePlayTests
 		Assert.Contains("texture lobby_menu_single ", screens[1]);
 		Assert.DoesNotContain("game_menu_button_lobby_normal", screens[1]);
 	}
+
+	[Fact]
+	public void Single_HelpShowsWhileItsButtonIsHeld_AndTheTimerSwitchTurnsOff()
+	{
+		List<string> screens = HostTests.RunHostFromMainPage("click 480 309\nwait 20\ndown 828 41\nframes 2\nscreen\nup 828 41\nframes 2\nscreen\n"
+			+ "click 917 490\nwait 1\nscreen\nquit\n");
+		Assert.Equal(3, screens.Count);
+		Assert.Contains("text \"Riichi\"", screens[0]);
+		Assert.DoesNotContain("text \"Riichi\"", screens[1]);
+		Assert.Contains("texture game_menu_button_TimeLimit_on_normal ", screens[1]);
+		Assert.Contains("texture game_menu_button_TimeLimit_off_normal ", screens[2]);
+	}
 }
