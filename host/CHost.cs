@@ -12,10 +12,10 @@ public static class CHost
 {
 	public static int Main(string[] args)
 	{
-		string prefs = (args.Length >= 2 && args[0] == "--prefs") ? args[1] : Path.Combine(Path.GetTempPath(), "mj-prefs-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(prefs);
+		if (args.Length >= 2 && args[0] == "--prefs")
+			EngineHost.PrefsFolder = args[1];
+		Directory.CreateDirectory(EngineHost.PrefsFolder);
 		EngineHost.ResourcesFolder = FindResources();
-		EngineHost.PrefsFolder = prefs;
 		EngineHost.SetScreen(960, 640);
 		CHostScenes.Register();
 

@@ -20,7 +20,7 @@ public class CMsgHandler : MonoBehaviour{
 	public virtual void OnMessage(ushort cmd, NetBuffer msg, bool bGame)
 	{
 	}
-	public virtual void ShowDialog(bool bShow, CDialog.eDLG_ID type, string msg = "")
+	public virtual void ShowDialog(bool bShow, CDialog.eDLG_ID type, string msg)
 	{
 	}
 	

@@ -10,7 +10,6 @@ using ushort_t = System.UInt16;
 using int_t = System.Int32;
 using uint_t = System.UInt32;
 
-using Random = CRandom;
 
 using MJ_WIND = GlobalDefines.MJ_WIND;
 using string_hash_t = System.UInt32;

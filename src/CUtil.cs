@@ -508,9 +508,8 @@ public class CUtil
 	}
 
 	/// <summary>
-	/// Orders hand-tile indices (boxed short) by the type of their tile. The groups are characters,
-	/// dots, bamboos, winds and dragons; sortOrder[group] is the group's place, so the user can put
-	/// the suits in any order. Inside a group the tile codes ascend; hidden tiles go last.
+	/// Orders hand-tile indices (boxed short) by the type of their tile: first by the place of the
+	/// tile's group in the user's sort order (CYakuUtilities.type_order), then by the tile code.
 	/// </summary>
 	public class TileTypeComparer : IComparer
 	{
@@ -530,16 +529,8 @@ public class CUtil
 
 		private int SortKey(short index)
 		{
-			int code = (int)m_game.get_tile_type(index);
-			int group;
-			if (code >= 1 && code <= 10)		group = 0;
-			else if (code >= 11 && code <= 20)	group = 1;
-			else if (code >= 21 && code <= 30)	group = 2;
-			else if (code >= 31 && code <= 34)	group = 3;
-			else if (code >= 35 && code <= 37)	group = 4;
-			else								return int.MaxValue;
-			int place = (group < m_sortOrder.Length) ? m_sortOrder[group] : group;
-			return place * 100 + code;
+			GlobalDefines.MJ_TILE_TYPE type = m_game.get_tile_type(index);
+			return CYakuUtilities.type_order(type, m_sortOrder) * 100 + (int)type;
 		}
 	}
 

@@ -1,34 +1,34 @@
 using System;
 
 /// <summary>
-/// The one random source of the game. Setting Seed fixes every later draw: the wall, the dice,
-/// the seats and the AI's picks.
+/// The game's seeded random source for the wall, the dice, the seats and the AI's picks: setting
+/// Seed fixes every later draw.
 /// </summary>
 public static class RandFuncs
 {
-	private static CRandom m_random = new CRandom(Environment.TickCount);
+	private static Random m_random = new Random();
 
 	public static int Seed
 	{
-		set { m_random.Seed(value); }
+		set { m_random = new Random(value); }
 	}
 
 	// [0, max)
 	public static int RndRange(int max)
 	{
-		return m_random.Range(0, max);
+		return m_random.Next(max);
 	}
 
 	// [min, max)
 	public static int RndRange(int min, int max)
 	{
-		return m_random.Range(min, max);
+		return m_random.Next(min, max);
 	}
 
 	// [0, 1)
 	public static float Rnd()
 	{
-		return m_random.Value();
+		return (float)m_random.NextDouble();
 	}
 
 	// Fisher-Yates, in place

@@ -87,7 +87,7 @@ public class CUtilTests
 		}
 	}
 
-	// The hand holds tile indices; the user's order puts dots first, then bamboos, then characters.
+	// The hand holds tile indices; the user's order (groups 1 dots, 2 bamboos, 0 characters, 3 winds, 4 dragons) puts dots first.
 	[Fact]
 	public void TileTypeComparer_SortsByTheUsersSuitOrder()
 	{
@@ -100,7 +100,7 @@ public class CUtilTests
 			game.AddTile(t);
 		ArrayList hand = new ArrayList { (short)0, (short)1, (short)2, (short)3, (short)4, (short)5 };
 
-		CUtil.InsertionSort(hand, new CUtil.TileTypeComparer(game, new sbyte[] { 2, 0, 1, 3, 4 }));
+		CUtil.InsertionSort(hand, new CUtil.TileTypeComparer(game, new sbyte[] { 1, 2, 0, 3, 4 }));
 
 		Assert.Equal(new object[] { (short)5, (short)3, (short)2, (short)1, (short)0, (short)4 }, hand.ToArray());
 	}

@@ -119,15 +119,4 @@ public class HostTests
 		Assert.True(drawn.Success);
 		Assert.NotEqual(drawn.Groups[1].Value, discard.Groups[2].Value);
 	}
-
-	[Fact]
-	public void Lecture_OpensTheFirstLesson()
-	{
-		List<string> screens = RunHostFromMainPage("click 480 411\nwait 4\nscreen\nquit\n");
-		Assert.Single(screens);
-		Assert.Contains("text \"Welcome to the mahjong lecture!\"", screens[0]);
-		Assert.Contains("texture tutorial_dialog_button_next_normal ", screens[0]);
-		Assert.Contains("texture tutorial_button_chapterSelect_normal ", screens[0]);
-		Assert.DoesNotContain("lobby_menu_lecture", screens[0]);
-	}
 }

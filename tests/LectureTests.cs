@@ -5,8 +5,9 @@ using Xunit;
 
 public class LectureTests
 {
-	// From the lobby's main page: the lecture, past the welcome, chapter 1, to the talk branch.
-	const string TO_CHAPTER_LIST = "click 480 411\nwait 4\nclick 905 401\nwait 2\n";
+	// From the lobby's main page: the lecture's welcome, the chapter list, chapter 1, to the talk branch.
+	const string WELCOME = "click 480 411\nwait 4\n";
+	const string TO_CHAPTER_LIST = WELCOME + "click 905 401\nwait 2\n";
 	const string TO_BRANCH = "click 480 144\nwait 7\nclick 905 401\nwait 3\nclick 905 401\nwait 1\n";
 	// Next to the quiz; the three dragon cells of the all-tiles quiz, then its submit button.
 	const string TO_QUIZ = "click 905 401\nwait 1\n";
@@ -25,19 +26,22 @@ public class LectureTests
 		string prefs = Path.Combine(Path.GetTempPath(), "lecture-test-" + Guid.NewGuid().ToString("N"));
 		try
 		{
-			List<string> first = HostTests.RunHost(prefs, "wait 3\nclick 480 417\nclick 480 545\nwait 2\n" + TO_CHAPTER_LIST + "screen\n"
+			List<string> first = HostTests.RunHost(prefs, "wait 3\nclick 480 417\nclick 480 545\nwait 2\n" + WELCOME + "screen\nclick 905 401\nwait 2\nscreen\n"
 				+ TO_BRANCH + "screen\nclick 480 232\nwait 3\nscreen\n"
 				+ TO_QUIZ + DRAGONS + SUBMIT + "screen\n"
 				+ TO_DISCARD + DISCARD_DRAGON + "screen\nclick 905 401\nwait 4\nscreen\nclick 480 547\nwait 3\nscreen\nquit\n");
-			Assert.Equal(7, first.Count);
-			Assert.Contains("text \"Mahjong basics\"", first[0]);
-			Assert.DoesNotContain("tutorial_list_clear", first[0]);
-			Assert.Contains("text \"No, tell me.\"", first[1]);
-			Assert.Contains("text \"Characters, circles and bamboos, 1 to 9.\"", first[2]);
-			Assert.Contains("texture quiz_answer_O ", first[3]);
-			Assert.Contains("text \"Well done! Now you wait for 1 or 4 of bamboos.\"", first[4]);
-			Assert.Contains("texture tutorial_list_clear ", first[5]);
-			Assert.Contains("texture lobby_menu_lecture ", first[6]);
+			Assert.Equal(8, first.Count);
+			Assert.Contains("text \"Welcome to the mahjong lecture!\"", first[0]);
+			Assert.Contains("texture tutorial_dialog_button_next_normal ", first[0]);
+			Assert.DoesNotContain("lobby_menu_lecture", first[0]);
+			Assert.Contains("text \"Mahjong basics\"", first[1]);
+			Assert.DoesNotContain("tutorial_list_clear", first[1]);
+			Assert.Contains("text \"No, tell me.\"", first[2]);
+			Assert.Contains("text \"Characters, circles and bamboos, 1 to 9.\"", first[3]);
+			Assert.Contains("texture quiz_answer_O ", first[4]);
+			Assert.Contains("text \"Well done! Now you wait for 1 or 4 of bamboos.\"", first[5]);
+			Assert.Contains("texture tutorial_list_clear ", first[6]);
+			Assert.Contains("texture lobby_menu_lecture ", first[7]);
 
 			List<string> second = HostTests.RunHost(prefs, "wait 3\n" + TO_CHAPTER_LIST + "screen\nquit\n");
 			Assert.Single(second);

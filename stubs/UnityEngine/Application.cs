@@ -153,7 +153,7 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value)
 		{
-			DeleteOther(key);
+			DeleteKey(key);
 			Data.Ints[key] = value;
 		}
 
@@ -165,7 +165,7 @@ namespace UnityEngine
 
 		public static void SetFloat(string key, float value)
 		{
-			DeleteOther(key);
+			DeleteKey(key);
 			Data.Floats[key] = value;
 		}
 
@@ -182,15 +182,8 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value)
 		{
-			DeleteOther(key);
+			DeleteKey(key);
 			Data.Strings[key] = value;
-		}
-
-		static void DeleteOther(string key)
-		{
-			Data.Ints.Remove(key);
-			Data.Floats.Remove(key);
-			Data.Strings.Remove(key);
 		}
 	}
 }
