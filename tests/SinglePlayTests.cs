@@ -37,4 +37,24 @@ public class SinglePlayTests
 		Assert.Contains("texture game_menu_button_TimeLimit_on_normal ", screens[1]);
 		Assert.Contains("texture game_menu_button_TimeLimit_off_normal ", screens[2]);
 	}
+
+	[Fact]
+	public void Single_WithNoInput_TheTimerPlaysToTheFinalResult_WhoseExitLeavesForTheLobby()
+	{
+		// a game lasts 20 to 50 minutes of play: a screen each minute for 75 minutes, then the final result's exit
+		string script = "click 480 309\n";
+		for (int i = 0; i < 75; i++)
+			script += "wait 60\nscreen\n";
+		List<string> screens = HostTests.RunHostFromMainPage(script + "click 580 596\nwait 5\nscreen\nquit\n");
+		Assert.Equal(76, screens.Count);
+		int first = screens.FindIndex(s => s.Contains("texture fresult_curtain "));
+		Assert.True(first > 0);
+		Assert.Contains("texture game_menu_button_lobby_normal ", screens[0]);
+		Assert.Contains("texture fresult_uibg ", screens[first]);
+		Assert.Contains("texture fresult_curtain ", screens[74]);
+
+		Assert.Contains("texture lobby_menu_single ", screens[75]);
+		Assert.DoesNotContain("fresult_", screens[75]);
+		Assert.DoesNotContain("game_menu_button_lobby_normal", screens[75]);
+	}
 }

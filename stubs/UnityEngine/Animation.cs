@@ -72,6 +72,8 @@ namespace UnityEngine
 	{
 		internal List<AnimationState> m_states = new List<AnimationState>();
 		internal AnimationClip m_defaultClip;
+		// false once Advance found no state playing, until Play sets one playing
+		bool m_mayPlay;
 
 		public WrapMode wrapMode { get; set; }
 
@@ -125,6 +127,7 @@ namespace UnityEngine
 			if (!s.m_playing)
 				s.m_time = 0f;
 			s.m_playing = true;
+			m_mayPlay = true;
 			return true;
 		}
 
@@ -192,6 +195,13 @@ namespace UnityEngine
 		// a Loop clip goes on from its start (its events fire on each pass), any other clip stops at its end
 		internal void Advance(float dt)
 		{
+			if (!m_mayPlay)
+				return;
+			if (!isPlaying)
+			{
+				m_mayPlay = false;
+				return;
+			}
 			foreach (AnimationState s in m_states.ToArray())
 			{
 				if (!s.m_playing)

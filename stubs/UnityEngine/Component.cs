@@ -67,6 +67,7 @@ namespace UnityEngine
 			if (m_awoken || !IsAlive(this))
 				return;
 			m_awoken = true;
+			EngineHost.s_changes++;
 			if (this is MonoBehaviour)
 				((MonoBehaviour)this).CallMessage("Awake");
 		}
@@ -203,10 +204,25 @@ namespace UnityEngine
 	{
 		internal List<Coroutine> m_coroutines = new List<Coroutine>();
 		internal bool m_started;
+		Messages.Loop m_loop;
+
+		internal Messages.Loop loop
+		{
+			get
+			{
+				if (m_loop == null)
+					m_loop = Messages.FindLoop(GetType());
+				return m_loop;
+			}
+		}
 
 		internal bool CallMessage(string name)
 		{
-			MethodInfo m = Messages.Find(GetType(), name);
+			return CallMessage(Messages.Find(GetType(), name));
+		}
+
+		internal bool CallMessage(MethodInfo m)
+		{
 			if (m == null || m.GetParameters().Length != 0)
 				return false;
 			object result = Messages.Invoke(this, m, null);
@@ -247,6 +263,7 @@ namespace UnityEngine
 			co.m_methodName = methodName;
 			co.m_owner = this;
 			m_coroutines.Add(co);
+			m_gameObject.m_coroutineCount++;
 			// the body runs at once up to its first yield, as in Unity
 			Coroutines.Step(co);
 			return co;
@@ -276,7 +293,8 @@ namespace UnityEngine
 		internal static void Stop(Coroutine co)
 		{
 			co.m_done = true;
-			co.m_owner.m_coroutines.Remove(co);
+			if (co.m_owner.m_coroutines.Remove(co))
+				co.m_owner.m_gameObject.m_coroutineCount--;
 		}
 
 		internal static bool Ready(Coroutine co)

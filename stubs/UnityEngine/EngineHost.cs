@@ -28,7 +28,7 @@ namespace UnityEngine
 		public static RuntimePlatform Platform = RuntimePlatform.WindowsPlayer;
 		public static List<DrawItem> LastFrame = new List<DrawItem>();
 
-		static List<GameObject> s_scene = new List<GameObject>();
+		internal static List<GameObject> s_scene = new List<GameObject>();
 		static List<Pending> s_destroy = new List<Pending>();
 		static Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
 		internal static Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
@@ -36,6 +36,15 @@ namespace UnityEngine
 		static string s_level;
 		static AsyncOperation s_levelOp;
 		static Dictionary<MonoBehaviour, int> s_guiDepth = new Dictionary<MonoBehaviour, int>();
+		// counts the changes to the scene (objects in or out, components added or destroyed, Awake, active flags,
+		// parents): what is worked out from them (live scripts, activeInHierarchy, GetComponent) is kept until the next one
+		internal static int s_changes;
+		static int s_behavioursChanges = -1;
+		static List<MonoBehaviour> s_behaviours;
+		// those of s_behaviours that have an Update, a LateUpdate, an OnGUI
+		static List<MonoBehaviour> s_updates;
+		static List<MonoBehaviour> s_lateUpdates;
+		static List<MonoBehaviour> s_onGUIs;
 
 		// folder of the PlayerPrefs file: a fresh temporary folder unless the host names one
 		public static string PrefsFolder
@@ -149,11 +158,13 @@ namespace UnityEngine
 		internal static void AddToScene(GameObject go)
 		{
 			s_scene.Add(go);
+			s_changes++;
 		}
 
 		internal static void RemoveFromScene(GameObject go)
 		{
 			s_scene.Remove(go);
+			s_changes++;
 		}
 
 		internal static GameObject[] SceneObjects()
@@ -180,21 +191,56 @@ namespace UnityEngine
 			s_levelOp = op;
 		}
 
+		// the live scripts, in scene order; the list is not changed once made (a change makes a new one)
 		static List<MonoBehaviour> Behaviours()
 		{
+			if (s_behavioursChanges == s_changes)
+				return s_behaviours;
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject go in SceneObjects())
+			foreach (GameObject go in s_scene)
 			{
 				if (go.m_destroyed || !go.activeInHierarchy)
 					continue;
-				foreach (Component c in go.m_components.ToArray())
+				foreach (Component c in go.m_components)
 				{
 					MonoBehaviour b = c as MonoBehaviour;
 					if ((object)b != null && !b.m_destroyed && b.m_awoken)
 						list.Add(b);
 				}
 			}
+			s_behaviours = list;
+			s_updates = new List<MonoBehaviour>();
+			s_lateUpdates = new List<MonoBehaviour>();
+			s_onGUIs = new List<MonoBehaviour>();
+			foreach (MonoBehaviour b in list)
+			{
+				if (b.loop.m_update != null)
+					s_updates.Add(b);
+				if (b.loop.m_lateUpdate != null)
+					s_lateUpdates.Add(b);
+				if (b.loop.m_onGUI != null)
+					s_onGUIs.Add(b);
+			}
+			s_behavioursChanges = s_changes;
 			return list;
+		}
+
+		static List<MonoBehaviour> Updates()
+		{
+			Behaviours();
+			return s_updates;
+		}
+
+		static List<MonoBehaviour> LateUpdates()
+		{
+			Behaviours();
+			return s_lateUpdates;
+		}
+
+		static List<MonoBehaviour> OnGUIs()
+		{
+			Behaviours();
+			return s_onGUIs;
 		}
 
 		static bool Runs(MonoBehaviour b)
@@ -241,25 +287,25 @@ namespace UnityEngine
 					{
 						b.m_started = true;
 						started = true;
-						b.CallMessage("Start");
+						b.CallMessage(b.loop.m_start);
 					}
 				}
 			}
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in Updates())
 				if (b.m_started && Runs(b))
-					b.CallMessage("Update");
+					b.CallMessage(b.loop.m_update);
 			StepCoroutines();
 			foreach (GameObject go in SceneObjects())
 			{
 				if (go.m_destroyed || !go.activeInHierarchy)
 					continue;
-				Animation a = (Animation)go.GetComponent(typeof(Animation));
+				Animation a = go.FindAnimation();
 				if ((object)a != null && a.m_enabled)
 					a.Advance(Time.deltaTime);
 			}
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in LateUpdates())
 				if (b.m_started && Runs(b))
-					b.CallMessage("LateUpdate");
+					b.CallMessage(b.loop.m_lateUpdate);
 
 			// as in Unity, a Layout event comes before each input event and before the Repaint
 			List<Event> guiEvents = new List<Event>();
@@ -283,16 +329,20 @@ namespace UnityEngine
 		// input goes to the top script first (lowest GUI.depth), drawing starts at the bottom
 		static void RunOnGUI(Event e)
 		{
-			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (MonoBehaviour b in Behaviours())
-				if (b.m_started && Runs(b) && Messages.Find(b.GetType(), "OnGUI") != null)
-					list.Add(b);
-			List<MonoBehaviour> ordered = new List<MonoBehaviour>(list);
-			ordered.Sort((p, q) =>
+			List<MonoBehaviour> ordered = new List<MonoBehaviour>();
+			foreach (MonoBehaviour b in OnGUIs())
+				if (b.m_started && Runs(b))
+					ordered.Add(b);
+			// by depth, keeping the list's order among equal depths
+			for (int i = 1; i < ordered.Count; i++)
 			{
-				int c = Depth(p).CompareTo(Depth(q));
-				return c != 0 ? c : list.IndexOf(p).CompareTo(list.IndexOf(q));
-			});
+				MonoBehaviour b = ordered[i];
+				int d = Depth(b);
+				int j = i - 1;
+				for (; j >= 0 && Depth(ordered[j]) > d; j--)
+					ordered[j + 1] = ordered[j];
+				ordered[j + 1] = b;
+			}
 			if (e.m_type == EventType.Repaint)
 				ordered.Reverse();
 			GUI.BeginEvent(e);
@@ -303,7 +353,7 @@ namespace UnityEngine
 				Event.s_current = e;
 				GUI.BeginOnGUI(b);
 				GUI.s_depth = Depth(b);
-				b.CallMessage("OnGUI");
+				b.CallMessage(b.loop.m_onGUI);
 				s_guiDepth[b] = GUI.s_depth;
 			}
 			GUI.EndEvent(e);
@@ -327,6 +377,8 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in SceneObjects())
 			{
+				if (go.m_coroutineCount == 0)
+					continue;
 				foreach (Component c in go.m_components.ToArray())
 				{
 					MonoBehaviour b = c as MonoBehaviour;
@@ -389,6 +441,7 @@ namespace UnityEngine
 			}
 			else
 				obj.m_destroyed = true;
+			s_changes++;
 		}
 
 		static void DestroyTree(GameObject go)
@@ -399,11 +452,13 @@ namespace UnityEngine
 				DestroyComponent(c);
 			go.m_destroyed = true;
 			s_scene.Remove(go);
+			s_changes++;
 		}
 
 		static void DestroyComponent(Component c)
 		{
 			c.m_destroyed = true;
+			s_changes++;
 			MonoBehaviour b = c as MonoBehaviour;
 			if ((object)b != null)
 			{

@@ -15,6 +15,18 @@ namespace UnityEngine
 		internal static bool s_creatingPrefab;
 		string m_tag = "Untagged";
 		int m_layer;
+		// activeInHierarchy as of EngineHost.s_changes == m_activeChanges
+		bool m_active;
+		int m_activeChanges = -1;
+		// the last GetComponent answer, as of EngineHost.s_changes == m_lastChanges
+		Type m_lastType;
+		Component m_lastComponent;
+		int m_lastChanges = -1;
+		// FindAnimation's answer, as of EngineHost.s_changes == m_animationChanges
+		Animation m_animation;
+		int m_animationChanges = -1;
+		// the coroutines that the scripts of this object run
+		internal int m_coroutineCount;
 
 		public GameObject() : this("New Game Object")
 		{
@@ -72,10 +84,20 @@ namespace UnityEngine
 		{
 			get
 			{
-				for (Transform t = m_transform; (object)t != null; t = t.m_parent)
-					if (!t.m_gameObject.m_activeSelf)
-						return false;
-				return true;
+				if (m_activeChanges != EngineHost.s_changes)
+				{
+					m_active = true;
+					for (Transform t = m_transform; (object)t != null; t = t.m_parent)
+					{
+						if (!t.m_gameObject.m_activeSelf)
+						{
+							m_active = false;
+							break;
+						}
+					}
+					m_activeChanges = EngineHost.s_changes;
+				}
+				return m_active;
 			}
 		}
 
@@ -88,6 +110,7 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			m_activeSelf = value;
+			EngineHost.s_changes++;
 			if (value)
 				RunPendingAwake();
 			else
@@ -121,6 +144,7 @@ namespace UnityEngine
 		static void SetFlagTree(GameObject go, bool state)
 		{
 			go.m_activeSelf = state;
+			EngineHost.s_changes++;
 			foreach (Transform child in go.m_transform.m_children)
 				SetFlagTree(child.m_gameObject, state);
 		}
@@ -196,6 +220,7 @@ namespace UnityEngine
 				copy.m_components.Add(nc);
 				map[c] = nc;
 			}
+			EngineHost.s_changes++;
 			foreach (Transform child in src.m_transform.m_children)
 				CloneTree(child.m_gameObject, copy.m_transform, map);
 			return copy;
@@ -206,6 +231,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_gameObject = this;
 			m_components.Add(c);
+			EngineHost.s_changes++;
 			if (inScene && activeInHierarchy)
 				c.RunAwake();
 			return c;
@@ -240,10 +266,39 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
-			foreach (Component c in m_components)
-				if (IsAlive(c) && type.IsInstanceOfType(c))
-					return c;
-			return null;
+			if (m_lastChanges == EngineHost.s_changes && (object)m_lastType == type)
+				return m_lastComponent;
+			Component found = null;
+			for (int i = 0; i < m_components.Count && (object)found == null; i++)
+			{
+				Component c = m_components[i];
+				if (!c.m_destroyed && type.IsInstanceOfType(c))
+					found = c;
+			}
+			m_lastType = type;
+			m_lastComponent = found;
+			m_lastChanges = EngineHost.s_changes;
+			return found;
+		}
+
+		// GetComponent(typeof(Animation)) for the player loop
+		internal Animation FindAnimation()
+		{
+			if (m_animationChanges != EngineHost.s_changes)
+			{
+				m_animation = null;
+				foreach (Component c in m_components)
+				{
+					Animation a = c as Animation;
+					if ((object)a != null && !a.m_destroyed)
+					{
+						m_animation = a;
+						break;
+					}
+				}
+				m_animationChanges = EngineHost.s_changes;
+			}
+			return m_animation;
 		}
 
 		public T GetComponent<T>() where T : Component
@@ -288,7 +343,7 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			string[] path = name.Trim('/').Split('/');
-			foreach (GameObject go in EngineHost.SceneObjects())
+			foreach (GameObject go in EngineHost.s_scene)
 			{
 				if (!go.activeInHierarchy || go.name != path[path.Length - 1])
 					continue;
@@ -309,7 +364,7 @@ namespace UnityEngine
 
 		public static GameObject FindWithTag(string tag)
 		{
-			foreach (GameObject go in EngineHost.SceneObjects())
+			foreach (GameObject go in EngineHost.s_scene)
 				if (go.activeInHierarchy && go.m_tag == tag)
 					return go;
 			return null;
@@ -376,7 +431,32 @@ namespace UnityEngine
 	// Lookup of message methods (any accessibility, walking the base classes; the most derived wins).
 	internal static class Messages
 	{
+		// the messages that the player loop sends to every script each frame, looked up once a type
+		internal sealed class Loop
+		{
+			internal MethodInfo m_start;
+			internal MethodInfo m_update;
+			internal MethodInfo m_lateUpdate;
+			internal MethodInfo m_onGUI;
+		}
+
 		static Dictionary<(Type, string), MethodInfo> s_cache = new Dictionary<(Type, string), MethodInfo>();
+		static Dictionary<Type, Loop> s_loops = new Dictionary<Type, Loop>();
+
+		internal static Loop FindLoop(Type type)
+		{
+			Loop loop;
+			if (!s_loops.TryGetValue(type, out loop))
+			{
+				loop = new Loop();
+				loop.m_start = Find(type, "Start");
+				loop.m_update = Find(type, "Update");
+				loop.m_lateUpdate = Find(type, "LateUpdate");
+				loop.m_onGUI = Find(type, "OnGUI");
+				s_loops[type] = loop;
+			}
+			return loop;
+		}
 
 		internal static MethodInfo Find(Type type, string name)
 		{

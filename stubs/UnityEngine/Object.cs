@@ -98,7 +98,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			foreach (GameObject go in EngineHost.SceneObjects())
+			foreach (GameObject go in EngineHost.s_scene)
 			{
 				if (!go.activeInHierarchy)
 					continue;

@@ -135,6 +135,7 @@ namespace UnityEngine
 				if ((object)m_parent != null)
 					m_parent.m_children.Remove(this);
 				m_parent = value;
+				EngineHost.s_changes++;
 				if ((object)value != null)
 				{
 					value.m_children.Add(this);
