@@ -111,12 +111,19 @@ public class HostTests
 		Assert.DoesNotContain("lobby_menu_single", screens[0]);
 
 		// the hand tiles are 3D, not listed: the game's log tells the discard; on time-out the drawn tile would go
+		string[] drawnAndDiscarded = FirstLocalDrawAndDiscard(lines);
+		Assert.NotEqual(drawnAndDiscarded[0], drawnAndDiscarded[1]);
+	}
+
+	// From the game's log: the tile the local seat drew before its first discard, and the tile it discarded.
+	internal static string[] FirstLocalDrawAndDiscard(List<string> lines)
+	{
 		string log = string.Join("\n", lines);
 		string uid = Regex.Match(log, @"\*\* UID:(\d+) ").Groups[1].Value;
 		Match discard = Regex.Match(log, @"(\d) player\(uid " + uid + @"\) sending discard \(tile: (\d+)\)");
 		Assert.True(discard.Success);
 		Match drawn = Regex.Match(log.Substring(0, discard.Index), @"ACTION_GUK_DRAWED \*\* player:" + discard.Groups[1].Value + @", index:(\d+),", RegexOptions.RightToLeft);
 		Assert.True(drawn.Success);
-		Assert.NotEqual(drawn.Groups[1].Value, discard.Groups[2].Value);
+		return new string[] { drawn.Groups[1].Value, discard.Groups[2].Value };
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.RegularExpressions;
 using Xunit;
 
 public class SinglePlayTests
@@ -14,13 +13,8 @@ public class SinglePlayTests
 		Assert.Contains("texture game_menu_button_TimeLimit_on_normal ", screens[0]);
 
 		// with no tap, the local seat's discard comes from the time-over, which throws the drawn tile
-		string log = string.Join("\n", lines);
-		string uid = Regex.Match(log, @"\*\* UID:(\d+) ").Groups[1].Value;
-		Match discard = Regex.Match(log, @"(\d) player\(uid " + uid + @"\) sending discard \(tile: (\d+)\)");
-		Assert.True(discard.Success);
-		Match drawn = Regex.Match(log.Substring(0, discard.Index), @"ACTION_GUK_DRAWED \*\* player:" + discard.Groups[1].Value + @", index:(\d+),", RegexOptions.RightToLeft);
-		Assert.True(drawn.Success);
-		Assert.Equal(drawn.Groups[1].Value, discard.Groups[2].Value);
+		string[] drawnAndDiscarded = HostTests.FirstLocalDrawAndDiscard(lines);
+		Assert.Equal(drawnAndDiscarded[0], drawnAndDiscarded[1]);
 
 		Assert.Contains("texture lobby_menu_single ", screens[1]);
 		Assert.DoesNotContain("game_menu_button_lobby_normal", screens[1]);
