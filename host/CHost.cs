@@ -6,14 +6,20 @@ using UnityEngine;
 /// <summary>
 /// The start: names the resource and PlayerPrefs folders, registers the scenes and prefabs, loads
 /// "lobby" and runs the frame loop on the commands read from standard input, one a line.
-/// Arguments: [--prefs FOLDER] (default: a fresh temporary folder).
+/// Arguments: [--prefs FOLDER] (default: a fresh temporary folder), [--desktop] (the desktop player instead of the
+/// Android player, for the rows that only other platforms offer).
 /// </summary>
 public static class CHost
 {
 	public static int Main(string[] args)
 	{
-		if (args.Length >= 2 && args[0] == "--prefs")
-			EngineHost.PrefsFolder = args[1];
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--prefs" && i + 1 < args.Length)
+				EngineHost.PrefsFolder = args[++i];
+			else if (args[i] == "--desktop")
+				EngineHost.Platform = RuntimePlatform.WindowsPlayer;
+		}
 		Directory.CreateDirectory(EngineHost.PrefsFolder);
 		EngineHost.ResourcesFolder = FindResources();
 		EngineHost.SetScreen(960, 640);

@@ -25,7 +25,7 @@ namespace UnityEngine
 
 		public static string ResourcesFolder;
 		static string s_prefsFolder;
-		public static RuntimePlatform Platform = RuntimePlatform.WindowsPlayer;
+		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		public static List<DrawItem> LastFrame = new List<DrawItem>();
 
 		internal static List<GameObject> s_scene = new List<GameObject>();
