@@ -74,8 +74,16 @@ public static class CHost
 					EngineHost.Frame();
 					break;
 				case "key":
-					EngineHost.Key(arg);
-					EngineHost.Frame();
+					// the Android back key goes to the activity, which tells the game
+					if (arg == "back")
+						JNI.PressBack();
+					else
+						EngineHost.Key(arg);
+					Frames(1);
+					break;
+				case "network":
+					JNI.SwitchNetwork(arg);
+					Frames(1);
 					break;
 				case "wait":
 					int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
@@ -100,6 +108,9 @@ public static class CHost
 					Console.Out.WriteLine("unknown command: " + line);
 					break;
 			}
+			// the app ended itself (the device's exit): the run ends as quitting the app would
+			if (EngineHost.QuitRequested)
+				break;
 		}
 		EngineHost.Quit();
 		return 0;
@@ -107,7 +118,7 @@ public static class CHost
 
 	static void Frames(int count)
 	{
-		for (int i = 0; i < count; i++)
+		for (int i = 0; i < count && !EngineHost.QuitRequested; i++)
 			EngineHost.Frame();
 	}
 

@@ -185,7 +185,9 @@ public static class CHostScenes
 		GameObject effects = Node(null, "Effect Manager", typeof(CEffectManager));
 		GameObject sfx = Node(null, "SFX");
 
-		GameObject game = Node(null, "Game", lecture ? typeof(CTutorial) : typeof(CGame), typeof(CGestureManager));
+		// the Game scene also holds the optional admin panel
+		GameObject game = lecture ? Node(null, "Game", typeof(CTutorial), typeof(CGestureManager))
+			: Node(null, "Game", typeof(CGame), typeof(CGestureManager), typeof(CGameAdminCommand));
 		CGame scpGame = game.GetComponent<CGame>();
 		scpGame.RefGlobal = s_refGlobal;
 		scpGame.RefTile = s_refTile;

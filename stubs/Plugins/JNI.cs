@@ -1,6 +1,6 @@
-// Stand-in for the raw JNI bridge and for the app's Java helper classes behind it (Gallery, SNS,
-// AndroidMarketBilling, UtilFunction), answering as a device without a gallery, SNS accounts, billing or push
-// service would. Billing answers unpaid.
+// Stand-in for the raw JNI bridge, for the app's Java activity and for the Java helper classes behind it (Gallery,
+// SNS, AndroidMarketBilling, UtilFunction), answering as a device without a gallery, SNS accounts or billing would.
+// Billing answers unpaid. The activity's messages (back key, network switch) are sent when the host is told to.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,6 +18,29 @@ public static class JNI
 	static List<string> m_methods = new List<string>();
 	static Dictionary<string, IntPtr> m_strings = new Dictionary<string, IntPtr>();
 	static string m_openUDID;
+	static bool m_c2dmRegistered;
+	// PlugInManager.eNetworkReachable: 0 none, 1 3G, 2 Wi-Fi
+	static int m_network = NetworkInterface.GetIsNetworkAvailable() ? 2 : 0;
+	static readonly string[] NETWORK_NAMES = { "none", "3g", "wifi" };
+
+	// The activity's back key: the Java side asks the game for its exit dialog.
+	public static void PressBack()
+	{
+		JavaMessages.Send("GlobalObject", "ShowExitView", "");
+	}
+
+	// The phone's connection changes to "wifi", "3g" or "none": the activity's receiver tells the game the new type.
+	public static void SwitchNetwork(string type)
+	{
+		int network = Array.IndexOf(NETWORK_NAMES, type);
+		if (network < 0)
+			throw new ArgumentException("network: wifi, 3g or none", "type");
+		if (network != m_network)
+		{
+			m_network = network;
+			JavaMessages.Send("GlobalObject", "ChangeNetworkConnectionType", type);
+		}
+	}
 
 	public static IntPtr FindClass(string name)
 	{
@@ -89,6 +112,15 @@ public static class JNI
 		case "UtilFunction.ShowAlertView":
 			Debug.Log("ShowAlertView: " + Marshal.PtrToStringAnsi(args[0]));
 			break;
+		case "UtilFunction.ShowWebView":
+			Debug.Log("ShowWebView: " + Marshal.PtrToStringAnsi(args[0]));
+			break;
+		case "UtilFunction.RegisterC2DM":
+			m_c2dmRegistered = true;
+			break;
+		case "UtilFunction.ExitApp":
+			EngineHost.QuitRequested = true;
+			break;
 		}
 	}
 
@@ -101,6 +133,8 @@ public static class JNI
 			return NewStringUTF("err");
 		case "UtilFunction.GetOpenUDID":
 			return NewStringUTF(GetOpenUDID());
+		case "UtilFunction.GetRegistrationId":
+			return NewStringUTF(m_c2dmRegistered ? InstallationValue("RegistrationId", 64) : "");
 		case "UtilFunction.GetOSVersion":
 			return NewStringUTF(Environment.OSVersion.VersionString);
 		case "UtilFunction.GetDeviceType":
@@ -116,8 +150,10 @@ public static class JNI
 		switch (m_methods[mid])
 		{
 		case "UtilFunction.GetNetworkReachable":
-			// 2 = WiFi, 0 = none (PlugInManager.eNetworkReachable)
-			return NetworkInterface.GetIsNetworkAvailable() ? 2 : 0;
+			return m_network;
+		case "UtilFunction.CanShowNoticeView":
+			// the notice is a web page: shown when the phone is online
+			return m_network > 0 ? 1 : 0;
 		}
 		return 0;
 	}
@@ -132,16 +168,21 @@ public static class JNI
 	static string GetOpenUDID()
 	{
 		if (m_openUDID == null)
-		{
-			string path = Path.Combine(EngineHost.PrefsFolder, "OpenUDID");
-			if (!File.Exists(path))
-			{
-				Directory.CreateDirectory(EngineHost.PrefsFolder);
-				File.WriteAllText(path, Convert.ToHexString(RandomNumberGenerator.GetBytes(20)).ToLowerInvariant());
-			}
-			m_openUDID = File.ReadAllText(path).Trim();
-		}
+			m_openUDID = InstallationValue("OpenUDID", 20);
 		return m_openUDID;
+	}
+
+	// A random hex value of this many bytes, made at the first call of an installation and kept in the player's folder
+	// (the OpenUDID, the push registration token).
+	static string InstallationValue(string name, int bytes)
+	{
+		string path = Path.Combine(EngineHost.PrefsFolder, name);
+		if (!File.Exists(path))
+		{
+			Directory.CreateDirectory(EngineHost.PrefsFolder);
+			File.WriteAllText(path, Convert.ToHexString(RandomNumberGenerator.GetBytes(bytes)).ToLowerInvariant());
+		}
+		return File.ReadAllText(path).Trim();
 	}
 }
 

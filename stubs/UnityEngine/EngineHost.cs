@@ -26,6 +26,8 @@ namespace UnityEngine
 		public static string ResourcesFolder;
 		static string s_prefsFolder;
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
+		// set when the app ends itself (the device's exit): the host stops its run after the frame
+		public static bool QuitRequested;
 		public static List<DrawItem> LastFrame = new List<DrawItem>();
 
 		internal static List<GameObject> s_scene = new List<GameObject>();
