@@ -1,5 +1,6 @@
 // Stand-in for the raw JNI bridge, for the app's Java activity and for the Java helper classes behind it (Gallery,
-// SNS, AndroidMarketBilling, UtilFunction), answering as a device without a gallery, SNS accounts or billing would.
+// SNS, AndroidMarketBilling, UtilFunction), answering as a device without SNS accounts or billing would; its gallery
+// is the Pictures folder in the prefs folder.
 // Billing answers unpaid. The activity's messages (back key, network switch) are sent when the host is told to.
 using System;
 using System.Collections.Generic;
@@ -101,7 +102,17 @@ public static class JNI
 		switch (m_methods[mid])
 		{
 		case "Gallery.Launch":
-			JavaMessages.Send("Lobby", "SelectImageFailed", "");
+			// the newest picture of the phone's Pictures folder (in the prefs folder) becomes the profile file
+			DirectoryInfo folder = new DirectoryInfo(Path.Combine(EngineHost.PrefsFolder, "Pictures"));
+			FileInfo[] pictures = folder.Exists ? folder.GetFiles() : new FileInfo[0];
+			Array.Sort(pictures, (a, b) => b.LastWriteTimeUtc.CompareTo(a.LastWriteTimeUtc));
+			if (pictures.Length > 0)
+			{
+				pictures[0].CopyTo(Path.Combine(EngineHost.PrefsFolder, "profile.jpg"), true);
+				JavaMessages.Send("Lobby", "GetProfileImage", "");
+			}
+			else
+				JavaMessages.Send("Lobby", "SelectImageFailed", "");
 			break;
 		case "AndroidMarketBilling.PurchaseItem":
 			JavaMessages.Send("GlobalObject", "PurchaseFailed", "");
