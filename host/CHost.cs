@@ -11,7 +11,22 @@ using UnityEngine;
 /// </summary>
 public static class CHost
 {
+	// where `screen` writes (standard output; a test that runs the host in its own process may point it elsewhere)
+	public static TextWriter Output = Console.Out;
+
 	public static int Main(string[] args)
+	{
+		Start(args);
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.In.ReadLine()) != null)
+			if (!Command(line))
+				break;
+		EngineHost.Quit();
+		return 0;
+	}
+
+	// The engine's part of the app's start: folders, scenes and prefabs, then the first scene.
+	public static void Start(string[] args)
 	{
 		for (int i = 0; i < args.Length; i++)
 		{
@@ -27,93 +42,89 @@ public static class CHost
 
 		Application.LoadLevel("lobby");
 		EngineHost.Frame();
+	}
 
-		string line;
-		while ((line = Console.In.ReadLine()) != null)
+	// Runs one command line; false when the run ends (quit, or the app ended itself).
+	public static bool Command(string line)
+	{
+		string[] words = line.Trim().Split(' ', 2);
+		string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+		switch (words[0])
 		{
-			string[] words = line.Trim().Split(' ', 2);
-			string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
-			switch (words[0])
-			{
-				case "":
-					break;
-				case "click":
-					string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					float x = float.Parse(xy[0], CultureInfo.InvariantCulture);
-					float y = float.Parse(xy[1], CultureInfo.InvariantCulture);
-					EngineHost.MouseDown(x, y);
+			case "":
+				break;
+			case "click":
+				string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				float x = float.Parse(xy[0], CultureInfo.InvariantCulture);
+				float y = float.Parse(xy[1], CultureInfo.InvariantCulture);
+				EngineHost.MouseDown(x, y);
+				EngineHost.Frame();
+				EngineHost.MouseUp(x, y);
+				EngineHost.Frame();
+				break;
+			case "down":
+			case "up":
+				string[] at = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				if (words[0] == "down")
+					EngineHost.MouseDown(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture));
+				else
+					EngineHost.MouseUp(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture));
+				EngineHost.Frame();
+				break;
+			case "drag":
+				string[] p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				float x1 = float.Parse(p[0], CultureInfo.InvariantCulture), y1 = float.Parse(p[1], CultureInfo.InvariantCulture);
+				float x2 = float.Parse(p[2], CultureInfo.InvariantCulture), y2 = float.Parse(p[3], CultureInfo.InvariantCulture);
+				EngineHost.MouseDown(x1, y1);
+				EngineHost.Frame();
+				for (int i = 1; i <= 10; i++)
+				{
+					EngineHost.MouseMove(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
 					EngineHost.Frame();
-					EngineHost.MouseUp(x, y);
-					EngineHost.Frame();
-					break;
-				case "down":
-				case "up":
-					string[] at = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					if (words[0] == "down")
-						EngineHost.MouseDown(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture));
-					else
-						EngineHost.MouseUp(float.Parse(at[0], CultureInfo.InvariantCulture), float.Parse(at[1], CultureInfo.InvariantCulture));
-					EngineHost.Frame();
-					break;
-				case "drag":
-					string[] p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-					float x1 = float.Parse(p[0], CultureInfo.InvariantCulture), y1 = float.Parse(p[1], CultureInfo.InvariantCulture);
-					float x2 = float.Parse(p[2], CultureInfo.InvariantCulture), y2 = float.Parse(p[3], CultureInfo.InvariantCulture);
-					EngineHost.MouseDown(x1, y1);
-					EngineHost.Frame();
-					for (int i = 1; i <= 10; i++)
-					{
-						EngineHost.MouseMove(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
-						EngineHost.Frame();
-					}
-					EngineHost.MouseUp(x2, y2);
-					EngineHost.Frame();
-					break;
-				case "type":
-					EngineHost.TypeText(arg);
-					EngineHost.Frame();
-					break;
-				case "key":
-					// the Android back key goes to the activity, which tells the game
-					if (arg == "back")
-						JNI.PressBack();
-					else
-						EngineHost.Key(arg);
-					Frames(1);
-					break;
-				case "network":
-					JNI.SwitchNetwork(arg);
-					Frames(1);
-					break;
-				case "wait":
-					int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
-					Frames((int)Math.Ceiling(double.Parse(arg, CultureInfo.InvariantCulture) * rate));
-					break;
-				case "frames":
-					Frames(int.Parse(arg, CultureInfo.InvariantCulture));
-					break;
-				case "screen":
-					foreach (EngineHost.DrawItem item in EngineHost.LastFrame)
-					{
-						string what = item.Texture != null ? "texture " + item.Texture : "text \"" + (item.Text ?? string.Empty).Replace("\n", "\\n") + "\"";
-						Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4}", what, item.Rect.x, item.Rect.y, item.Rect.width, item.Rect.height));
-					}
-					Console.Out.WriteLine("end");
-					Console.Out.Flush();
-					break;
-				case "quit":
-					EngineHost.Quit();
-					return 0;
-				default:
-					Console.Out.WriteLine("unknown command: " + line);
-					break;
-			}
-			// the app ended itself (the device's exit): the run ends as quitting the app would
-			if (EngineHost.QuitRequested)
+				}
+				EngineHost.MouseUp(x2, y2);
+				EngineHost.Frame();
+				break;
+			case "type":
+				EngineHost.TypeText(arg);
+				EngineHost.Frame();
+				break;
+			case "key":
+				// the Android back key goes to the activity, which tells the game
+				if (arg == "back")
+					JNI.PressBack();
+				else
+					EngineHost.Key(arg);
+				Frames(1);
+				break;
+			case "network":
+				JNI.SwitchNetwork(arg);
+				Frames(1);
+				break;
+			case "wait":
+				int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
+				Frames((int)Math.Ceiling(double.Parse(arg, CultureInfo.InvariantCulture) * rate));
+				break;
+			case "frames":
+				Frames(int.Parse(arg, CultureInfo.InvariantCulture));
+				break;
+			case "screen":
+				foreach (EngineHost.DrawItem item in EngineHost.LastFrame)
+				{
+					string what = item.Texture != null ? "texture " + item.Texture : "text \"" + (item.Text ?? string.Empty).Replace("\n", "\\n") + "\"";
+					Output.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4}", what, item.Rect.x, item.Rect.y, item.Rect.width, item.Rect.height));
+				}
+				Output.WriteLine("end");
+				Output.Flush();
+				break;
+			case "quit":
+				return false;
+			default:
+				Output.WriteLine("unknown command: " + line);
 				break;
 		}
-		EngineHost.Quit();
-		return 0;
+		// the app ended itself (the device's exit): the run ends as quitting the app would
+		return !EngineHost.QuitRequested;
 	}
 
 	static void Frames(int count)
