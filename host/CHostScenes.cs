@@ -37,12 +37,41 @@ public static class CHostScenes
 	{
 		"2DUi/prefabs/prefabBGPanel", "Object/prefabs/select_BG_A", "Object/prefabs/select_button",
 		"2DUi/prefabs/chi_normal_iphone", "2DUi/prefabs/pong_normal_iphone", "2DUi/prefabs/kkang_normal_iphone", "2DUi/prefabs/richi_normal_iphone",
-		"2DUi/prefabs/9jong9pae_normal_iphone", "2DUi/prefabs/agari_normal_iphone", "2DUi/prefabs/cancel_normal_iphone",
-		"2DText/prefabs/up_left_bong", "2DText/prefabs/up_left_bong2", "2DText/prefabs/in_left_bong", "2DText/prefabs/in_up_bong",
-		"2DText/prefabs/up_left_line", "2DText/prefabs/in_left_right_line", "2DText/prefabs/in_up_down_line",
-		"2DText/prefabs/turn_bar_blue", "2DText/prefabs/turn_bar_green", "2DText/prefabs/turn_bar_red", "2DText/prefabs/turn_bar_yellow",
-		"2DText/prefabs/RematchRequest", "3DEffect/prefabs/eatpae_brink_pae_low"
+		"2DUi/prefabs/9jong9pae_normal_iphone", "2DUi/prefabs/agari_normal_iphone", "2DUi/prefabs/cancel_normal_iphone"
 	};
+	// the same blanks in 2DText/prefabs (C2DEffectManager's tables, CUiFinalResult) and 3DEffect/prefabs (CEffectManager, CUITile)
+	static readonly string[] TEXT_PREFABS =
+	{
+		"2d_cutin_jak", "2D_cutin", "daekuk_dong01_root", "daekuk_dong02_root", "daekuk_dong03_root", "daekuk_dong04_root",
+		"daekuk_nam01_root", "daekuk_nam02_root", "daekuk_nam03_root", "orace_root", "daekuk_bonjang_num", "daekuk_bonjang_text",
+		"hor_juk_root", "kyuk_cha_root", "dong_ryu_root", "jin_dong_root", "mu_hyung_root", "yun_seung_root", "peja_bu_root", "no1_root",
+		"item_root", "git_bal_sa_su_root", "bul_an_han_root", "vip_root", "dae_pyo_root", "4kang_root", "4pung_root", "9jong_root",
+		"nagasimangan_root", "ryukoukuk_root", "chi_text", "bbong_text", "kkang_text", "chi_text_crack", "bong_text_crack",
+		"kkang_text_crack", "richi_text", "doublerichi_text", "tenpai_root", "noten_text", "ron_text", "thmo_text", "mangan_text",
+		"haneman_text", "baeman_text", "3baeman_text", "youkman_text", "guryunbodong_text", "nokilsak_text", "saamgak_text",
+		"sakang_text", "chungrodu_text", "guksamussang_edit", "daesamwon_text", "sosahee_text", "jailsak_text", "daecharyun_text",
+		"chunhwa_text", "jihwa_text", "inhwa_text", "daesahee_text", "guksamussang13_text", "4amgakdangidaegi_text", "sunjung_text",
+		"cut_in_blue_line", "cut_in_blue_line_90", "cut_in_brown_line", "cut_in_brown_line_90", "cut_in_green_line",
+		"cut_in_green_line_90", "cut_in_red_line", "cut_in_red_line_90", "turn_bar_blue", "turn_bar_green", "turn_bar_red",
+		"turn_bar_yellow", "jok_agari_root", "jok_mangan_text", "jok_haneman_B", "jok_baeman_text", "jok_sambaeman_text",
+		"jok_yeokman_B_text", "jok_dyeokman_text", "jok_tyeokman_text", "jok_4yeokman_text", "jockbo_effect", "line_effect",
+		"pae_light_effect", "pae_light_small_effect", "final_score_01_BG", "final_score_BG", "final_score01_appear",
+		"final_score01_root", "final_score02_root", "final_score03_root", "final_score04_root", "final_score_light_menuA",
+		"final_score_light_menuB", "final_score_light_menuC", "finalscore_kong_root", "final_score_level_down", "check_im_root",
+		"coldgame_text", "final_ranking_no1", "final_ranking_no2", "final_ranking_no3", "final_ranking_no4", "final_ranking_no1B",
+		"final_ranking_no2B", "final_ranking_no3B", "final_ranking_no4B", "Final_score_particle_flower", "final_score_level_up",
+		"up_left_bong", "up_left_bong2", "in_left_bong", "in_up_bong", "up_left_line", "in_left_right_line", "in_up_down_line",
+		"RematchRequest"
+	};
+	static readonly string[] EFFECT_3D_PREFABS =
+	{
+		"loneNS_low_B2", "loneSS_low_B2", "loneND_low_B2", "loneSD_low_B2", "loneNT_low_B2", "loneST_low_B2", "zumo_final", "bloob_dx",
+		"chipongkkang_low", "dieWhirl", "dust_power_low", "eatpae_circle", "new_dora_dx03_low", "phoenix_lowpoly", "Dragon_cutin",
+		"eatpae_brink_pae_low", "pae_choice_low", "j_effect02"
+	};
+	// CUiGuage's countdown digits: the last 5 seconds of a turn, the 10 seconds of extra time
+	const int TIMER_COUNT = 5;
+	const int EXTRA_TIMER_COUNT = 10;
 
 	static readonly Type[] LOBBY_PAGES = { typeof(CLobbyMain), typeof(CLobbyMatch), typeof(CLobbyMatchMaking), typeof(CLobbySetting), typeof(CLobbyStore), typeof(CLobbyRecord), typeof(CLobbyLanguage) };
 	static readonly Type[] LOBBY_DIALOGS =
@@ -86,7 +115,16 @@ public static class CHostScenes
 		hud.m_refFinalResultUi = UiBases(Node(null, "uiFinalResult"), "resultBgCurtain", "resultPopup", "resultBgUser");
 		hud.m_refTutorialUi = Node(null, "UiTutorial", typeof(CSceneTutorial), typeof(CUiTutoTeacher), typeof(CUiTutoChapter), typeof(CUiTutoTitle), typeof(CUiTutoQuiz), typeof(CUiTutoTalkBranch));
 
-		foreach (string path in EFFECT_PREFABS)
+		List<string> effectPaths = new List<string>(EFFECT_PREFABS);
+		foreach (string name in TEXT_PREFABS)
+			effectPaths.Add("2DText/prefabs/" + name);
+		foreach (string name in EFFECT_3D_PREFABS)
+			effectPaths.Add("3DEffect/prefabs/" + name);
+		for (int i = 1; i <= TIMER_COUNT; i++)
+			effectPaths.Add("2DUi/prefabs/timer_counter_" + i);
+		for (int i = 1; i <= EXTRA_TIMER_COUNT; i++)
+			effectPaths.Add("2DUi/prefabs/timer_jjanggo_counter_" + i.ToString("D2"));
+		foreach (string path in effectPaths)
 		{
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			GameObject effect = Node(null, name, typeof(MeshRenderer));
@@ -94,6 +132,10 @@ public static class CHostScenes
 			Node(effect, name, typeof(MeshRenderer));
 			EngineHost.RegisterPrefab(path, effect);
 		}
+		// the two digit cells of the repeat counter (C2DEffectManager.setBonjangNum)
+		GameObject repeatCounter = (GameObject)Resources.Load("2DText/prefabs/daekuk_bonjang_num");
+		Node(repeatCounter, "daekuk_bonjang_num01", typeof(MeshRenderer));
+		Node(repeatCounter, "daekuk_bonjang_num02", typeof(MeshRenderer));
 		GameObject pointBar = Node(null, "PointBarPrefab");
 		Clips(Node(pointBar, "riichi_bar", typeof(MeshRenderer)), 1f, false, "riichi");
 		EngineHost.RegisterPrefab("Object/prefabs/PointBarPrefab", pointBar);

@@ -126,4 +126,10 @@ public class HostTests
 		Assert.True(drawn.Success);
 		return new string[] { drawn.Groups[1].Value, discard.Groups[2].Value };
 	}
+
+	// No line of the game's log tells of a resource that the job loads and src/Resources or the host's prefabs lack.
+	internal static void AssertResourcesLoaded(List<string> log)
+	{
+		Assert.DoesNotContain(log, line => Regex.IsMatch(line, "can't load|Can't Find (Texture )?File|Fail Resources Load"));
+	}
 }

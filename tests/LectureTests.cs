@@ -26,10 +26,11 @@ public class LectureTests
 		string prefs = Path.Combine(Path.GetTempPath(), "lecture-test-" + Guid.NewGuid().ToString("N"));
 		try
 		{
+			List<string> log = new List<string>();
 			List<string> first = HostTests.RunHost(prefs, "wait 3\nclick 480 417\nclick 480 545\nwait 2\n" + WELCOME + "screen\nclick 905 401\nwait 2\nscreen\n"
 				+ TO_BRANCH + "screen\nclick 480 232\nwait 3\nscreen\n"
 				+ TO_QUIZ + DRAGONS + SUBMIT + "screen\n"
-				+ TO_DISCARD + DISCARD_DRAGON + "screen\nclick 905 401\nwait 4\nscreen\nclick 480 547\nwait 3\nscreen\nquit\n");
+				+ TO_DISCARD + DISCARD_DRAGON + "screen\nclick 905 401\nwait 4\nscreen\nclick 480 547\nwait 3\nscreen\nquit\n", log);
 			Assert.Equal(8, first.Count);
 			Assert.Contains("text \"Welcome to the mahjong lecture!\"", first[0]);
 			Assert.Contains("texture tutorial_dialog_button_next_normal ", first[0]);
@@ -42,6 +43,7 @@ public class LectureTests
 			Assert.Contains("text \"Well done! Now you wait for 1 or 4 of bamboos.\"", first[5]);
 			Assert.Contains("texture tutorial_list_clear ", first[6]);
 			Assert.Contains("texture lobby_menu_lecture ", first[7]);
+			HostTests.AssertResourcesLoaded(log);
 
 			List<string> second = HostTests.RunHost(prefs, "wait 3\n" + TO_CHAPTER_LIST + "screen\nquit\n");
 			Assert.Single(second);

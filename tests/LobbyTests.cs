@@ -19,12 +19,14 @@ public class LobbyTests
 		try
 		{
 			// English first run; settings: BGM slider at a quarter, SFX at three quarters, red tile backs, blue table, then Japanese
+			List<string> log = new List<string>();
 			List<string> first = HostTests.RunHost(prefs, "wait 3\nclick 480 417\nclick 480 545\nwait 2\nclick 916 40\nwait 1\n"
-				+ "click 760 250\nclick 870 316\nclick 674 375\nclick 560 484\nclick 657 177\nwait 3\nscreen\nquit\n");
+				+ "click 760 250\nclick 870 316\nclick 674 375\nclick 560 484\nclick 657 177\nwait 3\nscreen\nquit\n", log);
 			Assert.Single(first);
 			Assert.Contains("text \"ようこそ\"", first[0]);
 			Assert.Contains("texture lobby_menu_multi ", first[0]);
 			Assert.DoesNotContain("setup_device_", first[0]);
+			HostTests.AssertResourcesLoaded(log);
 
 			List<string> second = HostTests.RunHost(prefs, "wait 3\nclick 916 40\nwait 1\nscreen\nquit\n");
 			Assert.Single(second);
@@ -71,6 +73,7 @@ public class LobbyTests
 
 		Assert.Contains("texture ectLogin_button_demo_normal ", screens[4]);
 		Assert.DoesNotContain(log, line => line.Contains("Exception"));
+		HostTests.AssertResourcesLoaded(log);
 	}
 
 	[Fact]

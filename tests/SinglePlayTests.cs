@@ -39,7 +39,8 @@ public class SinglePlayTests
 		string script = "click 480 309\n";
 		for (int i = 0; i < 75; i++)
 			script += "wait 60\nscreen\n";
-		List<string> screens = HostTests.RunHostFromMainPage(script + "click 580 596\nwait 5\nscreen\nquit\n");
+		List<string> log = new List<string>();
+		List<string> screens = HostTests.RunHostFromMainPage(script + "click 580 596\nwait 5\nscreen\nquit\n", log);
 		Assert.Equal(76, screens.Count);
 		int first = screens.FindIndex(s => s.Contains("texture fresult_curtain "));
 		Assert.True(first > 0);
@@ -50,5 +51,6 @@ public class SinglePlayTests
 		Assert.Contains("texture lobby_menu_single ", screens[75]);
 		Assert.DoesNotContain("fresult_", screens[75]);
 		Assert.DoesNotContain("game_menu_button_lobby_normal", screens[75]);
+		HostTests.AssertResourcesLoaded(log);
 	}
 }
