@@ -14,6 +14,7 @@ public partial class CPacket
 		public MsgCheckVersionRequest()
 		{
 			h_cmd = (ushort)CCommand.MessageServerCommand.MSG_VERSION_CHECK_REQUEST;
+			version = 13;		// 이 클라이언트의 버전 (MsgOfflineContentsInfoNotify.version 과 같은 값)
 			SetSize();
 		}
 	}

@@ -5,6 +5,7 @@ using System.Text.Json;
 using Xunit;
 
 // The lobby's jobs that need no server, run through the host as a user would (no server listens here).
+[Collection("Servers")]
 public class LobbyTests
 {
 	static string NewPrefs()

@@ -1,0 +1,94 @@
+// Stand-in (not the real server's database): the accounts and players that the server stand-ins hold, kept as JSON in
+// DATAFOLDER/standin.json when a data folder is given, in memory otherwise.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+public class CStandInAccount
+{
+	public uint uid;
+	public ushort loginType;			// CPacket.eAccountType
+	public string account = string.Empty;	// 일반 계정 id, SNS 는 "#"/"@" + 플랫폼 계정, 게스트는 비어 있음
+	public string password = string.Empty;
+	public string nick = string.Empty;
+	public string email = string.Empty;
+	public string machineID = string.Empty;
+	public long gp;
+	public int exp;
+	public int grade;
+	public int equipedTitle;
+	public ulong[] titles = new ulong[2];		// 칭호 n 은 (n - 1) 번째 비트 (GsGetUserTitleInfoOk)
+	public ulong[] toldTitles = new ulong[2];	// 클라이언트에 이미 알린 칭호
+	public long nickChangeItemSeq;			// 0 이 아니면 닉네임 변경 아이템이 남아 있다
+	public int restrictionFlag;
+	public int defaultPhoto;
+}
+
+public class CStandInData
+{
+	public const string FILE_NAME = "standin.json";
+	public const long START_GP = 10000;
+
+	public uint nextUid = 1000;
+	public int version = 13;				// 현재 클라이언트 버전: 이보다 낮으면 업데이트 알림
+	public List<CStandInAccount> accounts = new List<CStandInAccount>();
+	public List<CPacket.MJGameItemInfoSimple> items = new List<CPacket.MJGameItemInfoSimple>();	// 게임 서버의 상품 목록
+
+	string m_folder;
+
+	static JsonSerializerOptions s_options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+
+	public static CStandInData Load(string folder)
+	{
+		CStandInData data = null;
+		if (folder != null && File.Exists(Path.Combine(folder, FILE_NAME)))
+			data = JsonSerializer.Deserialize<CStandInData>(File.ReadAllText(Path.Combine(folder, FILE_NAME)), s_options);
+		if (data == null)
+			data = new CStandInData();
+		data.m_folder = folder;
+		return data;
+	}
+
+	public void Save()
+	{
+		if (m_folder == null)
+			return;
+		Directory.CreateDirectory(m_folder);
+		File.WriteAllText(Path.Combine(m_folder, FILE_NAME), JsonSerializer.Serialize(this, s_options));
+	}
+
+	public CStandInAccount Find(uint uid)
+	{
+		return accounts.Find(a => a.uid == uid);
+	}
+
+	public CStandInAccount FindAccount(string account)
+	{
+		return accounts.Find(a => a.account.Length > 0 && a.account == account);
+	}
+
+	public CStandInAccount FindNick(string nick)
+	{
+		return accounts.Find(a => a.nick == nick);
+	}
+
+	public CStandInAccount FindDevice(string machineID)
+	{
+		return accounts.Find(a => a.loginType == (ushort)CPacket.eAccountType.eAT_DEVICE && a.machineID == machineID);
+	}
+
+	public CStandInAccount Create(CPacket.eAccountType type, string account, string password, string nick)
+	{
+		CStandInAccount a = new CStandInAccount();
+		a.uid = nextUid++;
+		a.loginType = (ushort)type;
+		a.account = account;
+		a.password = password;
+		a.nick = nick;
+		a.gp = START_GP;
+		accounts.Add(a);
+		Save();
+		return a;
+	}
+}
