@@ -122,4 +122,28 @@ public partial class CGameServerStandIn : CStandInServer
 		ok.remainUserGP = a.gp;
 		conn.Send(ok);
 	}
+
+	// 닉네임 변경 아이템을 쓴다: 로그인 때 알린 아이템 번호여야 한다
+	[CStandInHandler((ushort)CCommand.GameServerCommand.GS_CHANGE_NICKNAME_REQUEST)]
+	void OnChangeNickName(CStandInConnection conn, byte[] packet)
+	{
+		CPacket.GsChangeNickNameRequest req = Read<CPacket.GsChangeNickNameRequest>(packet);
+		CStandInAccount a = Player(conn, CCommand.CMD_GS_NICKNAME_CHANGE_FAIL);
+		if (a == null)
+			return;
+		string nick = Str(req.nickname);
+		if (a.nickChangeItemSeq == 0 || (ulong)a.nickChangeItemSeq != req.itemSeq)
+			conn.Fail(CCommand.CMD_GS_NICKNAME_CHANGE_FAIL, (uint)CCommand.GameServerErrorCode.GSERR_ITEM_INVALID_SEQ);
+		else if (nick.Length == 0 || nick.Length > 10)
+			conn.Fail(CCommand.CMD_GS_NICKNAME_CHANGE_FAIL, (uint)CCommand.MessageServerErrorCode.MSGERR_OVER_NICKNAME_SIZE);
+		else if (m_data.FindNick(nick) != null)
+			conn.Fail(CCommand.CMD_GS_NICKNAME_CHANGE_FAIL, (uint)CCommand.MessageServerErrorCode.MSGERR_SAME_NICK_EXIST);
+		else
+		{
+			a.nick = nick;
+			a.nickChangeItemSeq = 0;
+			m_data.Save();
+			conn.Send(CCommand.CMD_GS_NICKNAME_CHANGE_OK);
+		}
+	}
 }

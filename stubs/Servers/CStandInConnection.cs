@@ -17,6 +17,8 @@ public class CStandInConnection
 	int m_sessionKey;		// 0: 아직 평문
 
 	public uint m_uid;		// 로그인한 유저 (0 이면 아직)
+	public uint m_identifiedUid;	// 비밀번호 찾기에서 계정과 e-mail 이 확인된 유저
+	public string m_snsAccount;		// 토큰이 확인된 SNS 계정 ("#"/"@" + 계정)
 
 	public CStandInConnection(CStandInServer server, Socket socket)
 	{
