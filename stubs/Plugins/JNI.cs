@@ -86,6 +86,15 @@ public static class JNI
 		case "UtilFunction.OpenURL":
 			Application.OpenURL(Marshal.PtrToStringAnsi(args[0]));
 			break;
+		case "SNS.LoginSNS":
+			SNS.LoginSNS(Marshal.PtrToStringAnsi(args[0]));
+			break;
+		case "SNS.ConnectSNS":
+			SNS.ConnectSNS(Marshal.PtrToStringAnsi(args[0]));
+			break;
+		case "SNS.LogoutSNS":
+			SNS.LogoutSNS(Marshal.PtrToStringAnsi(args[0]));
+			break;
 		case "UtilFunction.ShowAlertView":
 			Debug.Log("ShowAlertView: " + Marshal.PtrToStringAnsi(args[0]));
 			break;
@@ -99,6 +108,12 @@ public static class JNI
 		case "AndroidMarketBilling.GetSignedData":
 		case "AndroidMarketBilling.GetSignature":
 			return NewStringUTF("err");
+		case "SNS.GetSNSToken":
+			return NewStringUTF(SNS.GetSNSToken(Marshal.PtrToStringAnsi(args[0])));
+		case "SNS.GetTwitterTokenSecret":
+			return NewStringUTF(SNS.GetTwitterTokenSecret());
+		case "SNS.GetSNSAccount":
+			return NewStringUTF(SNS.GetSNSAccount());
 		case "UtilFunction.GetOpenUDID":
 			return NewStringUTF(GetOpenUDID());
 		case "UtilFunction.GetOSVersion":
