@@ -1,7 +1,8 @@
 // Stand-in for the raw JNI bridge, for the app's Java activity and for the Java helper classes behind it (Gallery,
-// SNS, AndroidMarketBilling, UtilFunction), answering as a device without SNS accounts or billing would; its gallery
+// SNS, AndroidMarketBilling, UtilFunction), answering as a device without SNS accounts would; its gallery
 // is the Pictures folder in the prefs folder.
-// Billing answers unpaid. The activity's messages (back key, network switch) are sent when the host is told to.
+// Billing is the billing stand-in's (Billing.cs): it answers unpaid. The activity's messages (back key, network
+// switch) are sent when the host is told to.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -115,7 +116,13 @@ public static class JNI
 				JavaMessages.Send("Lobby", "SelectImageFailed", "");
 			break;
 		case "AndroidMarketBilling.PurchaseItem":
-			JavaMessages.Send("GlobalObject", "PurchaseFailed", "");
+			Billing.PurchaseItem(Marshal.PtrToStringAnsi(args[0]), Marshal.PtrToStringAnsi(args[1]));
+			break;
+		case "AndroidMarketBilling.ResetReceiptReady":
+			Billing.ResetReceiptReady(Marshal.PtrToStringAnsi(args[0]));
+			break;
+		case "AndroidMarketBilling.SetPurchaseRequestItemID":
+			Billing.SetPurchaseRequestItemID(Marshal.PtrToStringAnsi(args[0]), Marshal.PtrToStringAnsi(args[1]));
 			break;
 		case "UtilFunction.OpenURL":
 			Application.OpenURL(Marshal.PtrToStringAnsi(args[0]));
@@ -149,8 +156,9 @@ public static class JNI
 		switch (m_methods[mid])
 		{
 		case "AndroidMarketBilling.GetSignedData":
+			return NewStringUTF(Billing.GetSignedData());
 		case "AndroidMarketBilling.GetSignature":
-			return NewStringUTF("err");
+			return NewStringUTF(Billing.GetSignature());
 		case "SNS.GetSNSToken":
 			return NewStringUTF(SNS.GetSNSToken(Marshal.PtrToStringAnsi(args[0])));
 		case "SNS.GetTwitterTokenSecret":
@@ -177,6 +185,10 @@ public static class JNI
 		{
 		case "UtilFunction.GetNetworkReachable":
 			return m_network;
+		case "AndroidMarketBilling.GetReceiptReady":
+			return Billing.GetReceiptReady(Marshal.PtrToStringAnsi(args[0]));
+		case "AndroidMarketBilling.GetPurchaseRequestItemID":
+			return Billing.GetPurchaseRequestItemID(Marshal.PtrToStringAnsi(args[0]));
 		case "UtilFunction.CanShowNoticeView":
 			// the notice is a web page: shown when the phone is online
 			return m_network > 0 ? 1 : 0;

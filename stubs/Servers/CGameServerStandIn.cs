@@ -34,6 +34,9 @@ public partial class CGameServerStandIn : CStandInServer
 		score.exp = a.exp;
 		score.grade = a.grade;
 		score.equiped_title_index = a.equipedTitle;
+		score.abnormalLogoutPoint = a.abnormalLogoutPoint;
+		score.reset_abnormalLogoutCount = a.resetAbnormalLogoutCount;
+		score.reset_baseScoreCount = a.resetBaseScoreCount;
 		return score;
 	}
 
@@ -51,6 +54,7 @@ public partial class CGameServerStandIn : CStandInServer
 		CPacket.GsLoginOkEx ok = new CPacket.GsLoginOkEx();
 		ok.baseScoreEx = BaseScore(a);
 		ok.currentServerTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		ok.premiumEndDate = a.premiumEnd;
 		ok.nickChangeItemSeq = a.nickChangeItemSeq;
 		ok.REFILL_MIN_GP = REFILL_MIN_GP;
 		ok.REFILL_GP = REFILL_GP;

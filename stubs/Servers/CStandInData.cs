@@ -23,6 +23,10 @@ public class CStandInAccount
 	public long nickChangeItemSeq;			// 0 이 아니면 닉네임 변경 아이템이 남아 있다
 	public int restrictionFlag;
 	public int defaultPhoto;
+	public long premiumEnd;				// 기간권이 끝나는 서버 시각 (초, 0 이면 없음)
+	public int abnormalLogoutPoint;			// 끊김 감점
+	public int resetAbnormalLogoutCount;
+	public int resetBaseScoreCount;			// 전적 지우개를 쓴 횟수
 }
 
 public class CStandInData
@@ -33,7 +37,11 @@ public class CStandInData
 	public uint nextUid = 1000;
 	public int version = 13;				// 현재 클라이언트 버전: 이보다 낮으면 업데이트 알림
 	public List<CStandInAccount> accounts = new List<CStandInAccount>();
-	public List<CPacket.MJGameItemInfoSimple> items = new List<CPacket.MJGameItemInfoSimple>();	// 게임 서버의 상품 목록
+	public List<CPacket.MJGameItemInfoSimple> items = CStandInStore.DefaultItems();	// 게임 서버의 상품 목록
+	public Dictionary<uint, CItem.CATEGORY> itemTypes = CStandInStore.DefaultItemTypes();	// 상품의 종류 (productList 의 type)
+	public List<CStandInCoupon> coupons = new List<CStandInCoupon>();
+	public List<string> usedOrders = new List<string>();	// 이미 받은 영수증의 주문 번호
+	public ulong nextItemSeq = 1;
 
 	string m_folder;
 
