@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
+// the lecture expects no message server (its start and chapter notices): never beside the server stand-ins
+[Collection("Servers")]
 public class LectureTests
 {
 	// From the lobby's main page: the lecture's welcome, the chapter list, chapter 1, to the talk branch.

@@ -3,6 +3,8 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // The jobs of the phone: the Android back key and the Game scene's admin panel, through the host.
+// expects no message server: never beside the server stand-ins
+[Collection("Servers")]
 public class PhoneTests
 {
 	[Fact]

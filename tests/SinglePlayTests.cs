@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using Xunit;
 
+// single play expects no message server (its start and end notices): never beside the server stand-ins
+[Collection("Servers")]
 public class SinglePlayTests
 {
 	[Fact]
