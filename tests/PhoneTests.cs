@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// The jobs of the phone: the Android back key and the Game scene's admin panel, through the host.
-// expects no message server: never beside the server stand-ins
+// The jobs of the phone: the Android back key, the network switch and the Game scene's admin panel, through the host.
+// never beside another test's server stand-ins
 [Collection("Servers")]
 public class PhoneTests
 {
@@ -42,5 +44,28 @@ public class PhoneTests
 			if (int.Parse(draws[i].Groups[1].Value) == mine)
 				next = draws[i].Groups[2].Value;
 		Assert.Equal("MJTT_CHUN", next);
+	}
+
+	[Fact]
+	public void NetworkSwitch_LogsOutALoggedInPlayer()
+	{
+		// guest login (my info → login choice → guest; my info then refuses the guest: OK), then the phone goes to 3G
+		string data = Path.Combine(Path.GetTempPath(), "phone-test-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			List<string> screens;
+			using (CStandInServers servers = CStandInServers.Start(data))
+				screens = HostTests.RunHostFromMainPage("click 720 603\nwait 1\nclick 149 286\nwait 3\nclick 600 350\nwait 1\nscreen\n"
+					+ "network 3g\nwait 1\nscreen\nquit\n");
+			Assert.Equal(2, screens.Count);
+			Assert.Contains("text \"Welcome, Guest", screens[0]);
+			Assert.Contains("text \"Disconnected: the network is unstable.\"", screens[1]);
+			Assert.Contains("text \"Welcome\"", screens[1]);
+		}
+		finally
+		{
+			if (Directory.Exists(data))
+				Directory.Delete(data, true);
+		}
 	}
 }
