@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 // Login and account jobs through the host against the server stand-ins (started in-process on a fresh data folder).
@@ -9,8 +11,13 @@ public class ServerTests
 {
 	// first run, English: the lobby's main page
 	const string MAIN_PAGE = "wait 3\nclick 480 417\nclick 480 545\nwait 2\n";
-	// my info → login choice → guest
-	const string GUEST_LOGIN = "click 720 603\nwait 1\nclick 149 286\nwait 3\n";
+	// login button → login choice
+	const string LOGIN_SELECT = "click 769 41\nwait 1\n";
+	// login choice → account login dialog → id, password → log in
+	static string AccountLogin(string id, string password)
+	{
+		return LOGIN_SELECT + "click 371 286\nwait 1\nclick 554 230\ntype " + id + "\nclick 554 295\ntype " + password + "\nclick 485 456\nwait 3\n";
+	}
 
 	static string NewFolder()
 	{
@@ -26,6 +33,53 @@ public class ServerTests
 		}
 	}
 
+	// A host that takes its commands a part at a time, so that a test can act between the parts.
+	sealed class CHostRun : IDisposable
+	{
+		Process m_host;
+		public List<string> m_log = new List<string>();
+
+		public CHostRun(string prefs, [CallerFilePath] string here = "")
+		{
+			ProcessStartInfo info = new ProcessStartInfo("dotnet");
+			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+			info.ArgumentList.Add("--prefs");
+			info.ArgumentList.Add(prefs);
+			info.WorkingDirectory = Path.GetDirectoryName(Path.GetDirectoryName(here));
+			info.RedirectStandardInput = true;
+			info.RedirectStandardOutput = true;
+			info.RedirectStandardError = true;
+			m_host = Process.Start(info);
+			m_host.ErrorDataReceived += delegate(object sender, DataReceivedEventArgs e)
+			{
+				if (e.Data != null)
+					lock (m_log)
+						m_log.Add(e.Data);
+			};
+			m_host.BeginErrorReadLine();
+		}
+
+		// Runs the commands, then lists the screen.
+		public string Screen(string commands)
+		{
+			m_host.StandardInput.Write(commands + "screen\n");
+			m_host.StandardInput.Flush();
+			string screen = string.Empty, line;
+			while ((line = m_host.StandardOutput.ReadLine()) != null && line != "end")
+				screen += line + "\n";
+			return screen;
+		}
+
+		public void Dispose()
+		{
+			m_host.StandardInput.Write("quit\n");
+			m_host.StandardInput.Close();
+			m_host.StandardOutput.ReadToEnd();
+			m_host.WaitForExit();
+			m_host.Dispose();
+		}
+	}
+
 	[Fact]
 	public void GuestLogin_ReachesTheLoggedInLobby()
 	{
@@ -37,7 +91,8 @@ public class ServerTests
 			CStandInAccount guest;
 			using (CStandInServers servers = CStandInServers.Start(data))
 			{
-				screens = HostTests.RunHost(prefs, MAIN_PAGE + GUEST_LOGIN + "screen\nquit\n", log);
+				// my info → login choice → guest
+				screens = HostTests.RunHost(prefs, MAIN_PAGE + "click 720 603\nwait 1\nclick 149 286\nwait 3\nscreen\nquit\n", log);
 				guest = Assert.Single(servers.m_data.accounts);
 			}
 			Assert.Equal((ushort)CPacket.eAccountType.eAT_DEVICE, guest.loginType);
@@ -51,6 +106,168 @@ public class ServerTests
 		finally
 		{
 			Delete(data, prefs);
+		}
+	}
+
+	[Fact]
+	public void NewAccount_IsLoggedInAgainByTheNextStartsAutoLogin()
+	{
+		string data = NewFolder(), prefs = NewFolder();
+		try
+		{
+			using (CStandInServers servers = CStandInServers.Start(data))
+			{
+				// create account: name, password twice, create; the welcome dialog takes the e-mail
+				List<string> first = HostTests.RunHost(prefs, MAIN_PAGE + LOGIN_SELECT + "click 360 506\nwait 1\n"
+					+ "click 594 197\ntype dana\nclick 594 262\ntype pass1234\nclick 594 327\ntype pass1234\nclick 360 487\nwait 3\nscreen\n"
+					+ "click 554 222\ntype dana@example.com\nclick 480 413\nwait 2\nscreen\nquit\n");
+				Assert.Equal(2, first.Count);
+				Assert.Contains("text \"Welcome! Please register your e-mail address.\"", first[0]);
+				Assert.Contains("text \"Welcome, dana\"", first[1]);
+				Assert.DoesNotContain("register your e-mail", first[1]);
+				CStandInAccount dana = Assert.Single(servers.m_data.accounts);
+				Assert.Equal("pass1234", dana.password);
+				Assert.Equal("dana@example.com", dana.email);
+				string saved = File.ReadAllText(Path.Combine(prefs, "PlayerPrefs.json"));
+				Assert.Contains("\"gameaccount\":\"dana\"", saved);
+				Assert.DoesNotContain("pass1234", saved);
+
+				// next start: multi logs in with the saved account
+				List<string> log = new List<string>();
+				List<string> second = HostTests.RunHost(prefs, "wait 3\nclick 480 209\nwait 3\nscreen\nquit\n", log);
+				Assert.Contains("text \"dana\"", Assert.Single(second));
+				Assert.Contains("texture multi_title ", second[0]);
+				Assert.Contains("Lobby( S -> C ): GS_LOGIN_OK", log);
+				Assert.DoesNotContain("Lobby( S -> C ): MSG_LOGIN_FAIL", log);
+			}
+		}
+		finally
+		{
+			Delete(data, prefs);
+		}
+	}
+
+	[Fact]
+	public void WrongPassword_IsRefusedWithItsMessage()
+	{
+		string prefs = NewFolder();
+		try
+		{
+			using (CStandInServers servers = CStandInServers.Start(null))
+			{
+				servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "erin", "right123", "erin");
+				List<string> screens = HostTests.RunHost(prefs, MAIN_PAGE + AccountLogin("erin", "wrong12") + "screen\nquit\n");
+				string screen = Assert.Single(screens);
+				Assert.Contains("text \"Wrong password.\"", screen);
+				Assert.Contains("texture login_title ", screen);
+				Assert.Contains("texture lobby_button_login_normal ", screen);
+			}
+		}
+		finally
+		{
+			Delete(prefs);
+		}
+	}
+
+	[Fact]
+	public void DeleteAccount_LogsOutAndClearsTheSavedAccount()
+	{
+		string prefs = NewFolder();
+		try
+		{
+			using (CStandInServers servers = CStandInServers.Start(null))
+			{
+				servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "finn", "pass1234", "finn");
+				// log in; settings → account → delete account → password → delete
+				List<string> screens = HostTests.RunHost(prefs, MAIN_PAGE + AccountLogin("finn", "pass1234")
+					+ "click 916 41\nwait 1\nclick 137 244\nwait 1\nclick 823 176\nwait 1\nclick 554 387\ntype pass1234\nclick 360 490\nwait 2\nscreen\nquit\n");
+				string screen = Assert.Single(screens);
+				Assert.Contains("text \"The account has been deleted.\"", screen);
+				Assert.Contains("texture lobby_button_login_normal ", screen);
+				Assert.Empty(servers.m_data.accounts);
+				string saved = File.ReadAllText(Path.Combine(prefs, "PlayerPrefs.json"));
+				Assert.Contains("\"gameaccount\":\"\"", saved);
+				Assert.Contains("\"last_login_account_type\":0", saved);
+			}
+		}
+		finally
+		{
+			Delete(prefs);
+		}
+	}
+
+	[Fact]
+	public void FacebookSignIn_CreatesItsAccount()
+	{
+		string prefs = NewFolder();
+		try
+		{
+			using (CStandInServers servers = CStandInServers.Start(null))
+			{
+				// Facebook; the new account's name and e-mail, OK
+				List<string> screens = HostTests.RunHost(prefs, MAIN_PAGE + LOGIN_SELECT + "click 593 286\nwait 3\nscreen\n"
+					+ "click 544 195\ntype fbuser\nclick 544 370\ntype fb@example.com\nclick 480 514\nwait 3\nscreen\nquit\n");
+				Assert.Equal(2, screens.Count);
+				Assert.Contains("texture username_title ", screens[0]);
+				Assert.Contains("text \"Welcome, fbuser\"", screens[1]);
+				CStandInAccount account = Assert.Single(servers.m_data.accounts);
+				Assert.Equal((ushort)CPacket.eAccountType.eAT_FACEBOOK, account.loginType);
+				Assert.StartsWith("#", account.account);
+				Assert.Equal("fb@example.com", account.email);
+			}
+		}
+		finally
+		{
+			Delete(prefs);
+		}
+	}
+
+	[Fact]
+	public void DoubleLogin_LogsOutTheFirstPlayer()
+	{
+		string first = NewFolder(), second = NewFolder();
+		try
+		{
+			using (CStandInServers servers = CStandInServers.Start(null))
+			{
+				servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "gail", "pass1234", "gail");
+				using (CHostRun host = new CHostRun(first))
+				{
+					Assert.Contains("text \"Welcome, gail\"", host.Screen(MAIN_PAGE + AccountLogin("gail", "pass1234")));
+					Assert.Contains("text \"Welcome, gail\"", Assert.Single(HostTests.RunHost(second, MAIN_PAGE + AccountLogin("gail", "pass1234") + "screen\nquit\n")));
+					string screen = host.Screen("wait 1\n");
+					Assert.Contains("text \"Logged in from another device.\"", screen);
+					// logged out: both links closed, the lobby greets no one
+					Assert.Contains("text \"Welcome\" ", host.Screen("click 480 350\nwait 1\n"));
+					lock (host.m_log)
+						Assert.Contains("MSG close Socket : 127.0.0.1", host.m_log);
+				}
+			}
+		}
+		finally
+		{
+			Delete(first, second);
+		}
+	}
+
+	[Fact]
+	public void OldClient_GetsTheUpdateNotice_WhoseButtonOpensTheStore()
+	{
+		string prefs = NewFolder();
+		try
+		{
+			using (CStandInServers servers = CStandInServers.Start(null, 14))
+			{
+				List<string> log = new List<string>();
+				List<string> screens = HostTests.RunHost(prefs, MAIN_PAGE + LOGIN_SELECT + "click 149 286\nwait 3\nscreen\nclick 360 506\nwait 1\nquit\n", log);
+				Assert.Contains("texture update_text ", Assert.Single(screens));
+				Assert.Contains(log, line => line.StartsWith("OpenURL http://play.google.com/store/"));
+				Assert.Empty(servers.m_data.accounts);
+			}
+		}
+		finally
+		{
+			Delete(prefs);
 		}
 	}
 }
