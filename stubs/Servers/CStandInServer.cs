@@ -43,7 +43,6 @@ public abstract class CStandInServer
 				m_handlers[cmd] = handler;
 		}
 		m_listener = new TcpListener(IPAddress.Loopback, port);
-		m_listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 		m_listener.Start();
 		Thread thread = new Thread(Accept);
 		thread.IsBackground = true;
