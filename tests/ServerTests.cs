@@ -270,4 +270,33 @@ public class ServerTests
 			Delete(prefs);
 		}
 	}
+
+	[Fact]
+	public void ServerNotices_SystemMessageAndRestriction_ReachTheLoggedInPlayer()
+	{
+		string prefs = NewFolder();
+		try
+		{
+			using (CStandInServers servers = CStandInServers.Start(null))
+			using (CHostRun host = new CHostRun(prefs))
+			{
+				// guest login from the login choice
+				Assert.Contains("texture lobby_button_otherlogin_normal ", host.Screen(MAIN_PAGE + LOGIN_SELECT + "click 149 286\nwait 3\n"));
+				CStandInAccount guest = Assert.Single(servers.m_data.accounts);
+
+				servers.m_message.Command("notice 메ンテ#점검#Maintenance at noon");
+				host.Screen("wait 1\n");
+				lock (host.m_log)
+					Assert.Contains("ShowAlertView: Maintenance at noon", host.m_log);
+
+				servers.m_message.Command("restrict " + guest.nick);
+				Assert.Contains("text \"This account is restricted.\"", host.Screen("wait 1\n"));
+				Assert.Equal(1, guest.restrictionFlag);
+			}
+		}
+		finally
+		{
+			Delete(prefs);
+		}
+	}
 }
