@@ -111,6 +111,24 @@ public partial class CGameServerStandIn : CStandInServer
 		conn.Send(ok);
 	}
 
+	// 싱글 플레이에서 얻은 칭호 96..100 을 더하고, 새 칭호를 알린다 (클라이언트가 칭호를 다시 요청한다)
+	[CStandInHandler((ushort)CCommand.GameServerCommand.GS_OFFLINE_CONTENTS_REWARD_TITLE_REQUEST)]
+	void OnOfflineTitles(CStandInConnection conn, byte[] packet)
+	{
+		CPacket.GsOfflineContentsRewardTitleRequest req = Read<CPacket.GsOfflineContentsRewardTitleRequest>(packet);
+		CStandInAccount a = m_data.Find(conn.m_uid);
+		if (a == null)
+			return;
+		int[] flags = { req.title_96, req.title_97, req.title_98, req.title_99, req.title_100 };
+		for (int i = 0; i < flags.Length; i++)
+		{
+			if (flags[i] != 0)
+				a.titles[(95 + i) / 64] |= 1UL << ((95 + i) % 64);
+		}
+		m_data.Save();
+		conn.Send(CCommand.CMD_UPDATE_ITEM_INFO_NOTIFY);
+	}
+
 	// 로그인 때의 요청(evnetData 0)에는 줄 보너스가 없다
 	[CStandInHandler(CCommand.CMD_GP_EVENT_COMPLETE_REQ)]
 	void OnGpEventComplete(CStandInConnection conn, byte[] packet)
