@@ -7,6 +7,8 @@ using UnityEngine;
 using Xunit;
 
 // The project's own helpers that the wall, the packets, the hand layout and the tenpai check rest on.
+// runs the game: never beside another test that runs it (the engine stand-in is static) or its server stand-ins
+[Collection("Servers")]
 public class CUtilTests
 {
 	static GlobalDefines.MJ_TILE_TYPE[] Wall(int seed)

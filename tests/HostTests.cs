@@ -6,6 +6,8 @@ using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Xunit;
 
+// runs the game: never beside another test that runs it (the engine stand-in is static) or its server stand-ins
+[Collection("Servers")]
 public class HostTests
 {
 	// Runs the host (built beside the tests) on a script from the repository root; returns what each `screen` listed

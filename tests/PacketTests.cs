@@ -7,6 +7,8 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
+// runs the game: never beside another test that runs it (the engine stand-in is static) or its server stand-ins
+[Collection("Servers")]
 public class PacketTests : IDisposable
 {
 	// Objects are left inactive afterwards, so that no later engine frame starts them.

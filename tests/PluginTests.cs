@@ -4,6 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // The scripts' readers over MiniXml, and CQuadGroup's alignment over the GUI quad library.
+// runs the game: never beside another test that runs it (the engine stand-in is static) or its server stand-ins
+[Collection("Servers")]
 public class PluginTests
 {
 	// An atlas description in the old form that CBaseNode.readXml rewrites: a first line, an unclosed <head>,
