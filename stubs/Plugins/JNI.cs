@@ -1,8 +1,7 @@
 // Stand-in for the raw JNI bridge, for the app's Java activity and for the Java helper classes behind it (Gallery,
-// SNS, AndroidMarketBilling, UtilFunction), answering as a device without SNS accounts would; its gallery
-// is the Pictures folder in the prefs folder.
-// Billing is the billing stand-in's (Billing.cs): it answers unpaid. The activity's messages (back key, network
-// switch) are sent when the host is told to.
+// SNS, AndroidMarketBilling, UtilFunction). The gallery is the Pictures folder in the prefs folder; the sign-in and
+// billing services are their own stand-ins (SNS.cs, Billing.cs: billing answers unpaid). The activity's messages
+// (back key, network switch) are sent when the host is told to.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
