@@ -11,10 +11,10 @@ public partial class CGame : CMsgHandler
     /// </summary>
     public void OnGameMessage(ushort cmd, NetBuffer msg)
     {
-        // While rejoining, every command except MJCMD_PLAYER_STATE is dropped, so state changes
-        // sent during a rejoin are lost rather than queued. The table is expected to be rebuilt
-        // from a later reset packet.
-        if (m_scpGlobal.get_rejoinning() && cmd != (ushort)CPacket.MJ_COMMAND.MJCMD_PLAYER_STATE)
+        // While rejoining, every command except MJCMD_PLAYER_STATE and MJCMD_RESET is dropped, so
+        // state changes sent during a rejoin are lost rather than queued. The table is rebuilt
+        // from the reset packet.
+        if (m_scpGlobal.get_rejoinning() && cmd != (ushort)CPacket.MJ_COMMAND.MJCMD_PLAYER_STATE && cmd != (ushort)CPacket.MJ_COMMAND.MJCMD_RESET)
         {
             CUtil.Log("ignore cmd (now rejoinning) : " + (CPacket.MJ_COMMAND)cmd);
             return;

@@ -95,8 +95,8 @@ public partial class CMessageServerStandIn : CStandInServer
 			conn.Fail(CCommand.CMD_MSG_GAME_STATE_FAIL, (uint)CCommand.MessageServerErrorCode.MSGERR_COULD_NOT_FIND_USER_IN_MAP);
 			return;
 		}
-		// 끊긴 게임은 갖고 있지 않다
-		conn.Send(new CPacket.MSGIsDisconnectedOk());
+		// 끊긴 게임이 있으면 그 방으로 (CMessageServerStandIn.Match.cs)
+		conn.Send(DisconnectedInfo(conn.m_uid));
 	}
 
 	[CStandInHandler((ushort)CCommand.MessageServerCommand.MSG_GET_USER_PHOTO_INFO_REQUEST)]
