@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+// Match making and the online game through the host against the server stand-ins (the game computed by CServer there).
+[Collection("Servers")]
+public class MatchTests
+{
+	// first run, English; my info → account login → name and password → log in
+	static string Login(string account, string password)
+	{
+		return "wait 3\nclick 480 417\nclick 480 545\nwait 2\nclick 720 603\nwait 1\nclick 371 286\nwait 1\n"
+			+ "click 500 233\ntype " + account + "\nclick 500 298\ntype " + password + "\nclick 485 456\nwait 8\n";
+	}
+
+	static string NewFolder()
+	{
+		return Path.Combine(Path.GetTempPath(), "match-test-" + Guid.NewGuid().ToString("N"));
+	}
+
+	[Fact]
+	public void RandomSingleRound_PlaysToTheFinalResult_OnTheServersCServer_AndGoesBackToTheLobby()
+	{
+		string data = NewFolder(), prefs = NewFolder();
+		try
+		{
+			List<string> log = new List<string>();
+			List<string> screens;
+			CStandInAccount alice;
+			using (CStandInServers servers = CStandInServers.Start(data))
+			{
+				lock (servers.m_data)
+					alice = servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "alice", "pass1", "Alice");
+				// multi → single round; the client's timer plays the local seat
+				// the account is remembered: the next start logs in by itself
+				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
+				string script = "wait 5\nclick 480 209\nwait 3\nscreen\nclick 279 368\nwait 3\nscreen\n";
+				for (int i = 0; i < 36; i++)
+					script += "wait 30\nscreen\n";
+				screens = HostTests.RunHost(prefs, script + "click 580 596\nwait 5\nscreen\nquit\n", log);
+			}
+			Assert.Equal(39, screens.Count);
+			Assert.Contains("texture multi_menu_single_game ", screens[0]);
+			Assert.Contains("texture imulti_title_single ", screens[1]);
+			Assert.DoesNotContain(log, line => line.Contains("VIRTUAL SERVER"));	// the game comes from the stand-in
+			int first = screens.FindIndex(s => s.Contains("texture fresult_uibg "));
+			Assert.True(first > 2);
+			Assert.Contains("texture game_menu_button_lobby_normal ", screens[2]);
+			Assert.Contains("# GAME # SERVER->C MJCMD_GAME_CLEANUP", log);
+			Assert.Equal(CStandInData.START_GP - 50, alice.gp);
+
+			Assert.Contains("texture lobby_", screens[38]);
+			Assert.DoesNotContain("fresult_", screens[38]);
+			Assert.DoesNotContain(log, line => line.Contains("Exception"));
+		}
+		finally
+		{
+			foreach (string folder in new string[] { data, prefs })
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+		}
+	}
+}
