@@ -28,7 +28,7 @@ public partial class CGameServerStandIn : CStandInServer
 
 	protected CPlayerInfo.BaseScoreEx BaseScore(CStandInAccount a)
 	{
-		CPlayerInfo.BaseScoreEx score = new CPlayerInfo.BaseScoreEx(0);
+		CPlayerInfo.BaseScoreEx score = a.baseScore;
 		score.uid = a.uid;
 		score.gp = a.gp;
 		score.exp = a.exp;

@@ -21,8 +21,7 @@ public partial class CMessageServerStandIn : CStandInServer
 
 	// 답이 없는 알림
 	[CStandInHandler((ushort)CCommand.MessageServerCommand.MSG_DISCONNECTED_SOCKET_INFO_NOTIFY,
-		(ushort)CCommand.MessageServerCommand.MSG_OFFLINE_CONTENTS_INFO_NOTIFY,
-		(ushort)CCommand.MessageServerCommand.MSG_ANDROID_REGISTRATION_ID_UPDATE_REQUEST)]
+		(ushort)CCommand.MessageServerCommand.MSG_OFFLINE_CONTENTS_INFO_NOTIFY)]
 	void OnNotify(CStandInConnection conn, byte[] packet)
 	{
 	}
@@ -84,6 +83,7 @@ public partial class CMessageServerStandIn : CStandInServer
 		CUtil.SafeBlockCopy_WSTR(a.email, ok.email);
 		ok.loginType = a.loginType;
 		ok.restrictionFlag = a.restrictionFlag;
+		ok.country = a.country;
 		conn.Send(ok);
 	}
 
@@ -107,6 +107,11 @@ public partial class CMessageServerStandIn : CStandInServer
 		if (a == null)
 		{
 			conn.Fail(CCommand.CMD_MSG_GET_PHOTO_INFO_FAIL, (uint)CCommand.MessageServerErrorCode.MSGERR_NOT_FOUND_USER_PHTOINFO);
+			return;
+		}
+		if (a.photo != null)
+		{
+			SendPhoto(conn, a);
 			return;
 		}
 		CPacket.MSGGetDefaultPhotoInfoOk ok = new CPacket.MSGGetDefaultPhotoInfoOk();

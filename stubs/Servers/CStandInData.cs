@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 
 public class CStandInAccount
 {
@@ -23,6 +24,10 @@ public class CStandInAccount
 	public long nickChangeItemSeq;			// 0 이 아니면 닉네임 변경 아이템이 남아 있다
 	public int restrictionFlag;
 	public int defaultPhoto;
+	public byte[] photo;					// 올린 사진 (없으면 기본 사진 defaultPhoto)
+	public ushort country;
+	[JsonConverter(typeof(CStandInBaseScoreConverter))]
+	public CPlayerInfo.BaseScoreEx baseScore = new CPlayerInfo.BaseScoreEx(0);	// 전적 (gp, exp, grade, 칭호는 위의 값)
 }
 
 public class CStandInData
@@ -33,6 +38,7 @@ public class CStandInData
 	public uint nextUid = 1000;
 	public int version = 13;				// 현재 클라이언트 버전: 이보다 낮으면 업데이트 알림
 	public List<CStandInAccount> accounts = new List<CStandInAccount>();
+	public Dictionary<string, string> pushTokens = new Dictionary<string, string>();	// 기기 id → 푸시 토큰 (로그인 전에 온다)
 	public List<CPacket.MJGameItemInfoSimple> items = new List<CPacket.MJGameItemInfoSimple>();	// 게임 서버의 상품 목록
 
 	string m_folder;
