@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
+// Not beside a server stand-in test: a stand-in that stops drops the lobby's connection and its notice covers the lecture.
+[Collection("Servers")]
 public class LectureTests
 {
 	// From the lobby's main page: the lecture's welcome, the chapter list, chapter 1, to the talk branch.

@@ -129,6 +129,9 @@ public static class JNI
 		case "SNS.LogoutSNS":
 			SNS.LogoutSNS(Marshal.PtrToStringAnsi(args[0]));
 			break;
+		case "SNS.SendSNSMessage":
+			SNS.SendSNSMessage(Marshal.PtrToStringAnsi(args[0]), Marshal.PtrToStringAnsi(args[1]), Marshal.PtrToStringAnsi(args[2]), Marshal.PtrToStringAnsi(args[3]));
+			break;
 		case "UtilFunction.ShowAlertView":
 			Debug.Log("ShowAlertView: " + Marshal.PtrToStringAnsi(args[0]));
 			break;

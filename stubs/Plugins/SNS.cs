@@ -1,7 +1,7 @@
 // Stand-in for the Facebook and Twitter sign-in services behind the app's Java SNS helper (not the real services):
 // one local account per service, signed in without a network; each sign-in makes a new token (and, for Twitter, a
 // token secret). LoginSNS tells the Lobby as the Java side does (UnitySendMessage "LoginBySNS"); ConnectSNS only
-// signs in (the settings' link buttons).
+// signs in (the settings' link buttons); a post is logged.
 using System;
 using System.Security.Cryptography;
 
@@ -46,6 +46,15 @@ static class SNS
 		s_token[Index(facebook)] = null;
 		if (facebook != "true")
 			s_tokenSecret = string.Empty;
+	}
+
+	// A post goes out as the local user of the service (signed in first, as the Java side asks); it is logged.
+	internal static void SendSNSMessage(string facebook, string image, string title, string descript)
+	{
+		int service = Index(facebook);
+		if (s_token[service] == null)
+			SignIn(service);
+		UnityEngine.Debug.Log("SNS post (" + LocalAccount(service) + "): " + title + " | " + descript + (image.Length > 0 ? " | " + image : ""));
 	}
 
 	internal static string GetSNSToken(string facebook)
