@@ -144,10 +144,12 @@ public class SettingsTests
 				CStandInAccount alice = Alice(servers);
 				alice.gp = CGameServerStandIn.REFILL_MIN_GP - 1;
 				alice.baseScore.abnormalGameEnd = 1;
+				alice.baseScore.abnormalPaneltyFlag = 1;
 				string screen = Assert.Single(HostTests.RunHost(prefs, MAIN_PAGE + LOGIN + "screen\nquit\n"));
 				Assert.Equal(CGameServerStandIn.REFILL_GP, alice.gp);
 				Assert.Contains("text \"Your GP was below " + CGameServerStandIn.REFILL_MIN_GP + ": " + CGameServerStandIn.REFILL_GP, screen);
 				Assert.Contains("texture disconnect_title ", screen);
+				Assert.Equal(0, alice.baseScore.abnormalPaneltyFlag);
 				Assert.Equal(File.ReadAllText(Path.Combine(prefs, "RegistrationId")).Trim(), servers.m_data.pushTokens[File.ReadAllText(Path.Combine(prefs, "OpenUDID")).Trim()]);
 			}
 		}
