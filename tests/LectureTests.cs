@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
-// the lecture expects no message server (its start and chapter notices): never beside the server stand-ins
+// runs the game: never beside another test that runs it or its server stand-ins
 [Collection("Servers")]
 public class LectureTests
 {

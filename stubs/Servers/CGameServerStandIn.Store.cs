@@ -151,17 +151,6 @@ public partial class CGameServerStandIn
 		}
 	}
 
-	[CStandInHandler((ushort)CCommand.GameServerCommand.GS_GET_BASESCORE_EX_REQUEST)]
-	void OnStoreBaseScoreEx(CStandInConnection conn, byte[] packet)
-	{
-		CStandInAccount a = Player(conn, (ushort)CCommand.GameServerCommand.GS_GET_BASESCORE_EX_FAIL);
-		if (a == null)
-			return;
-		CPacket.GsGetBaseScoreExOk ok = new CPacket.GsGetBaseScoreExOk();
-		ok.baseScoreEx = BaseScore(a);
-		conn.Send(ok);
-	}
-
 	// 기간권이 끝난 것을 클라이언트가 확인했다 (답 없음)
 	[CStandInHandler((ushort)CCommand.GameServerCommand.GS_EXPIRATION_PREMIUM_ITEM_CONFIRM_REQUEST)]
 	void OnPremiumExpired(CStandInConnection conn, byte[] packet)

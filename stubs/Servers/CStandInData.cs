@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 
 public class CStandInAccount
 {
@@ -27,6 +28,10 @@ public class CStandInAccount
 	public int abnormalLogoutPoint;			// 끊김 감점
 	public int resetAbnormalLogoutCount;
 	public int resetBaseScoreCount;			// 전적 지우개를 쓴 횟수
+	public byte[] photo;					// 올린 사진 (없으면 기본 사진 defaultPhoto)
+	public ushort country;
+	[JsonConverter(typeof(CStandInBaseScoreConverter))]
+	public CPlayerInfo.BaseScoreEx baseScore = new CPlayerInfo.BaseScoreEx(0);	// 전적 (gp, exp, grade, 칭호는 위의 값)
 }
 
 public class CStandInData
@@ -42,6 +47,7 @@ public class CStandInData
 	public List<CStandInCoupon> coupons = new List<CStandInCoupon>();
 	public List<string> usedOrders = new List<string>();	// 이미 받은 영수증의 주문 번호
 	public ulong nextItemSeq = 1;
+	public Dictionary<string, string> pushTokens = new Dictionary<string, string>();	// 기기 id → 푸시 토큰 (로그인 전에 온다)
 
 	string m_folder;
 
