@@ -159,6 +159,9 @@ public class StoreTests
 		finally
 		{
 			CHost.Output = console;
+			// the static engine left empty for the next test that runs the game in this process (the match's tables)
+			for (UnityEngine.Object left; (left = UnityEngine.Object.FindObjectOfType(typeof(UnityEngine.Transform))) != null; UnityEngine.EngineHost.Frame())
+				UnityEngine.Object.Destroy(((UnityEngine.Component)left).gameObject);
 			foreach (string folder in new string[] { data, prefs })
 				if (Directory.Exists(folder))
 					Directory.Delete(folder, true);
