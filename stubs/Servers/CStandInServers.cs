@@ -26,6 +26,7 @@ public class CStandInServers : IDisposable
 	{
 		m_message.Stop();
 		m_game.Stop();
+		CStandInMatch.Of(m_data).Stop();
 	}
 
 	static void Main(string[] args)

@@ -71,6 +71,13 @@ public class CStandInMatch
 		return m_rooms.Find(r => r.m_uids.Contains(uid));
 	}
 
+	// 서버가 멈추면 테이블도 멈춘다 (끊긴 자리의 시계)
+	public void Stop()
+	{
+		foreach (CStandInTable table in m_tables.Values)
+			table.Stop();
+	}
+
 	public CStandInTable TableOf(uint uid)
 	{
 		foreach (CStandInTable table in m_tables.Values)
@@ -117,6 +124,9 @@ public class CStandInTable
 	uint m_only;		// 0 이 아니면 지금 나오는 패킷은 이 유저에게만 (재접속의 리셋, 게임 끝)
 	Dictionary<uint, int> m_acted = new Dictionary<uint, int>();
 	int m_deals;
+	Dictionary<uint, DateTime> m_due = new Dictionary<uint, DateTime>();	// 끊긴 자리의 시간이 다 되는 때
+	System.Threading.Timer m_clock;
+	HashSet<uint> m_late = new HashSet<uint>();		// 다시 들어왔지만 리셋 전의 수가 남은 자리
 
 	public CStandInTable(CStandInData data, int room, GlobalDefines.MJ_MATCH_PLAY_TYPE matchType, uint master, List<uint> clients)
 	{
@@ -205,7 +215,15 @@ public class CStandInTable
 
 	public void Rejoin(CStandInConnection conn)
 	{
-		m_bots.Remove(conn.m_uid);
+		// 리셋 전부터 서버가 기다리던 수는 그 자리의 시간이 다 되면 stand-in 이 둔다 (클라이언트는 리셋 뒤의 패킷부터 둔다)
+		sbyte seat = SeatOf(conn.m_uid);
+		if (BotMove(seat, m_server.m_game.players[seat]) != null)
+			m_late.Add(conn.m_uid);
+		else
+		{
+			m_bots.Remove(conn.m_uid);
+			m_due.Remove(conn.m_uid);
+		}
 		m_clients[conn.m_uid] = conn;
 		m_only = conn.m_uid;
 		Run(delegate() { m_server.send_reset(conn.m_uid); });
@@ -408,13 +426,52 @@ public class CStandInTable
 			if (m_acted.TryGetValue(player.uid, out last) && last == m_handler.m_count)
 				continue;
 			CPacket.mj_packet_base_c pk = BotMove(seat, player);
-			if (pk == null)
+			bool timed = m_dropped.Contains(player.uid) || m_late.Contains(player.uid);
+			if (pk == null || (timed && pk is CPacket.pk_guk_discard_c && !TimeUp(player.uid)))
 				continue;
+			if (m_late.Remove(player.uid))
+				m_bots.Remove(player.uid);
 			m_acted[player.uid] = m_handler.m_count;
 			m_server.ProcessPacket(player.uid, pk);
 			acted = true;
 		}
 		return acted;
+	}
+
+	// 끊긴 자리는 제 시간이 다 되어야 버린다 (그 사이에 다시 들어올 수 있다)
+	bool TimeUp(uint uid)
+	{
+		DateTime due;
+		if (m_due.TryGetValue(uid, out due))
+		{
+			if (DateTime.Now < due)
+				return false;
+			m_due.Remove(uid);
+			return true;
+		}
+		int limit = (int)(m_server.m_game.option_rule.get_time_of_limited() * 1000);
+		m_due[uid] = DateTime.Now.AddMilliseconds(limit);
+		if (m_clock != null)
+			m_clock.Dispose();
+		m_clock = new System.Threading.Timer(delegate(object state)
+		{
+			lock (m_data)
+			{
+				if (!m_ended)
+					Run(null);
+			}
+		}, null, limit + 50, System.Threading.Timeout.Infinite);
+		return false;
+	}
+
+	public void Stop()
+	{
+		lock (m_data)
+		{
+			m_ended = true;
+			if (m_clock != null)
+				m_clock.Dispose();
+		}
 	}
 
 	CPacket.mj_packet_base_c BotMove(sbyte seat, CServer.mj_player_s player)
