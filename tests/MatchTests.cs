@@ -19,6 +19,77 @@ public class MatchTests
 		return Path.Combine(Path.GetTempPath(), "match-test-" + Guid.NewGuid().ToString("N"));
 	}
 
+	// the lobby's multi → single round: the match fills with computer seats 2 s after the request
+	const string SINGLE_ROUND = "wait 5\nclick 480 209\nwait 3\nclick 279 368\nwait 30\n";
+
+	[Fact]
+	public void ExtraTime_InTheOnlineGame_CostsTimeOutSkillGP()
+	{
+		string data = NewFolder(), prefs = NewFolder();
+		try
+		{
+			List<string> log = new List<string>();
+			CStandInAccount alice;
+			using (CStandInServers servers = CStandInServers.Start(data))
+			{
+				lock (servers.m_data)
+					alice = servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "alice", "pass1", "Alice");
+				// the time button (bottom right) in the game
+				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
+				string script = SINGLE_ROUND;
+				for (int i = 0; i < 10; i++)
+					script += "click 917 489\nwait 1\n";
+				HostTests.RunHost(prefs, script + "screen\nquit\n", log);
+			}
+			long gp = CStandInData.START_GP - 50 - CGameServerStandIn.TIME_OUT_SKILL_GP;
+			Assert.Contains("# GAME # C -> S MJCMD_GUK_TIMEOUT", log);
+			Assert.Contains("JanGo: True GP: " + gp, log);	// the client's own count
+			Assert.Equal(gp, alice.gp);
+		}
+		finally
+		{
+			foreach (string folder in new string[] { data, prefs })
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+		}
+	}
+
+	[Fact]
+	public void DroppedClient_RejoinsItsGameAtTheNextLogin_AndPlaysOn()
+	{
+		string data = NewFolder(), prefs = NewFolder();
+		try
+		{
+			List<string> log = new List<string>();
+			List<string> screens;
+			using (CStandInServers servers = CStandInServers.Start(data))
+			{
+				lock (servers.m_data)
+					servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "alice", "pass1", "Alice");
+				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
+				// the run ends in the middle of the game: the connection drops
+				HostTests.RunHost(prefs, SINGLE_ROUND + "quit\n");
+				// the next start logs in (multi) and is sent back into the game
+				screens = HostTests.RunHost(prefs, "wait 5\nclick 480 209\nwait 45\nscreen\nquit\n", log);
+			}
+			Assert.Contains("# GAME # C -> S MJCMD_REJOIN_GAME", log);
+			int reset = log.IndexOf("pk_reset.m_is_rejoin_reset : True");
+			Assert.True(reset > 0);
+			Assert.Contains("rejoin complete", log);
+			// the client plays its own seat again after the reset (its seat's move pending at the drop times out first)
+			Assert.Contains(log.GetRange(reset, log.Count - reset), line => line == "# GAME # C -> S MJCMD_GUK_DECLARE_DISCARD"
+				|| line == "# GAME # C -> S MJCMD_GUK_DECLARE_PASS");
+			Assert.Contains("texture game_menu_button_time_", screens[0]);
+			Assert.DoesNotContain(log, line => line.Contains("Exception"));
+		}
+		finally
+		{
+			foreach (string folder in new string[] { data, prefs })
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+		}
+	}
+
 	[Fact]
 	public void RandomSingleRound_PlaysToTheFinalResult_OnTheServersCServer_AndGoesBackToTheLobby()
 	{
