@@ -91,7 +91,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void RandomSingleRound_PlaysToTheFinalResult_OnTheServersCServer_AndGoesBackToTheLobby()
+	public void RandomSingleRound_AdminPanelSetsTheLastHand_PlaysToTheFinalResult_AndGoesBackToTheLobby()
 	{
 		string data = NewFolder(), prefs = NewFolder();
 		try
@@ -106,23 +106,28 @@ public class MatchTests
 				// multi → single round; the client's timer plays the local seat
 				// the account is remembered: the next start logs in by itself
 				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
-				string script = "wait 5\nclick 480 209\nwait 3\nscreen\nclick 279 368\nwait 3\nscreen\n";
-				for (int i = 0; i < 36; i++)
-					script += "wait 30\nscreen\n";
+				// in the game: the admin toggle, "Change Jan 2", "Change Guk 4" (the table's CServer: this hand is the last)
+				string script = "wait 5\nclick 480 209\nwait 3\nscreen\nclick 279 368\nwait 3\nscreen\nwait 30\nscreen\n"
+					+ "click 28 104\nclick 260 155\nclick 460 225\nclick 28 104\n";
+				for (int i = 0; i < 8; i++)
+					script += "wait 20\nscreen\n";
 				screens = HostTests.RunHost(prefs, script + "click 580 596\nwait 5\nscreen\nquit\n", log);
 			}
-			Assert.Equal(39, screens.Count);
+			Assert.Equal(12, screens.Count);
 			Assert.Contains("texture multi_menu_single_game ", screens[0]);
 			Assert.Contains("texture imulti_title_single ", screens[1]);
 			Assert.DoesNotContain(log, line => line.Contains("VIRTUAL SERVER"));	// the game comes from the stand-in
+			Assert.Contains("texture game_menu_button_lobby_normal ", screens[2]);
+			Assert.Contains("SET SET_JANG 1", log);		// the commands come back from the table's CServer
+			Assert.Contains("SET SET_GUK 3", log);
 			int first = screens.FindIndex(s => s.Contains("texture fresult_uibg "));
 			Assert.True(first > 2);
-			Assert.Contains("texture game_menu_button_lobby_normal ", screens[2]);
+			Assert.Single(log, line => line == "# GAME # SERVER->C MJCMD_GUK_STARTUP");	// one hand
 			Assert.Contains("# GAME # SERVER->C MJCMD_GAME_CLEANUP", log);
 			Assert.Equal(CStandInData.START_GP - 50, alice.gp);
 
-			Assert.Contains("texture lobby_", screens[38]);
-			Assert.DoesNotContain("fresult_", screens[38]);
+			Assert.Contains("texture lobby_", screens[11]);
+			Assert.DoesNotContain("fresult_", screens[11]);
 			Assert.DoesNotContain(log, line => line.Contains("Exception"));
 		}
 		finally
