@@ -91,7 +91,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void RandomSingleRound_AdminPanelSetsTheLastHand_PlaysToTheFinalResult_AndGoesBackToTheLobby()
+	public void RandomSingleRound_AdminPanelSetsTheLastHand_PlaysToTheFinalResult_AndTheRematchStartsANewMatch()
 	{
 		string data = NewFolder(), prefs = NewFolder();
 		try
@@ -111,7 +111,8 @@ public class MatchTests
 					+ "click 28 104\nclick 260 155\nclick 460 225\nclick 28 104\n";
 				for (int i = 0; i < 8; i++)
 					script += "wait 20\nscreen\n";
-				screens = HostTests.RunHost(prefs, script + "click 580 596\nwait 5\nscreen\nquit\n", log);
+				// the final result's rematch: alone with computer seats, the client asks for a new match of the same kind
+				screens = HostTests.RunHost(prefs, script + "click 380 596\nwait 30\nscreen\nquit\n", log);
 			}
 			Assert.Equal(12, screens.Count);
 			Assert.Contains("texture multi_menu_single_game ", screens[0]);
@@ -122,12 +123,19 @@ public class MatchTests
 			Assert.Contains("SET SET_GUK 3", log);
 			int first = screens.FindIndex(s => s.Contains("texture fresult_uibg "));
 			Assert.True(first > 2);
-			Assert.Single(log, line => line == "# GAME # SERVER->C MJCMD_GUK_STARTUP");	// one hand
+			int rematch = log.IndexOf("# GAME # C -> S MJCMD_GAME_REMATCH");
+			Assert.Single(log.GetRange(0, rematch), line => line == "# GAME # SERVER->C MJCMD_GUK_STARTUP");	// one hand
 			Assert.Contains("# GAME # SERVER->C MJCMD_GAME_CLEANUP", log);
-			Assert.Equal(CStandInData.START_GP - 50, alice.gp);
 
-			Assert.Contains("texture lobby_", screens[11]);
+			// the three computer seats left: the stand-in tells the client so, and it starts a new random match
+			Assert.Equal(3, log.FindAll(line => line.EndsWith(" player : MJ_REMATCH_FAIL_LACK_USER")).Count);
+			List<string> after = log.GetRange(rematch, log.Count - rematch);
+			Assert.Contains("Lobby( S -> C ): GS_EXIT_ROOM_OK", after);
+			Assert.Contains("# MSG # C -> S : MATCH_MAKING_JOIN_REQUEST", after);
+			Assert.Contains("# GAME # SERVER->C MJCMD_GAME_STARTUP", after);
 			Assert.DoesNotContain("fresult_", screens[11]);
+			Assert.Contains("texture game_menu_button_time_", screens[11]);
+			Assert.Equal(CStandInData.START_GP - 2 * 50, alice.gp);
 			Assert.DoesNotContain(log, line => line.Contains("Exception"));
 		}
 		finally

@@ -43,7 +43,7 @@ public partial class CGameServerStandIn : CStandInServer
 	[CStandInHandler((ushort)CCommand.GameServerCommand.GS_EXIT_ROOM_REQUEST)]
 	void OnExitRoom(CStandInConnection conn, byte[] packet)
 	{
-		CStandInTable table = Match.TableOf(conn.m_uid);
+		CStandInTable table = Match.TableOf(conn.m_uid) ?? Match.EndedTableOf(conn.m_uid);
 		if (table != null)
 			table.Drop(conn.m_uid);
 		conn.Send(new CPacket.GsExitRoomOk());
@@ -53,11 +53,12 @@ public partial class CGameServerStandIn : CStandInServer
 	{
 		lock (m_data)
 		{
-			CStandInTable table = Match.TableOf(conn.m_uid);
+			CStandInTable table = Match.TableOf(conn.m_uid) ?? Match.EndedTableOf(conn.m_uid);
 			CStandInConnection client;
 			if (table == null || !table.m_clients.TryGetValue(conn.m_uid, out client) || client != conn)
 				return;
-			table.m_dropped.Add(conn.m_uid);
+			if (!table.m_ended)
+				table.m_dropped.Add(conn.m_uid);
 			table.Drop(conn.m_uid);
 		}
 	}
@@ -74,6 +75,8 @@ public partial class CGameServerStandIn : CStandInServer
 	void OnGamePacket(CStandInConnection conn, byte[] packet)
 	{
 		CStandInTable table = Match.TableOf(conn.m_uid);
+		if (table == null)
+			table = Match.EndedTableOf(conn.m_uid);
 		ushort size = BitConverter.ToUInt16(packet, 10);
 		if (table == null || size < 4 || 12 + size > packet.Length)
 		{
@@ -87,6 +90,11 @@ public partial class CGameServerStandIn : CStandInServer
 		{
 			if (table.m_dropped.Remove(conn.m_uid))
 				table.Rejoin(conn);
+		}
+		else if (table.m_ended)
+		{
+			if (cmd == (ushort)CPacket.MJ_COMMAND.MJCMD_GAME_REMATCH)
+				table.Rematch(conn.m_uid);
 		}
 		else if (table.m_clients.ContainsKey(conn.m_uid) && !table.m_bots.Contains(conn.m_uid))
 			table.Receive(conn.m_uid, body);

@@ -78,6 +78,18 @@ public class CStandInMatch
 			table.Stop();
 	}
 
+	// 최종 결과를 보고 있는 클라이언트의 끝난 테이블 (재대국 요청)
+	public CStandInTable EndedTableOf(uint uid)
+	{
+		CStandInTable last = null;
+		foreach (CStandInTable table in m_tables.Values)
+		{
+			if (table.m_ended && table.m_clients.ContainsKey(uid))
+				last = table;
+		}
+		return last;
+	}
+
 	public CStandInTable TableOf(uint uid)
 	{
 		foreach (CStandInTable table in m_tables.Values)
@@ -126,7 +138,8 @@ public class CStandInTable
 	int m_deals;
 	Dictionary<uint, DateTime> m_due = new Dictionary<uint, DateTime>();	// 끊긴 자리의 시간이 다 되는 때
 	System.Threading.Timer m_clock;
-	HashSet<uint> m_late = new HashSet<uint>();		// 다시 들어왔지만 리셋 전의 수가 남은 자리
+	HashSet<uint> m_late = new HashSet<uint>();
+	HashSet<uint> m_rematch = new HashSet<uint>();	// 재대국을 청한 클라이언트		// 다시 들어왔지만 리셋 전의 수가 남은 자리
 
 	public CStandInTable(CStandInData data, int room, GlobalDefines.MJ_MATCH_PLAY_TYPE matchType, uint master, List<uint> clients)
 	{
@@ -229,6 +242,44 @@ public class CStandInTable
 		Run(delegate() { m_server.send_reset(conn.m_uid); });
 	}
 
+	// 최종 결과에서 클라이언트가 재대국을 청했다: 네 자리의 재대국 상태를 방의 클라이언트들에게 알린다. 남은 클라이언트가
+	// 모두 청하면 (둘 이상) 로비에서 같은 매치를 다시 잡게 한다 (GsRematchGameInfoNotify); 혼자면 클라이언트가 스스로 새 매치를 잡는다.
+	public void Rematch(uint uid)
+	{
+		m_rematch.Add(uid);
+		CPacket.pk_game_rematch_c pk = new CPacket.pk_game_rematch_c();
+		bool all = true;
+		for (sbyte i = 0; i < 4; i++)
+		{
+			uint seat = m_server.m_game.players[i].uid;
+			CStandInAccount a = m_data.Find(seat);
+			GlobalDefines.MJ_REMATCH_STATE state = GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_NONE;
+			if (!m_clients.ContainsKey(seat) || a == null)
+				state = GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_FAIL_LACK_USER;
+			else if (a.gp < Cost(m_matchType))
+				state = GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_FAIL_LACK_GP;
+			else if (m_rematch.Contains(seat))
+				state = GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_OK;
+			if (state != GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_OK && state != GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_FAIL_LACK_USER)
+				all = false;
+			pk.m_players[i].player_index = i;
+			pk.m_players[i].rematch = m_rematch.Contains(seat);
+			pk.m_players[i].rematch_state = (sbyte)state;
+		}
+		foreach (CStandInConnection client in m_clients.Values)
+			Send(client, pk.GetBytes());
+		if (!all || m_clients.Count < 2)
+			return;
+		bool friend = m_matchType >= GlobalDefines.MJ_MATCH_PLAY_TYPE.MJMPT_FRIEND_QUARTER;
+		CPacket.GsRematchGameInfoNotify notify = new CPacket.GsRematchGameInfoNotify();
+		notify.matchType = (sbyte)(friend ? CLobbyMatch.MATCH_MAKING_TYPE.MATCHMAKING_FRIEND : CLobbyMatch.MATCH_MAKING_TYPE.MATCHMAKING_MAIN);
+		notify.playType = (sbyte)(m_matchType - (friend ? 3 : 0));
+		CUtil.SafeBlockCopy_WSTR(m_code, notify.matchCode);
+		notify.reservUserCount = m_clients.Count;
+		foreach (CStandInConnection client in m_clients.Values)
+			client.Send(notify);
+	}
+
 	// 클라이언트의 게임 패킷 (GsGameDllRequest 의 몸체)
 	public void Receive(uint uid, byte[] body)
 	{
@@ -314,8 +365,8 @@ public class CStandInTable
 			Charge();
 		else if (cmd == CPacket.MJ_COMMAND.MJCMD_GUK_TIMEOUT)
 			ChargeTimeout(packet);
-		else if (cmd == CPacket.MJ_COMMAND.MJCMD_GAME_END)
-			m_ended = true;
+		else if (cmd == CPacket.MJ_COMMAND.MJCMD_GAME_END || cmd == CPacket.MJ_COMMAND.MJCMD_GAME_CLEANUP)
+			m_ended = true;		// 최종 결과: 이제 재대국 요청만 받는다
 
 		uint only = m_only;
 		// CServer 는 네 자리의 배패를 자리 순서로 보낸다: 각각 그 자리의 클라이언트에게만
