@@ -139,7 +139,8 @@ public class CStandInTable
 	Dictionary<uint, DateTime> m_due = new Dictionary<uint, DateTime>();	// 끊긴 자리의 시간이 다 되는 때
 	System.Threading.Timer m_clock;
 	HashSet<uint> m_late = new HashSet<uint>();
-	HashSet<uint> m_rematch = new HashSet<uint>();	// 재대국을 청한 클라이언트		// 다시 들어왔지만 리셋 전의 수가 남은 자리
+	HashSet<uint> m_rematch = new HashSet<uint>();
+	List<GameObject> m_away = new List<GameObject>();	// 재대국을 청한 클라이언트		// 다시 들어왔지만 리셋 전의 수가 남은 자리
 
 	public CStandInTable(CStandInData data, int room, GlobalDefines.MJ_MATCH_PLAY_TYPE matchType, uint master, List<uint> clients)
 	{
@@ -155,24 +156,33 @@ public class CStandInTable
 				m_bots.Add(m_uids[i]);
 		}
 
-		m_global = new GameObject("GlobalObject");
+		m_global = new GameObject("GlobalObject#" + m_room);
+		m_game = new GameObject("Game#" + m_room);
+		Enter();
 		m_socket = m_global.AddComponent<CSocketGame>();
 		m_global.AddComponent<CStandInTableGlobal>();
 		m_handler = m_global.AddComponent<CStandInTableHandler>();
 		m_socket.SetHandler(m_handler);
-		m_game = new GameObject("Game");
 		m_game.AddComponent<CStandInTableGame>().Seat(m_uids);
 		m_server = new GameObject("VirtualServer").AddComponent<CServer>();
-		Leave();
-		Enter();
 		m_server.StartUp(matchType);
 		m_server.m_game.master_uid = master;
 		Leave();
 	}
 
-	// CServer 는 이름으로 "GlobalObject" 와 "Game" 을 찾는다: 이 테이블의 것만 그 이름을 갖게 한다
+	// CServer 는 이름으로 "GlobalObject" 와 "Game" 을 찾는다: 이 테이블의 것만 그 이름을 갖게 한다 (stand-in 을 띄운 프로세스의
+	// 다른 것, 예를 들어 같은 프로세스의 테스트가 남긴 CGlobal 은 그동안 이름을 비킨다)
 	void Enter()
 	{
+		foreach (string name in new string[] { "GlobalObject", "Game" })
+		{
+			GameObject other;
+			while ((other = GameObject.Find(name)) != null)
+			{
+				other.name = name + "#away";
+				m_away.Add(other);
+			}
+		}
 		m_global.name = "GlobalObject";
 		m_game.name = "Game";
 	}
@@ -181,6 +191,12 @@ public class CStandInTable
 	{
 		m_global.name = "GlobalObject#" + m_room;
 		m_game.name = "Game#" + m_room;
+		foreach (GameObject other in m_away)
+		{
+			if (other != null)
+				other.name = other.name.Substring(0, other.name.Length - "#away".Length);
+		}
+		m_away.Clear();
 	}
 
 	public sbyte SeatOf(uint uid)
