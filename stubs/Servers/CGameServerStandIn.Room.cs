@@ -74,9 +74,7 @@ public partial class CGameServerStandIn : CStandInServer
 	[CStandInHandler((ushort)CCommand.GameServerCommand.GS_GAME_DLL_REQUEST)]
 	void OnGamePacket(CStandInConnection conn, byte[] packet)
 	{
-		CStandInTable table = Match.TableOf(conn.m_uid);
-		if (table == null)
-			table = Match.EndedTableOf(conn.m_uid);
+		CStandInTable table = Match.TableOf(conn.m_uid) ?? Match.EndedTableOf(conn.m_uid);	// 끝난 테이블: 재대국 요청
 		ushort size = BitConverter.ToUInt16(packet, 10);
 		if (table == null || size < 4 || 12 + size > packet.Length)
 		{

@@ -2,8 +2,9 @@
 // hosted in this process on the objects that CServer.Awake looks up ("GlobalObject" with a CSocketGame and a CGlobal,
 // "Game" with a CGame). What CServer pushes to that CSocketGame is handed out by CSocketGame.Process to a CMsgHandler
 // here, wrapped in DllToGsSendPacketRequest (9011) and sent to the table's clients. Seats without a client (computer
-// seats, clients that left or dropped) play as a client whose time runs out: ready at once, discard the tile drawn,
-// pass every declare, show the hand at an exhaustive draw.
+// seats, clients that left or dropped) play as a client whose time runs out: ready at once, discard the tile drawn (a
+// dropped client's seat only when the rule's time limit has passed, so that the client can rejoin), pass every declare,
+// show the hand at an exhaustive draw. At the final result the table takes only the clients' rematch requests.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
