@@ -19,8 +19,79 @@ public class MatchTests
 		return Path.Combine(Path.GetTempPath(), "match-test-" + Guid.NewGuid().ToString("N"));
 	}
 
+	// the lobby's multi → single round: the match fills with computer seats 2 s after the request
+	const string SINGLE_ROUND = "wait 5\nclick 480 209\nwait 3\nclick 279 368\nwait 30\n";
+
 	[Fact]
-	public void RandomSingleRound_PlaysToTheFinalResult_OnTheServersCServer_AndGoesBackToTheLobby()
+	public void ExtraTime_InTheOnlineGame_CostsTimeOutSkillGP()
+	{
+		string data = NewFolder(), prefs = NewFolder();
+		try
+		{
+			List<string> log = new List<string>();
+			CStandInAccount alice;
+			using (CStandInServers servers = CStandInServers.Start(data))
+			{
+				lock (servers.m_data)
+					alice = servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "alice", "pass1", "Alice");
+				// the time button (bottom right) in the game
+				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
+				string script = SINGLE_ROUND;
+				for (int i = 0; i < 10; i++)
+					script += "click 917 489\nwait 1\n";
+				HostTests.RunHost(prefs, script + "screen\nquit\n", log);
+			}
+			long gp = CStandInData.START_GP - 50 - CGameServerStandIn.TIME_OUT_SKILL_GP;
+			Assert.Contains("# GAME # C -> S MJCMD_GUK_TIMEOUT", log);
+			Assert.Contains("JanGo: True GP: " + gp, log);	// the client's own count
+			Assert.Equal(gp, alice.gp);
+		}
+		finally
+		{
+			foreach (string folder in new string[] { data, prefs })
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+		}
+	}
+
+	[Fact]
+	public void DroppedClient_RejoinsItsGameAtTheNextLogin_AndPlaysOn()
+	{
+		string data = NewFolder(), prefs = NewFolder();
+		try
+		{
+			List<string> log = new List<string>();
+			List<string> screens;
+			using (CStandInServers servers = CStandInServers.Start(data))
+			{
+				lock (servers.m_data)
+					servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "alice", "pass1", "Alice");
+				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
+				// the run ends in the middle of the game: the connection drops
+				HostTests.RunHost(prefs, SINGLE_ROUND + "quit\n");
+				// the next start logs in (multi) and is sent back into the game
+				screens = HostTests.RunHost(prefs, "wait 5\nclick 480 209\nwait 45\nscreen\nquit\n", log);
+			}
+			Assert.Contains("# GAME # C -> S MJCMD_REJOIN_GAME", log);
+			int reset = log.IndexOf("pk_reset.m_is_rejoin_reset : True");
+			Assert.True(reset > 0);
+			Assert.Contains("rejoin complete", log);
+			// the client plays its own seat again after the reset (its seat's move pending at the drop times out first)
+			Assert.Contains(log.GetRange(reset, log.Count - reset), line => line == "# GAME # C -> S MJCMD_GUK_DECLARE_DISCARD"
+				|| line == "# GAME # C -> S MJCMD_GUK_DECLARE_PASS");
+			Assert.Contains("texture game_menu_button_time_", screens[0]);
+			Assert.DoesNotContain(log, line => line.Contains("Exception"));
+		}
+		finally
+		{
+			foreach (string folder in new string[] { data, prefs })
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+		}
+	}
+
+	[Fact]
+	public void RandomSingleRound_AdminPanelSetsTheLastHand_PlaysToTheFinalResult_AndTheRematchStartsANewMatch()
 	{
 		string data = NewFolder(), prefs = NewFolder();
 		try
@@ -35,23 +106,36 @@ public class MatchTests
 				// multi → single round; the client's timer plays the local seat
 				// the account is remembered: the next start logs in by itself
 				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
-				string script = "wait 5\nclick 480 209\nwait 3\nscreen\nclick 279 368\nwait 3\nscreen\n";
-				for (int i = 0; i < 36; i++)
-					script += "wait 30\nscreen\n";
-				screens = HostTests.RunHost(prefs, script + "click 580 596\nwait 5\nscreen\nquit\n", log);
+				// in the game: the admin toggle, "Change Jan 2", "Change Guk 4" (the table's CServer: this hand is the last)
+				string script = "wait 5\nclick 480 209\nwait 3\nscreen\nclick 279 368\nwait 3\nscreen\nwait 30\nscreen\n"
+					+ "click 28 104\nclick 260 155\nclick 460 225\nclick 28 104\n";
+				for (int i = 0; i < 8; i++)
+					script += "wait 20\nscreen\n";
+				// the final result's rematch: alone with computer seats, the client asks for a new match of the same kind
+				screens = HostTests.RunHost(prefs, script + "click 380 596\nwait 30\nscreen\nquit\n", log);
 			}
-			Assert.Equal(39, screens.Count);
+			Assert.Equal(12, screens.Count);
 			Assert.Contains("texture multi_menu_single_game ", screens[0]);
 			Assert.Contains("texture imulti_title_single ", screens[1]);
 			Assert.DoesNotContain(log, line => line.Contains("VIRTUAL SERVER"));	// the game comes from the stand-in
+			Assert.Contains("texture game_menu_button_lobby_normal ", screens[2]);
+			Assert.Contains("SET SET_JANG 1", log);		// the commands come back from the table's CServer
+			Assert.Contains("SET SET_GUK 3", log);
 			int first = screens.FindIndex(s => s.Contains("texture fresult_uibg "));
 			Assert.True(first > 2);
-			Assert.Contains("texture game_menu_button_lobby_normal ", screens[2]);
+			int rematch = log.IndexOf("# GAME # C -> S MJCMD_GAME_REMATCH");
+			Assert.Single(log.GetRange(0, rematch), line => line == "# GAME # SERVER->C MJCMD_GUK_STARTUP");	// one hand
 			Assert.Contains("# GAME # SERVER->C MJCMD_GAME_CLEANUP", log);
-			Assert.Equal(CStandInData.START_GP - 50, alice.gp);
 
-			Assert.Contains("texture lobby_", screens[38]);
-			Assert.DoesNotContain("fresult_", screens[38]);
+			// the three computer seats left: the stand-in tells the client so, and it starts a new random match
+			Assert.Equal(3, log.FindAll(line => line.EndsWith(" player : MJ_REMATCH_FAIL_LACK_USER")).Count);
+			List<string> after = log.GetRange(rematch, log.Count - rematch);
+			Assert.Contains("Lobby( S -> C ): GS_EXIT_ROOM_OK", after);
+			Assert.Contains("# MSG # C -> S : MATCH_MAKING_JOIN_REQUEST", after);
+			Assert.Contains("# GAME # SERVER->C MJCMD_GAME_STARTUP", after);
+			Assert.DoesNotContain("fresult_", screens[11]);
+			Assert.Contains("texture game_menu_button_time_", screens[11]);
+			Assert.Equal(CStandInData.START_GP - 2 * 50, alice.gp);
 			Assert.DoesNotContain(log, line => line.Contains("Exception"));
 		}
 		finally

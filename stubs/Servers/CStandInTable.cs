@@ -2,8 +2,9 @@
 // hosted in this process on the objects that CServer.Awake looks up ("GlobalObject" with a CSocketGame and a CGlobal,
 // "Game" with a CGame). What CServer pushes to that CSocketGame is handed out by CSocketGame.Process to a CMsgHandler
 // here, wrapped in DllToGsSendPacketRequest (9011) and sent to the table's clients. Seats without a client (computer
-// seats, clients that left or dropped) play as a client whose time runs out: ready at once, discard the tile drawn,
-// pass every declare, show the hand at an exhaustive draw.
+// seats, clients that left or dropped) play as a client whose time runs out: ready at once, discard the tile drawn (a
+// dropped client's seat only when the rule's time limit has passed, so that the client can rejoin), pass every declare,
+// show the hand at an exhaustive draw. At the final result the table takes only the clients' rematch requests.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -71,6 +72,25 @@ public class CStandInMatch
 		return m_rooms.Find(r => r.m_uids.Contains(uid));
 	}
 
+	// 서버가 멈추면 테이블도 멈춘다 (끊긴 자리의 시계)
+	public void Stop()
+	{
+		foreach (CStandInTable table in m_tables.Values)
+			table.Stop();
+	}
+
+	// 최종 결과를 보고 있는 클라이언트의 끝난 테이블 (재대국 요청)
+	public CStandInTable EndedTableOf(uint uid)
+	{
+		CStandInTable last = null;
+		foreach (CStandInTable table in m_tables.Values)
+		{
+			if (table.m_ended && table.m_clients.ContainsKey(uid))
+				last = table;
+		}
+		return last;
+	}
+
 	public CStandInTable TableOf(uint uid)
 	{
 		foreach (CStandInTable table in m_tables.Values)
@@ -117,6 +137,11 @@ public class CStandInTable
 	uint m_only;		// 0 이 아니면 지금 나오는 패킷은 이 유저에게만 (재접속의 리셋, 게임 끝)
 	Dictionary<uint, int> m_acted = new Dictionary<uint, int>();
 	int m_deals;
+	Dictionary<uint, DateTime> m_due = new Dictionary<uint, DateTime>();	// 끊긴 자리의 시간이 다 되는 때
+	System.Threading.Timer m_clock;
+	HashSet<uint> m_late = new HashSet<uint>();
+	HashSet<uint> m_rematch = new HashSet<uint>();
+	List<GameObject> m_away = new List<GameObject>();	// 재대국을 청한 클라이언트		// 다시 들어왔지만 리셋 전의 수가 남은 자리
 
 	public CStandInTable(CStandInData data, int room, GlobalDefines.MJ_MATCH_PLAY_TYPE matchType, uint master, List<uint> clients)
 	{
@@ -132,24 +157,33 @@ public class CStandInTable
 				m_bots.Add(m_uids[i]);
 		}
 
-		m_global = new GameObject("GlobalObject");
+		m_global = new GameObject("GlobalObject#" + m_room);
+		m_game = new GameObject("Game#" + m_room);
+		Enter();
 		m_socket = m_global.AddComponent<CSocketGame>();
 		m_global.AddComponent<CStandInTableGlobal>();
 		m_handler = m_global.AddComponent<CStandInTableHandler>();
 		m_socket.SetHandler(m_handler);
-		m_game = new GameObject("Game");
 		m_game.AddComponent<CStandInTableGame>().Seat(m_uids);
 		m_server = new GameObject("VirtualServer").AddComponent<CServer>();
-		Leave();
-		Enter();
 		m_server.StartUp(matchType);
 		m_server.m_game.master_uid = master;
 		Leave();
 	}
 
-	// CServer 는 이름으로 "GlobalObject" 와 "Game" 을 찾는다: 이 테이블의 것만 그 이름을 갖게 한다
+	// CServer 는 이름으로 "GlobalObject" 와 "Game" 을 찾는다: 이 테이블의 것만 그 이름을 갖게 한다 (stand-in 을 띄운 프로세스의
+	// 다른 것, 예를 들어 같은 프로세스의 테스트가 남긴 CGlobal 은 그동안 이름을 비킨다)
 	void Enter()
 	{
+		foreach (string name in new string[] { "GlobalObject", "Game" })
+		{
+			GameObject other;
+			while ((other = GameObject.Find(name)) != null)
+			{
+				other.name = name + "#away";
+				m_away.Add(other);
+			}
+		}
 		m_global.name = "GlobalObject";
 		m_game.name = "Game";
 	}
@@ -158,6 +192,12 @@ public class CStandInTable
 	{
 		m_global.name = "GlobalObject#" + m_room;
 		m_game.name = "Game#" + m_room;
+		foreach (GameObject other in m_away)
+		{
+			if (other != null)
+				other.name = other.name.Substring(0, other.name.Length - "#away".Length);
+		}
+		m_away.Clear();
 	}
 
 	public sbyte SeatOf(uint uid)
@@ -205,10 +245,56 @@ public class CStandInTable
 
 	public void Rejoin(CStandInConnection conn)
 	{
-		m_bots.Remove(conn.m_uid);
+		// 리셋 전부터 서버가 기다리던 수는 그 자리의 시간이 다 되면 stand-in 이 둔다 (클라이언트는 리셋 뒤의 패킷부터 둔다)
+		sbyte seat = SeatOf(conn.m_uid);
+		if (BotMove(seat, m_server.m_game.players[seat]) != null)
+			m_late.Add(conn.m_uid);
+		else
+		{
+			m_bots.Remove(conn.m_uid);
+			m_due.Remove(conn.m_uid);
+		}
 		m_clients[conn.m_uid] = conn;
 		m_only = conn.m_uid;
 		Run(delegate() { m_server.send_reset(conn.m_uid); });
+	}
+
+	// 최종 결과에서 클라이언트가 재대국을 청했다: 네 자리의 재대국 상태를 방의 클라이언트들에게 알린다. 남은 클라이언트가
+	// 모두 청하면 (둘 이상) 로비에서 같은 매치를 다시 잡게 한다 (GsRematchGameInfoNotify); 혼자면 클라이언트가 스스로 새 매치를 잡는다.
+	public void Rematch(uint uid)
+	{
+		m_rematch.Add(uid);
+		CPacket.pk_game_rematch_c pk = new CPacket.pk_game_rematch_c();
+		bool all = true;
+		for (sbyte i = 0; i < 4; i++)
+		{
+			uint seat = m_server.m_game.players[i].uid;
+			CStandInAccount a = m_data.Find(seat);
+			GlobalDefines.MJ_REMATCH_STATE state = GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_NONE;
+			if (!m_clients.ContainsKey(seat) || a == null)
+				state = GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_FAIL_LACK_USER;
+			else if (a.gp < Cost(m_matchType))
+				state = GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_FAIL_LACK_GP;
+			else if (m_rematch.Contains(seat))
+				state = GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_OK;
+			if (state != GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_OK && state != GlobalDefines.MJ_REMATCH_STATE.MJ_REMATCH_FAIL_LACK_USER)
+				all = false;
+			pk.m_players[i].player_index = i;
+			pk.m_players[i].rematch = m_rematch.Contains(seat);
+			pk.m_players[i].rematch_state = (sbyte)state;
+		}
+		foreach (CStandInConnection client in m_clients.Values)
+			Send(client, pk.GetBytes());
+		if (!all || m_clients.Count < 2)
+			return;
+		bool friend = m_matchType >= GlobalDefines.MJ_MATCH_PLAY_TYPE.MJMPT_FRIEND_QUARTER;
+		CPacket.GsRematchGameInfoNotify notify = new CPacket.GsRematchGameInfoNotify();
+		notify.matchType = (sbyte)(friend ? CLobbyMatch.MATCH_MAKING_TYPE.MATCHMAKING_FRIEND : CLobbyMatch.MATCH_MAKING_TYPE.MATCHMAKING_MAIN);
+		notify.playType = (sbyte)(m_matchType - (friend ? 3 : 0));
+		CUtil.SafeBlockCopy_WSTR(m_code, notify.matchCode);
+		notify.reservUserCount = m_clients.Count;
+		foreach (CStandInConnection client in m_clients.Values)
+			client.Send(notify);
 	}
 
 	// 클라이언트의 게임 패킷 (GsGameDllRequest 의 몸체)
@@ -296,8 +382,8 @@ public class CStandInTable
 			Charge();
 		else if (cmd == CPacket.MJ_COMMAND.MJCMD_GUK_TIMEOUT)
 			ChargeTimeout(packet);
-		else if (cmd == CPacket.MJ_COMMAND.MJCMD_GAME_END)
-			m_ended = true;
+		else if (cmd == CPacket.MJ_COMMAND.MJCMD_GAME_END || cmd == CPacket.MJ_COMMAND.MJCMD_GAME_CLEANUP)
+			m_ended = true;		// 최종 결과: 이제 재대국 요청만 받는다
 
 		uint only = m_only;
 		// CServer 는 네 자리의 배패를 자리 순서로 보낸다: 각각 그 자리의 클라이언트에게만
@@ -408,13 +494,52 @@ public class CStandInTable
 			if (m_acted.TryGetValue(player.uid, out last) && last == m_handler.m_count)
 				continue;
 			CPacket.mj_packet_base_c pk = BotMove(seat, player);
-			if (pk == null)
+			bool timed = m_dropped.Contains(player.uid) || m_late.Contains(player.uid);
+			if (pk == null || (timed && pk is CPacket.pk_guk_discard_c && !TimeUp(player.uid)))
 				continue;
+			if (m_late.Remove(player.uid))
+				m_bots.Remove(player.uid);
 			m_acted[player.uid] = m_handler.m_count;
 			m_server.ProcessPacket(player.uid, pk);
 			acted = true;
 		}
 		return acted;
+	}
+
+	// 끊긴 자리는 제 시간이 다 되어야 버린다 (그 사이에 다시 들어올 수 있다)
+	bool TimeUp(uint uid)
+	{
+		DateTime due;
+		if (m_due.TryGetValue(uid, out due))
+		{
+			if (DateTime.Now < due)
+				return false;
+			m_due.Remove(uid);
+			return true;
+		}
+		int limit = (int)(m_server.m_game.option_rule.get_time_of_limited() * 1000);
+		m_due[uid] = DateTime.Now.AddMilliseconds(limit);
+		if (m_clock != null)
+			m_clock.Dispose();
+		m_clock = new System.Threading.Timer(delegate(object state)
+		{
+			lock (m_data)
+			{
+				if (!m_ended)
+					Run(null);
+			}
+		}, null, limit + 50, System.Threading.Timeout.Infinite);
+		return false;
+	}
+
+	public void Stop()
+	{
+		lock (m_data)
+		{
+			m_ended = true;
+			if (m_clock != null)
+				m_clock.Dispose();
+		}
 	}
 
 	CPacket.mj_packet_base_c BotMove(sbyte seat, CServer.mj_player_s player)
