@@ -1354,6 +1354,8 @@ public class CLobby : CMsgHandler
                     }
                 case CCommand.CMD_MATCH_STOP_OK:
                     m_scpLobbyMatchMaking.SetState(CLobbyMatchMaking.eSTATE.CANCELING);
+                    SetActiveLobbyPage(m_eTargetPage);
+                    m_scpDlgCurtain.ShowTopCurtain(false);
                     break;
 
                 case CCommand.CMD_MATCHMAKING_START_COMPLETE_BROADCAST:
