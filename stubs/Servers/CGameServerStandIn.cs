@@ -90,8 +90,15 @@ public partial class CGameServerStandIn : CStandInServer
 			return;
 		CPacket.GsCheckEntranceLobbyOK ok = new CPacket.GsCheckEntranceLobbyOK();
 		ok.new_title = a.titles[0] != a.toldTitles[0] || a.titles[1] != a.toldTitles[1];
-		if (a.gp < REFILL_MIN_GP)
+		int today = (int)(DateTime.UtcNow.Ticks / TimeSpan.TicksPerDay);
+		if (a.refillDay != today)
 		{
+			a.refillDay = today;
+			a.refillCount = 0;
+		}
+		if (a.gp < REFILL_MIN_GP && a.refillCount < REFILL_COUNT)
+		{
+			a.refillCount++;
 			a.gp = REFILL_GP;
 			m_data.Save();
 			ok.refill = true;

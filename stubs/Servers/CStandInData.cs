@@ -25,6 +25,8 @@ public class CStandInAccount
 	public int restrictionFlag;
 	public int defaultPhoto;
 	public long premiumEnd;				// 기간권이 끝나는 서버 시각 (초, 0 이면 없음)
+	public int refillDay;					// GP 충전을 센 날 (DateTime 의 일 번호)
+	public int refillCount;				// 그날 받은 GP 충전 횟수 (REFILL_COUNT 까지)
 	public int abnormalLogoutPoint;			// 끊김 감점
 	public int resetAbnormalLogoutCount;
 	public int resetBaseScoreCount;			// 전적 지우개를 쓴 횟수
