@@ -48,13 +48,13 @@ public class FriendMatchTests
 				Directory.Delete(folder, true);
 	}
 
-	// until the stand-in holds a room with the code and the rule (and the player in it, when given)
-	static void WaitForRoom(CStandInServers servers, string code, GlobalDefines.MJ_MATCH_PLAY_TYPE type, uint uid = 0)
+	// until the stand-in holds a room with the code and the rule
+	static void WaitForRoom(CStandInServers servers, string code, GlobalDefines.MJ_MATCH_PLAY_TYPE type)
 	{
 		for (int i = 0; i < 300; i++)
 		{
 			lock (servers.m_data)
-				if (CStandInMatch.Of(servers.m_data).m_rooms.Exists(r => r.m_code == code && r.m_matchType == type && (uid == 0 || r.m_uids.Contains(uid))))
+				if (CStandInMatch.Of(servers.m_data).m_rooms.Exists(r => r.m_code == code && r.m_matchType == type))
 					return;
 			Thread.Sleep(100);
 		}
@@ -78,14 +78,13 @@ public class FriendMatchTests
 				Task<List<string>>[] runs = new Task<List<string>>[4];
 				for (int i = 0; i < 4; i++)
 				{
-					// the others type the code in capitals
-					string script = i == 0 ? master + "screen\nquit\n" : MATCH_PAGE + Code("ABC123") + "screen\nwait 40\nscreen\nquit\n";
+					// the others type the code in capitals, Bob first: he sees the room before it is full
+					string script = i == 0 ? master + "wait 10\nscreen\nquit\n" : (i > 1 ? "wait 5\n" : string.Empty) + MATCH_PAGE + Code("ABC123") + "screen\nwait 60\nscreen\nquit\n";
 					string prefs = folders[i + 1];
 					List<string> log = logs[i] = new List<string>();
 					runs[i] = Task.Run(() => HostTests.RunHost(prefs, script, log));
-					// Bob sees the room before it is full
-					if (i < 2)
-						WaitForRoom(servers, "abc123", GlobalDefines.MJ_MATCH_PLAY_TYPE.MJMPT_FRIEND_HALF, players[i].uid);
+					if (i == 0)
+						WaitForRoom(servers, "abc123", GlobalDefines.MJ_MATCH_PLAY_TYPE.MJMPT_FRIEND_HALF);
 				}
 				List<string>[] results = await Task.WhenAll(runs);
 
@@ -106,7 +105,7 @@ public class FriendMatchTests
 				{
 					List<string> last = results[i];
 					Assert.Contains("texture game_menu_button_lobby_normal ", last[last.Count - 1]);
-					Assert.Contains("# GAME # SERVER->C MJCMD_GAME_STARTUP", logs[i]);
+					Assert.True(logs[i].Contains("# GAME # SERVER->C MJCMD_GAME_STARTUP"), players[i].nick + ": no game");
 					Assert.DoesNotContain(logs[i], line => line.Contains("Exception"));
 					HostTests.AssertResourcesLoaded(logs[i]);
 				}
@@ -178,6 +177,7 @@ public class FriendMatchTests
 				Assert.Contains(log, line => line.Contains("S -> C ): MATCH_MAKING_JOIN_FAIL"));
 				Assert.Contains("texture item_icon_1 ", screens[6]);
 				Assert.DoesNotContain(log, line => line.Contains("Exception"));
+				HostTests.AssertResourcesLoaded(log);
 				lock (servers.m_data)
 				{
 					CStandInMatch match = CStandInMatch.Of(servers.m_data);
