@@ -159,6 +159,10 @@ public class StoreTests
 		finally
 		{
 			CHost.Output = console;
+			// the servers' tables (in this process) look up their own "GlobalObject" by name
+			UnityEngine.GameObject global = UnityEngine.GameObject.Find("GlobalObject");
+			if (global != null)
+				global.SetActive(false);
 			foreach (string folder in new string[] { data, prefs })
 				if (Directory.Exists(folder))
 					Directory.Delete(folder, true);
