@@ -858,10 +858,8 @@ public partial class CGame : CMsgHandler
                         this.m_scpGlobal.m_myUserInfo.m_defaultImageNum = (sbyte)receiveData.defaultPhotoIndex;
                     }
 
-                    // A reply to the lobby's request can come before the seats are set: the game asks again at its start.
+                    // Assumes the uid belongs to a player at the table.
                     CPlayer cpl = get_player(receiveData.resultUid);
-                    if (cpl == null)
-                        break;
                     cpl.set_image(false, receiveData.defaultPhotoIndex);
 
                     // Avatar slots are relative to our seat; player_index_in_bound wraps the seat
