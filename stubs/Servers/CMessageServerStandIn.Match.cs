@@ -1,5 +1,5 @@
 // Stand-in (not the real message server, port 30002): match making. A random match waits FILL_SECONDS after the last
-// client that asked for the same kind, a friend room until its master starts it; then the seats left are computer
+// client that asked for the same kind, a friend room START_SECONDS after its master starts it; then the seats left are computer
 // seats and every client is sent to its room on the game-server stand-in (CStandInTable).
 using System;
 using System.Collections.Generic;
@@ -7,6 +7,7 @@ using System.Collections.Generic;
 public partial class CMessageServerStandIn : CStandInServer
 {
 	public const int FILL_SECONDS = 2;
+	public const int START_SECONDS = 1;	// 방장의 시작에서 방으로 보내기까지
 
 	CStandInMatch Match
 	{
@@ -242,7 +243,17 @@ public partial class CMessageServerStandIn : CStandInServer
 			if (uid != conn.m_uid)
 				SendTo(uid, new CPacket.MsgBase() { h_cmd = CCommand.CMD_MATCHMAKING_START_COMPLETE_BROADCAST });
 		}
-		Fill(room);
+		// 대기실에서 보낸 사진 요청의 답을 클라이언트가 다 읽은 뒤에 방으로 보낸다: 게임 장면은 자리가 정해진 사람의 사진만 받는다
+		if (room.m_fill != null)
+			room.m_fill.Dispose();
+		room.m_fill = new System.Threading.Timer(delegate(object state)
+		{
+			lock (m_data)
+			{
+				if (!room.m_started && Match.m_rooms.Contains(room))
+					Fill(room);
+			}
+		}, null, START_SECONDS * 1000, System.Threading.Timeout.Infinite);
 	}
 
 	[CStandInHandler(CCommand.CMD_MATCHMAKING_BEAMUP_COMMAND_DONE)]
