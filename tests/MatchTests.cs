@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Match making and the online game through the host against the server stand-ins (the game computed by CServer there).
@@ -136,6 +139,140 @@ public class MatchTests
 			Assert.DoesNotContain("fresult_", screens[11]);
 			Assert.Contains("texture game_menu_button_time_", screens[11]);
 			Assert.Equal(CStandInData.START_GP - 2 * 50, alice.gp);
+			Assert.DoesNotContain(log, line => line.Contains("Exception"));
+		}
+		finally
+		{
+			foreach (string folder in new string[] { data, prefs })
+				if (Directory.Exists(folder))
+					Directory.Delete(folder, true);
+		}
+	}
+
+	// The host on commands given as the game goes (a user who looks at the hand): each step's commands, then `screen`.
+	sealed class CLiveHost : IDisposable
+	{
+		Process m_host;
+		public List<string> m_log = new List<string>();
+
+		public CLiveHost(string prefs)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("dotnet");
+			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+			info.ArgumentList.Add("--prefs");
+			info.ArgumentList.Add(prefs);
+			info.RedirectStandardInput = info.RedirectStandardOutput = info.RedirectStandardError = true;
+			m_host = Process.Start(info);
+			m_host.ErrorDataReceived += (sender, e) => { if (e.Data != null) lock (m_log) m_log.Add(e.Data); };
+			m_host.BeginErrorReadLine();
+		}
+
+		public string Run(string commands)
+		{
+			m_host.StandardInput.Write(commands + "screen\n");
+			m_host.StandardInput.Flush();
+			string screen = string.Empty, line;
+			while ((line = m_host.StandardOutput.ReadLine()) != null && line != "end")
+				screen += line + "\n";
+			return screen;
+		}
+
+		public string[] Log()
+		{
+			lock (m_log)
+				return m_log.ToArray();
+		}
+
+		public void Dispose()
+		{
+			m_host.StandardInput.Write("quit\n");
+			m_host.StandardInput.Close();
+			m_host.WaitForExit();
+		}
+	}
+
+	// The next draw through the admin panel: the toggle, the tile kind, the number slider for a suit, "Set Tumo", the toggle.
+	static string SetTumo(int tile)
+	{
+		int kind = tile > 30 ? tile - 31 : 7 + (tile - 1) / 10, number = tile > 30 ? 0 : (tile - 1) % 10 + ((tile - 1) % 10 < 5 ? 1 : 0);
+		return "click 28 104\nclick " + (139 + 59 * (kind % 7)) + " " + (490 + 35 * (kind / 7)) + "\n"
+			+ (number > 0 ? "click " + (287 + 210 * (number - 0.5) / 8).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 536\n" : "")
+			+ "click 623 525\nclick 28 104\n";
+	}
+
+	[Fact]
+	public void LocalSeatWinsAHandByTheDrawsItSetsInTheAdminPanel_AndSharesTheYakuOnFacebook()
+	{
+		string data = NewFolder(), prefs = NewFolder();
+		try
+		{
+			string[] log;
+			CStandInAccount alice;
+			using (CStandInServers servers = CStandInServers.Start(data))
+			{
+				lock (servers.m_data)
+					alice = servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "alice", "pass1", "Alice");
+				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
+				using (CLiveHost host = new CLiveHost(prefs))
+				{
+					// multi → single round. The game's log names the local seat's draws and its 14 tiles at each discard: the
+					// first draw is tapped twice (discarded) and the menu's auto-win toggle set; then at each draw the next one
+					// is set in the admin panel (threes of a kind and a pair) and a single (or a fourth) is tapped twice in the
+					// sorted hand
+					string screen = host.Run("wait 5\nclick 480 209\nwait 3\nclick 279 368\n");
+					string me = null;
+					List<int[]> shown = null, hand = null;
+					int drawn = 0;
+					for (int seen = 0, step = 0; step < 1500 && !screen.Contains("texture result_btn_facebook_normal "); step++)
+					{
+						screen = host.Run("wait 0.2\n");
+						for (log = host.Log(); seen < log.Length; seen++)
+						{
+							string line = log[seen];
+							Match m;
+							if ((m = Regex.Match(line, @"MY INDEX : \((\d)\)")).Success)
+								me = m.Groups[1].Value;
+							else if (line.EndsWith("MJCMD_GUK_DEAL"))
+								hand = null;
+							else if (line.StartsWith("player:" + me + " tiles: "))
+								shown = Regex.Matches(line, @"(\d+)\((\w+)\)").Select(t => new int[] { int.Parse(t.Groups[1].Value), (int)Enum.Parse<GlobalDefines.MJ_TILE_TYPE>(t.Groups[2].Value) }).ToList();
+							else if ((m = Regex.Match(line, "^" + me + @" player\(uid \d+\) sending discard \(tile: (\d+)\)")).Success)
+								hand = shown.Where(t => t[0] != int.Parse(m.Groups[1].Value)).OrderBy(t => t[1]).ToList();
+							else if ((m = Regex.Match(line, "ACTION_GUK_DRAWED \\*\\* player:" + me + @", index:\d+, type:(\w+)")).Success)
+								drawn = (int)Enum.Parse<GlobalDefines.MJ_TILE_TYPE>(m.Groups[1].Value);
+							else if (line == "on_drawed : 1" && hand == null)
+								screen = host.Run("click 920 590\nwait 0.3\nclick 920 590\nclick 42 489\nclick 267 402\n");
+							else if (line == "on_drawed : 1")
+							{
+								List<int> tiles = hand.Select(t => t[1]).Append(drawn).ToList();
+								Func<int, int> count = t => tiles.Count(x => x == t);
+								// four threes of a kind and a pair: the menu's auto-win toggle declares the tsumo
+								if (tiles.Count(t => count(t) == 3) == 12 && tiles.Any(t => count(t) == 2))
+									continue;
+								// a pair made three (a single made a pair while one pair is all): no red five, no nine; else a kind that the hand lacks
+								Func<int, bool> settable = t => t > 30 || (t % 10 != 6 && t % 10 != 0);
+								int pairs = tiles.Distinct().Count(t => count(t) == 2);
+								int target = tiles.FirstOrDefault(t => count(t) == (pairs > 1 ? 2 : 1) && settable(t));
+								if (target == 0)
+									target = tiles.FirstOrDefault(t => count(t) < 3 && settable(t));
+								if (target == 0)
+									target = Enumerable.Range(31, 7).First(t => count(t) == 0);
+								int discard = tiles.FindLastIndex(t => count(t) > 3 || (count(t) == 1 && t != target));
+								if (discard < 0)
+									discard = tiles.FindLastIndex(t => count(t) == 2 && t != target);
+								int x = discard == 13 ? 920 : 40 + 66 * discard;
+								screen = host.Run(SetTumo(target) + "click " + x + " 590\nwait 0.3\nclick " + x + " 590\n");
+							}
+						}
+					}
+					screen = host.Run("click 43 41\nwait 1\n");
+					log = host.Log();
+				}
+			}
+			// the local seat's tsumo, the result's share button, the device stand-in's post of the yaku
+			int agari = Array.FindIndex(log, line => Regex.IsMatch(line, @"^\d player\(uid " + alice.uid + @"\) sending agari"));
+			Assert.True(agari > 0);
+			Assert.Contains(log.Skip(agari), line => line.StartsWith("SNS post (") && line.Contains(" - I won with it!"));
 			Assert.DoesNotContain(log, line => line.Contains("Exception"));
 		}
 		finally
