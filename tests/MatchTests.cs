@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -149,48 +148,6 @@ public class MatchTests
 		}
 	}
 
-	// The host on commands given as the game goes (a user who looks at the hand): each step's commands, then `screen`.
-	sealed class CLiveHost : IDisposable
-	{
-		Process m_host;
-		public List<string> m_log = new List<string>();
-
-		public CLiveHost(string prefs)
-		{
-			ProcessStartInfo info = new ProcessStartInfo("dotnet");
-			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-			info.ArgumentList.Add("--prefs");
-			info.ArgumentList.Add(prefs);
-			info.RedirectStandardInput = info.RedirectStandardOutput = info.RedirectStandardError = true;
-			m_host = Process.Start(info);
-			m_host.ErrorDataReceived += (sender, e) => { if (e.Data != null) lock (m_log) m_log.Add(e.Data); };
-			m_host.BeginErrorReadLine();
-		}
-
-		public string Run(string commands)
-		{
-			m_host.StandardInput.Write(commands + "screen\n");
-			m_host.StandardInput.Flush();
-			string screen = string.Empty, line;
-			while ((line = m_host.StandardOutput.ReadLine()) != null && line != "end")
-				screen += line + "\n";
-			return screen;
-		}
-
-		public string[] Log()
-		{
-			lock (m_log)
-				return m_log.ToArray();
-		}
-
-		public void Dispose()
-		{
-			m_host.StandardInput.Write("quit\n");
-			m_host.StandardInput.Close();
-			m_host.WaitForExit();
-		}
-	}
-
 	// The next draw through the admin panel: the toggle, the tile kind, the number slider for a suit, "Set Tumo", the toggle.
 	static string SetTumo(int tile)
 	{
@@ -213,19 +170,19 @@ public class MatchTests
 				lock (servers.m_data)
 					alice = servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "alice", "pass1", "Alice");
 				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
-				using (CLiveHost host = new CLiveHost(prefs))
+				using (CHostRun host = new CHostRun(prefs))
 				{
 					// multi → single round. The game's log names the local seat's draws and its 14 tiles at each discard: the
 					// first draw is tapped twice (discarded) and the menu's auto-win toggle set; then at each draw the next one
 					// is set in the admin panel (threes of a kind and a pair) and a single (or a fourth) is tapped twice in the
 					// sorted hand
-					string screen = host.Run("wait 5\nclick 480 209\nwait 3\nclick 279 368\n");
+					string screen = host.Screen("wait 5\nclick 480 209\nwait 3\nclick 279 368\n");
 					string me = null;
 					List<int[]> shown = null, hand = null;
 					int drawn = 0;
 					for (int seen = 0, step = 0; step < 1500 && !screen.Contains("texture result_btn_facebook_normal "); step++)
 					{
-						screen = host.Run("wait 0.2\n");
+						screen = host.Screen("wait 0.2\n");
 						for (log = host.Log(); seen < log.Length; seen++)
 						{
 							string line = log[seen];
@@ -241,7 +198,7 @@ public class MatchTests
 							else if ((m = Regex.Match(line, "ACTION_GUK_DRAWED \\*\\* player:" + me + @", index:\d+, type:(\w+)")).Success)
 								drawn = (int)Enum.Parse<GlobalDefines.MJ_TILE_TYPE>(m.Groups[1].Value);
 							else if (line == "on_drawed : 1" && hand == null)
-								screen = host.Run("click 920 590\nwait 0.3\nclick 920 590\nclick 42 489\nclick 267 402\n");
+								screen = host.Screen("click 920 590\nwait 0.3\nclick 920 590\nclick 42 489\nclick 267 402\n");
 							else if (line == "on_drawed : 1")
 							{
 								List<int> tiles = hand.Select(t => t[1]).Append(drawn).ToList();
@@ -261,11 +218,11 @@ public class MatchTests
 								if (discard < 0)
 									discard = tiles.FindLastIndex(t => count(t) == 2 && t != target);
 								int x = discard == 13 ? 920 : 40 + 66 * discard;
-								screen = host.Run(SetTumo(target) + "click " + x + " 590\nwait 0.3\nclick " + x + " 590\n");
+								screen = host.Screen(SetTumo(target) + "click " + x + " 590\nwait 0.3\nclick " + x + " 590\n");
 							}
 						}
 					}
-					screen = host.Run("click 43 41\nwait 1\n");
+					screen = host.Screen("click 43 41\nwait 1\n");
 					log = host.Log();
 				}
 			}

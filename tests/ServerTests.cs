@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Runtime.CompilerServices;
 using Xunit;
 
 // Login and account jobs through the host against the server stand-ins (started in-process on a fresh data folder).
@@ -30,53 +28,6 @@ public class ServerTests
 		{
 			if (Directory.Exists(folder))
 				Directory.Delete(folder, true);
-		}
-	}
-
-	// A host that takes its commands a part at a time, so that a test can act between the parts.
-	sealed class CHostRun : IDisposable
-	{
-		Process m_host;
-		public List<string> m_log = new List<string>();
-
-		public CHostRun(string prefs, [CallerFilePath] string here = "")
-		{
-			ProcessStartInfo info = new ProcessStartInfo("dotnet");
-			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-			info.ArgumentList.Add("--prefs");
-			info.ArgumentList.Add(prefs);
-			info.WorkingDirectory = Path.GetDirectoryName(Path.GetDirectoryName(here));
-			info.RedirectStandardInput = true;
-			info.RedirectStandardOutput = true;
-			info.RedirectStandardError = true;
-			m_host = Process.Start(info);
-			m_host.ErrorDataReceived += delegate(object sender, DataReceivedEventArgs e)
-			{
-				if (e.Data != null)
-					lock (m_log)
-						m_log.Add(e.Data);
-			};
-			m_host.BeginErrorReadLine();
-		}
-
-		// Runs the commands, then lists the screen.
-		public string Screen(string commands)
-		{
-			m_host.StandardInput.Write(commands + "screen\n");
-			m_host.StandardInput.Flush();
-			string screen = string.Empty, line;
-			while ((line = m_host.StandardOutput.ReadLine()) != null && line != "end")
-				screen += line + "\n";
-			return screen;
-		}
-
-		public void Dispose()
-		{
-			m_host.StandardInput.Write("quit\n");
-			m_host.StandardInput.Close();
-			m_host.StandardOutput.ReadToEnd();
-			m_host.WaitForExit();
-			m_host.Dispose();
 		}
 	}
 
