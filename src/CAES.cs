@@ -77,7 +77,9 @@ public static class CAES
             CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read);
 
             byte[] plain = new byte[cipher.Length];
-            int readed = cs.Read(plain, 0, plain.Length);
+            int readed = 0, count;
+            while ((count = cs.Read(plain, readed, plain.Length - readed)) > 0)
+                readed += count;
 
             ms.Close();
             cs.Close();

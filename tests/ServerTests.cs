@@ -70,18 +70,18 @@ public class ServerTests
 			{
 				// create account: name, password twice, create; the welcome dialog takes the e-mail
 				List<string> first = HostTests.RunHost(prefs, MAIN_PAGE + LOGIN_SELECT + "click 360 506\nwait 1\n"
-					+ "click 594 197\ntype dana\nclick 594 262\ntype pass1234\nclick 594 327\ntype pass1234\nclick 360 487\nwait 3\nscreen\n"
+					+ "click 594 197\ntype dana\nclick 594 262\ntype pass12345678\nclick 594 327\ntype pass12345678\nclick 360 487\nwait 3\nscreen\n"
 					+ "click 554 222\ntype dana@example.com\nclick 480 413\nwait 2\nscreen\nquit\n");
 				Assert.Equal(2, first.Count);
 				Assert.Contains("text \"Welcome! Please register your e-mail address.\"", first[0]);
 				Assert.Contains("text \"Welcome, dana\"", first[1]);
 				Assert.DoesNotContain("register your e-mail", first[1]);
 				CStandInAccount dana = Assert.Single(servers.m_data.accounts);
-				Assert.Equal("pass1234", dana.password);
+				Assert.Equal("pass12345678", dana.password);
 				Assert.Equal("dana@example.com", dana.email);
 				string saved = File.ReadAllText(Path.Combine(prefs, "PlayerPrefs.json"));
 				Assert.Contains("\"gameaccount\":\"dana\"", saved);
-				Assert.DoesNotContain("pass1234", saved);
+				Assert.DoesNotContain("pass12345678", saved);
 
 				// next start: multi logs in with the saved account
 				List<string> log = new List<string>();
