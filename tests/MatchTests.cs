@@ -203,7 +203,7 @@ public class MatchTests
 							{
 								List<int> tiles = hand.Select(t => t[1]).Append(drawn).ToList();
 								Func<int, int> count = t => tiles.Count(x => x == t);
-								// four threes of a kind and a pair: the menu's auto-win toggle declares the tsumo
+								// four threes of a kind and a pair: the menu's auto-win toggle declares the win
 								if (tiles.Count(t => count(t) == 3) == 12 && tiles.Any(t => count(t) == 2))
 									continue;
 								// a pair made three (a single made a pair while one pair is all): no red five, no nine; else a kind that the hand lacks
@@ -226,8 +226,9 @@ public class MatchTests
 					log = host.Log();
 				}
 			}
-			// the local seat's tsumo, the result's share button, the device stand-in's post of the yaku
-			int agari = Array.FindIndex(log, line => Regex.IsMatch(line, @"^\d player\(uid " + alice.uid + @"\) sending agari"));
+			// the local seat's win (its tsumo, or a ron when another seat discards the pair's tile), the result's share
+			// button, the device stand-in's post of the yaku
+			int agari = Array.FindIndex(log, line => Regex.IsMatch(line, @"^\d player\(uid " + alice.uid + @"\) sending (agari|ron)"));
 			Assert.True(agari > 0);
 			Assert.Contains(log.Skip(agari), line => line.StartsWith("SNS post (") && line.Contains(" - I won with it!"));
 			Assert.DoesNotContain(log, line => line.Contains("Exception"));

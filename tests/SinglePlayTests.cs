@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Xunit;
 
 // single play expects no message server (its start and end notices): never beside the server stand-ins
@@ -8,30 +10,46 @@ public class SinglePlayTests
 	[Fact]
 	public void Single_WithTheTimerOn_TheTimePlaysTheLocalTurn_AndTheLobbyButtonLeaves()
 	{
-		// single, no input for 90 seconds (the timer is on by default), then lobby button and Yes
+		// single, no input for 90 seconds (the timer is on by default; a screen each 30 seconds, as a hand's result hides
+		// the menu for a while), then lobby button and Yes
 		List<string> lines = new List<string>();
-		List<string> screens = HostTests.RunHostFromMainPage("click 480 309\nwait 90\nscreen\nclick 916 41\nwait 1\nclick 360 368\nwait 5\nscreen\nquit\n", lines);
-		Assert.Equal(2, screens.Count);
-		Assert.Contains("texture game_menu_button_TimeLimit_on_normal ", screens[0]);
+		List<string> screens = HostTests.RunHostFromMainPage("click 480 309\nwait 30\nscreen\nwait 30\nscreen\nwait 30\nscreen\n"
+			+ "click 916 41\nwait 1\nclick 360 368\nwait 5\nscreen\nquit\n", lines);
+		Assert.Equal(4, screens.Count);
+		Assert.Contains(screens.GetRange(0, 3), screen => screen.Contains("texture game_menu_button_TimeLimit_on_normal "));
 
 		// with no tap, the local seat's discard comes from the time-over, which throws the drawn tile
 		string[] drawnAndDiscarded = HostTests.FirstLocalDrawAndDiscard(lines);
 		Assert.Equal(drawnAndDiscarded[0], drawnAndDiscarded[1]);
 
-		Assert.Contains("texture lobby_menu_single ", screens[1]);
-		Assert.DoesNotContain("game_menu_button_lobby_normal", screens[1]);
+		Assert.Contains("texture lobby_menu_single ", screens[3]);
+		Assert.DoesNotContain("game_menu_button_lobby_normal", screens[3]);
 	}
 
 	[Fact]
 	public void Single_HelpShowsWhileItsButtonIsHeld_AndTheTimerSwitchTurnsOff()
 	{
-		List<string> screens = HostTests.RunHostFromMainPage("click 480 309\nwait 20\ndown 828 41\nframes 2\nscreen\nup 828 41\nframes 2\nscreen\n"
-			+ "click 917 490\nwait 1\nscreen\nquit\n");
-		Assert.Equal(3, screens.Count);
-		Assert.Contains("text \"Riichi\"", screens[0]);
-		Assert.DoesNotContain("text \"Riichi\"", screens[1]);
-		Assert.Contains("texture game_menu_button_TimeLimit_on_normal ", screens[1]);
-		Assert.Contains("texture game_menu_button_TimeLimit_off_normal ", screens[2]);
+		string prefs = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			using (CHostRun host = new CHostRun(prefs))
+			{
+				// single; a hand that ends at its first draw (nine kinds of terminals) shows its result over the menu for a while
+				string screen = host.Screen("wait 3\nclick 480 417\nclick 480 545\nwait 2\nclick 480 309\nwait 20\n");
+				for (int i = 0; i < 60 && !screen.Contains("texture game_menu_button_TimeLimit_on_normal "); i++)
+					screen = host.Screen("wait 1\n");
+				string held = host.Screen("down 828 41\nframes 2\n"), released = host.Screen("up 828 41\nframes 2\n");
+				Assert.Contains("text \"Riichi\"", held);
+				Assert.DoesNotContain("text \"Riichi\"", released);
+				Assert.Contains("texture game_menu_button_TimeLimit_on_normal ", released);
+				Assert.Contains("texture game_menu_button_TimeLimit_off_normal ", host.Screen("click 917 490\nwait 1\n"));
+			}
+		}
+		finally
+		{
+			if (Directory.Exists(prefs))
+				Directory.Delete(prefs, true);
+		}
 	}
 
 	[Fact]
