@@ -71,8 +71,8 @@ public class MatchTests
 				HostTests.RunHost(prefs, Login("alice", "pass1") + "quit\n");
 				// the run ends in the middle of the game: the connection drops
 				HostTests.RunHost(prefs, SINGLE_ROUND + "quit\n");
-				// the next start logs in (multi) and is sent back into the game
-				screens = HostTests.RunHost(prefs, "wait 5\nclick 480 209\nwait 45\nscreen\nquit\n", log);
+				// the next start logs in (multi) and is sent back into the game (two screens: a hand's result hides the menu for a while)
+				screens = HostTests.RunHost(prefs, "wait 5\nclick 480 209\nwait 25\nscreen\nwait 20\nscreen\nquit\n", log);
 			}
 			Assert.Contains("# GAME # C -> S MJCMD_REJOIN_GAME", log);
 			int reset = log.IndexOf("pk_reset.m_is_rejoin_reset : True");
@@ -81,7 +81,7 @@ public class MatchTests
 			// the client plays its own seat again after the reset (its seat's move pending at the drop times out first)
 			Assert.Contains(log.GetRange(reset, log.Count - reset), line => line == "# GAME # C -> S MJCMD_GUK_DECLARE_DISCARD"
 				|| line == "# GAME # C -> S MJCMD_GUK_DECLARE_PASS");
-			Assert.Contains("texture game_menu_button_time_", screens[0]);
+			Assert.Contains(screens, screen => screen.Contains("texture game_menu_button_time_"));
 			Assert.DoesNotContain(log, line => line.Contains("Exception"));
 		}
 		finally
@@ -114,9 +114,9 @@ public class MatchTests
 				for (int i = 0; i < 8; i++)
 					script += "wait 20\nscreen\n";
 				// the final result's rematch: alone with computer seats, the client asks for a new match of the same kind
-				screens = HostTests.RunHost(prefs, script + "click 380 596\nwait 30\nscreen\nquit\n", log);
+				screens = HostTests.RunHost(prefs, script + "click 380 596\nwait 30\nscreen\nwait 20\nscreen\nquit\n", log);
 			}
-			Assert.Equal(12, screens.Count);
+			Assert.Equal(13, screens.Count);
 			Assert.Contains("texture multi_menu_single_game ", screens[0]);
 			Assert.Contains("texture imulti_title_single ", screens[1]);
 			Assert.DoesNotContain(log, line => line.Contains("VIRTUAL SERVER"));	// the game comes from the stand-in
@@ -136,7 +136,7 @@ public class MatchTests
 			Assert.Contains("# MSG # C -> S : MATCH_MAKING_JOIN_REQUEST", after);
 			Assert.Contains("# GAME # SERVER->C MJCMD_GAME_STARTUP", after);
 			Assert.DoesNotContain("fresult_", screens[11]);
-			Assert.Contains("texture game_menu_button_time_", screens[11]);
+			Assert.Contains(screens.GetRange(11, 2), screen => screen.Contains("texture game_menu_button_time_"));	// not both under a hand's result
 			Assert.Equal(CStandInData.START_GP - 2 * 50, alice.gp);
 			Assert.DoesNotContain(log, line => line.Contains("Exception"));
 		}
