@@ -14,16 +14,8 @@ public class HostTests
 	// (and the game's log lines in `log` when given).
 	internal static List<string> RunHost(string prefs, string script, List<string> log = null, [CallerFilePath] string here = "")
 	{
-		ProcessStartInfo info = new ProcessStartInfo("dotnet");
-		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-		info.ArgumentList.Add("--prefs");
-		info.ArgumentList.Add(prefs);
-		info.WorkingDirectory = Path.GetDirectoryName(Path.GetDirectoryName(here));
-		info.RedirectStandardInput = true;
-		info.RedirectStandardOutput = true;
-		info.RedirectStandardError = true;
 		List<string> screens = new List<string>();
-		using (Process host = Process.Start(info))
+		using (Process host = CHostRun.Start(prefs, here))
 		{
 			host.ErrorDataReceived += delegate(object sender, DataReceivedEventArgs e)
 			{
@@ -142,7 +134,8 @@ internal sealed class CHostRun : IDisposable
 	Process m_host;
 	public List<string> m_log = new List<string>();
 
-	public CHostRun(string prefs, [CallerFilePath] string here = "")
+	// The host built beside the tests, run from the repository root with its input and output redirected.
+	internal static Process Start(string prefs, string here)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet");
 		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
@@ -152,7 +145,12 @@ internal sealed class CHostRun : IDisposable
 		info.RedirectStandardInput = true;
 		info.RedirectStandardOutput = true;
 		info.RedirectStandardError = true;
-		m_host = Process.Start(info);
+		return Process.Start(info);
+	}
+
+	public CHostRun(string prefs, [CallerFilePath] string here = "")
+	{
+		m_host = Start(prefs, here);
 		m_host.ErrorDataReceived += delegate(object sender, DataReceivedEventArgs e)
 		{
 			if (e.Data != null)
