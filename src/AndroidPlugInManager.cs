@@ -8,10 +8,18 @@ using System.Runtime.InteropServices;
 /// </summary>
 public class AndroidPlugInManager {
 	/// <summary>
-	/// This is overwritten with a new global reference by every bridge call, so it only ever points
-	/// at the helper created by the latest call.
+	/// This is overwritten with a new global reference by every bridge call, which deletes the
+	/// previous one, so it only ever points at the helper created by the latest call.
 	/// </summary>
-	static IntPtr JavaClass;
+	static IntPtr javaClassRef;
+	static IntPtr JavaClass {
+		get { return javaClassRef; }
+		set {
+			if (javaClassRef != IntPtr.Zero)
+				JNI.DeleteGlobalRef (javaClassRef);
+			javaClassRef = value;
+		}
+	}
 	static IntPtr cls_Activity;
 	static IntPtr obj_Activity;
 	static int fid_Activity;
@@ -48,7 +56,9 @@ public class AndroidPlugInManager {
 		// The field signature must name android.app.Activity exactly, or the field lookup will not
 		// match.
 		fid_Activity = JNI.GetStaticFieldID (cls_Activity, "currentActivity", "Landroid/app/Activity;");
-		obj_Activity = JNI.GetStaticObjectField (cls_Activity, fid_Activity);
+		if (obj_Activity != IntPtr.Zero)
+			JNI.DeleteGlobalRef (obj_Activity);
+		obj_Activity = JNI.NewGlobalRef (JNI.GetStaticObjectField (cls_Activity, fid_Activity));
 	}
 
 	public static void CallAndroidGallery()

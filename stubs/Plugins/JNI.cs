@@ -79,6 +79,10 @@ public static class JNI
 		return obj;
 	}
 
+	public static void DeleteGlobalRef(IntPtr obj)
+	{
+	}
+
 	public static IntPtr NewStringUTF(string s)
 	{
 		if (s == null)
