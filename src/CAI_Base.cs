@@ -104,7 +104,7 @@ class CAI_Base
                 output_tile_cont = ol;
             }
 
-            ol = tmp;
+            ol = (ArrayList)tmp.Clone();
             decrease_candidate_discard_tiles(ol, CYaku.YAKU_MAKE_ORDER.YAKU_MAKE_ORDER_CHIPON);
             if (ol.Count < output_tile_cont.Count)
             {
@@ -473,7 +473,7 @@ class CAI_Base
 
     protected virtual void decrease_candidate_discard_tiles(ArrayList tile_cont, CYaku.YAKU_MAKE_ORDER make_order)
     {
-        if (tile_cont.Count > 0)
+        if (tile_cont.Count <= 0)
         {
             return;
         }
