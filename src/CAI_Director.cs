@@ -538,9 +538,8 @@ public class CAI_Director
             // is there a kan?
             var bDecide = false;
 
-            // The first open kan option ends the kan check whether or not it is declared; it only
-            // sets bDecide, so pon and chi can still replace it, and declareNone afterwards
-            // overwrites a declared kan.
+            // The first open kan option ends the kan check whether or not it is declared; a
+            // declared kan is kept as is, otherwise bDecide is set and pon and chi are still tried.
             if (yaku.enable_kan())
             {
                 var cont = m_scpPlayer.get_yaku().get_info_declare().kan_cont;
@@ -552,6 +551,7 @@ public class CAI_Director
                         if (decideKan())
                         {
                             declareKan();
+                            return;
                         }
 
                         bDecide = true;
