@@ -205,6 +205,7 @@ class		CAI_Tanyao
 			else if ( filtered_tile_cont.Count == 1 ) { return true; }
 			break;
 
+		case GlobalDefines.MJ_PLAYER_DECLARE.MJPD_NONE:
 		case GlobalDefines.MJ_PLAYER_DECLARE.MJPD_KAN:
 		case GlobalDefines.MJ_PLAYER_DECLARE.MJPD_PON:
 		case GlobalDefines.MJ_PLAYER_DECLARE.MJPD_CHI:
