@@ -46,7 +46,7 @@ class		CAI_Toitoihou
 						)
 	{
 		ArrayList	filtered_tile_cont	= new ArrayList();
-		if ( ! check_suitable(player_mine,filtered_tile_cont,GlobalDefines.MJ_PLAYER_DECLARE.MJPD_NONE) ) { return false; }
+		if ( ! check_suitable(player_mine,filtered_tile_cont,GlobalDefines.MJ_PLAYER_DECLARE.MJPD_PON) ) { return false; }
 		if ( player_mine == null ) { return false; }
 
 		ArrayList	pon_cont		= player_mine.get_yaku().get_info_declare().pon_cont;
