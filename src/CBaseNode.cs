@@ -79,7 +79,7 @@ public class CBaseNode
 		    
 		    // An <info> tag ahead of <body> is moved just inside it, since only children of body
 		    // are read below.
-		    if( iInfoIdx < iBodyIdx )
+		    if( iInfoIdx != -1 && iInfoIdx < iBodyIdx )
 		    {
    			    int iEndInfoIdx = _data.IndexOf( ">" , iInfoIdx );
 			    int iEndBodyIdx = _data.IndexOf( ">" , iBodyIdx );
