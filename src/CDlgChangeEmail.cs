@@ -56,9 +56,9 @@ public class CDlgChangeEmail : CDialog
 		m_strNewEmail = GUI.TextField(CUtil.FontScaleRect(v2LeftUpPos.x + 164, v2LeftUpPos.y + 91, 506, 50), m_strNewEmail, 40);
 		
 		bool temp = GUI.enabled;
-		// An empty field leaves the button enabled, but a non-empty address that fails VerifyEmail
+		// An empty field or an address that fails VerifyEmail
 		// disables Change.
-		if (m_strNewEmail != string.Empty && CUtil.VerifyEmail(m_strNewEmail) == false)
+		if (m_strNewEmail == string.Empty || CUtil.VerifyEmail(m_strNewEmail) == false)
 		{
 			GUI.enabled = false;
 		}
