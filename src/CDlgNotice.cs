@@ -139,7 +139,7 @@ public class CDlgNotice : CDialog
 		}
 		CUtil.EndFontScale();
 
-		if (msg.m_bTitle)
+		if (msg.m_bTitle && m_Msgs.Count > 0 && m_Msgs.Peek() == msg)
 		{
 			CGUI.DrawTexture(new Vector2((m_rcWindow.width - m_titleTex.width) / 2.0f, 54 - m_titleTex.height / 2), m_titleTex);
 			if (m_btnFacebook.OnGui())
