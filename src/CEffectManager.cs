@@ -207,6 +207,12 @@ public class CEffectManager : MonoBehaviour
         int l_i = 0;
         while (l_i < m_createdEffect_cont.Count)
         {
+            if (m_createdEffect_cont[l_i].m_goEffect == null)
+            {
+                m_createdEffect_cont.RemoveAt(l_i);
+                continue;
+            }
+
             // animation.Play(); が呼ばれてて
             if (m_createdEffect_cont[l_i].m_goEffect.animation.isPlaying == false)
             {
