@@ -731,6 +731,7 @@ public partial class CGame : CMsgHandler
                 {
                     if( uradora_id >= 0 && uradora_id != urdora_count ) 
                     {
+                        urdora_count += 1;
                         continue;
                     }
 
