@@ -268,7 +268,10 @@ public partial class CGame : CMsgHandler
 								else if (m_player_winner_turn < m_player_winner_count &&
 									m_player_winner[m_player_winner_turn].m_player_index != -1)
 								{
-									uiResult.on_open(this);
+									if (uiResult != null)
+									{
+										uiResult.on_open(this);
+									}
 									if (m_scpTable != null)
 									{
 										m_scpTable.ShowEastSign(false);
