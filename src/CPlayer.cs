@@ -934,7 +934,7 @@ public class CPlayer : MonoBehaviour
 					}
 				}
 			}
-			else if (m_riichi_index == m_listDiscardTile.Count)
+			else if (m_riichi_index + 1 == m_listDiscardTile.Count)
 			{
 				// 2: ippatsu
 				desc.ippatsu = true;
@@ -1156,7 +1156,7 @@ public class CPlayer : MonoBehaviour
 		
 		sort_hand_tiles(-1, -1);
 		m_kan_count++;
-		if(!reset)
+		if(!reset && m_player_index == m_scpGame.GetMyIndex())
 			m_scpUITileSet.OnRemoveTile();
 		naku();
 		return true;
