@@ -82,7 +82,7 @@ public class CScrollViewHelper
 				// Adjust scroll position from velocity and frame time
 				m_ptScrollPosition.y += v * Time.deltaTime;
 
-				if( t >= inertiaDuration )
+				if( t >= 1.0f )
 				{
 					scrollVelocity = 0;
 				}
