@@ -224,7 +224,7 @@ public class CSocketBase : MonoBehaviour
 
         foreach(CPacket.MsgBase packet in tempList)
         {
-            SendPacket(packet);
+            SendPacket(packet, true);
         }
     }
 
@@ -674,6 +674,8 @@ public class CSocketBase : MonoBehaviour
         m_socket = null;
 
         m_asyncConnect = null;
+
+        m_recvFar = 0;
 
         m_sequenceNum = 0;
 
