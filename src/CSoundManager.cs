@@ -307,11 +307,11 @@ public class CSoundManager : MonoBehaviour
 #region unity callbacks
     void Awake()
     {   
-        // A second manager destroys its own GameObject. Destroy is deferred, and the next line
-        // still takes over instance, so the newest Awake wins.
+        // A second manager destroys its own GameObject and leaves instance on the first one.
         if (instance) 
         {
             GameObject.Destroy(gameObject);
+            return;
         }
         instance = this;
     }
@@ -336,9 +336,11 @@ public class CSoundManager : MonoBehaviour
         // FindChild-based lookups also have no root to search.
         m_sfxRoot = GameObject.Find("SFX");
 
-        // The stored master volume is overwritten with the field's starting value before it is
-        // read back. Because of this, every launch starts at 0.5, whatever was saved before.
-        PlayerPrefs.SetFloat("master volume", m_fMasterVolume);
+        // The saved master volume is kept. The key is only seeded when it is missing.
+        if (!PlayerPrefs.HasKey("master volume"))
+        {
+            PlayerPrefs.SetFloat("master volume", m_fMasterVolume);
+        }
         SetMasterVolume(PlayerPrefs.GetFloat("master volume"));
 
         // The saved bgm volume is kept. The key is only seeded when it is missing, so the Get
@@ -498,10 +500,9 @@ public class CSoundManager : MonoBehaviour
         {
             sfxObject.transform.parent = m_sfxRoot.transform;
         }
-        // The object lives for the clip length plus DESTROY_DELAY. IsSoundDone treats the sound as
-        // still playing until this object is gone. The delay passed to Play is not added here, so
-        // a delayed clip can be destroyed before it finishes.
-        Destroy(sfxObject, (sfxObject.audio.clip.length + DESTROY_DELAY));
+        // The object lives for the delay plus the clip length plus DESTROY_DELAY. IsSoundDone
+        // treats the sound as still playing until this object is gone.
+        Destroy(sfxObject, (Mathf.Max(fDelay, 0.0f) + sfxObject.audio.clip.length + DESTROY_DELAY));
 
         // Callers get the clip length in seconds, with the delay not included. When the clip is
         // missing, the method returns 0.5 instead.
