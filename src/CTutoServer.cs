@@ -768,7 +768,7 @@ public class CTutoServer : CServer
 							m_game.tiles[idx_tiles] = GlobalDefines.MJWcsToTiletype( groups[jj] );
 							set_melds.tiles[tiles_count] = idx_tiles;
 							
-							m_game.kan_drawing++;
+							m_game.drawing++;
 						}
 						
 						tiles_count++;
@@ -830,7 +830,7 @@ public class CTutoServer : CServer
 	{
 		if( src_tiles == null || src_tiles.Length == 0 )
 		{
-			m_game.players[idx_player].tuto_draw_tile_draw_count = 0;
+			m_game.players[idx_player].tuto_draw_tile_count = 0;
 			return;
 		}
 		
