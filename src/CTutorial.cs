@@ -1622,7 +1622,10 @@ public class CTutorial : CGame
                                     }
                                     else if (m_player_winner_turn < m_player_winner_count && m_player_winner[m_player_winner_turn].m_player_index != -1)
                                     {
-                                        ui_result.on_open(this);
+                                        if (ui_result != null)
+                                        {
+                                            ui_result.on_open(this);
+                                        }
                                         if (m_scpTable != null)
                                         {
                                             m_scpTable.ShowEastSign(false);
@@ -1661,9 +1664,12 @@ public class CTutorial : CGame
                             {
                                 if (!m_tutorial_info.get_pause())
                                 {
-                                    // ui_result is called here even though the condition above
-                                    // also allows it to be null.
-                                    ui_result.ClearUi();
+                                    // The condition above also allows ui_result to be null, so it
+                                    // is only cleared when present.
+                                    if (ui_result != null)
+                                    {
+                                        ui_result.ClearUi();
+                                    }
                                     ui_user_info.startup_score();
                                     m_nActionState = 3;
                                     m_scpTutorial.SetChapterSelect(false);
