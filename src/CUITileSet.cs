@@ -1190,7 +1190,7 @@ public class CUITileSet : MonoBehaviour
         {
             if (tile)
             {
-                tile.Show(show);
+                tile.Show(show && m_listTile.IndexOf(tile) < m_nHandTileCount);
             }
         }
 
