@@ -148,8 +148,8 @@ public class CUiBase : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The border is cut off the node, so the quad shows only the inner part; v moves by minus top
-	/// because the V axis runs opposite to screen y.
+	/// The border is cut off the node, so the quad shows only the inner part; v moves by minus
+	/// bottom because the V axis runs opposite to screen y.
 	/// </summary>
 	public GUIQuadObj addUiBorder(int _index, int _group, RectOffset _border)
 	{
@@ -168,7 +168,7 @@ public class CUiBase : MonoBehaviour
 		quadUi.mWidth = node.sx - _border.left - _border.right;
 		quadUi.mHeight = node.sy - _border.top - _border.bottom;
 		quadUi.mUV.x = node.u + _border.left;
-		quadUi.mUV.y = node.v - _border.top;
+		quadUi.mUV.y = node.v - _border.bottom;
 		quadUi.InitQuad(this.mGuiQuadMgr);
 		this.mGroups[group].addObj(quadUi);
 		mLastAdded = quadUi;
@@ -544,12 +544,13 @@ public class CUiBase : MonoBehaviour
 
 	/// <summary>
 	/// Slices with zero destination width or height are skipped. The first drawn slice becomes the
-	/// root and its object is returned; the rest are children placed relative to slice 0.
+	/// root and its object is returned; the rest are children placed relative to the root.
 	/// </summary>
 	GUIQuadObj makeSkin(int Group, Rect[] rcSrc, Rect[] rcDest)
 	{
 		GameObject quadSkin = null;
 		GUIQuadObj quadSub = null;
+		int iRoot = 0;
 		for (int iIndex = 0 ; iIndex < rcSrc.Length ; ++iIndex)
 		{
 			if (rcDest[iIndex].width == 0 || rcDest[iIndex].height == 0)
@@ -584,10 +585,10 @@ public class CUiBase : MonoBehaviour
 			quadSub.InitQuad(this.mGuiQuadMgr);
 
 			this.mGroups[Group].addObj(quadSub);
-			// Only slice 0 is positioned absolutely; the children are offset from rcDest[0], so if
-			// slice 0 was skipped they are placed against a slice that was not made.
-			if (iIndex == 0)
+			// Only the root slice is positioned absolutely; the children are offset from its rcDest.
+			if (localGo == quadSkin)
 			{
+				iRoot = iIndex;
 				mLastAdded = quadSub;
 				setSize(quadSub, new Vector2(rcDest[iIndex].width, rcDest[iIndex].height), new Vector2(rcDest[iIndex].x, rcDest[iIndex].y));
 			}
@@ -595,7 +596,7 @@ public class CUiBase : MonoBehaviour
 			{
 				setParent(quadSub, mLastAdded);
 				setSize(quadSub, new Vector2(rcDest[iIndex].width, rcDest[iIndex].height), 
-					new Vector2(rcDest[iIndex].x - rcDest[0].x, rcDest[iIndex].y - rcDest[0].y));
+					new Vector2(rcDest[iIndex].x - rcDest[iRoot].x, rcDest[iIndex].y - rcDest[iRoot].y));
 			}
 		}
 		// Returns null when every slice had zero size.
