@@ -386,6 +386,8 @@ public class CUiFinalResult : MonoBehaviour {
       UnloadUi();
 
       C2DEffectManager.Instance.removeEffects(C2DEffectManager.EFFECT.TE_FINAL_RESULT_FLOWER);
+      C2DEffectManager.Instance.removeEffects(C2DEffectManager.EFFECT.TE_FINAL_RESULT_BG_1_LOOP);
+      C2DEffectManager.Instance.removeEffects(C2DEffectManager.EFFECT.TE_FINAL_RESULT_BG_LOOP);
 
       for (int i = 0; i < GlobalDefines.user_count; ++i)
       {
