@@ -481,11 +481,11 @@ public class CUiGame : MonoBehaviour
         {
             CToggleButton btnTop = btnMenu[(int)EVENT_UI.TOP_BUTTON];
             CToggleButton btnBottom = btnMenu[(int)EVENT_UI.BOTTOM_BUTTON];
-            // When the menu is open, one rect spans from the close button's top-left to the
-            // auto-win toggle's bottom-right, so a gesture starting anywhere over the stack is
+            // When the menu is open, one rect spans from the close button's left and bottom edges
+            // to the auto-win toggle's top and right edges, so a gesture starting anywhere over the stack is
             // ignored. TOP_BUTTON and BOTTOM_BUTTON alias those two entries, so reordering
             // EVENT_UI changes this span.
-            rcUtil = Rect.MinMaxRect(btnTop.getRect().x, btnTop.getRect().y, btnBottom.getRect().xMax, btnBottom.getRect().yMax);
+            rcUtil = Rect.MinMaxRect(btnTop.getRect().x, btnBottom.getRect().y, btnBottom.getRect().xMax, btnTop.getRect().yMax);
         }
         // GUI rects have y growing downward from the top of a 640-high layout, while the gesture
         // areas are flipped so y grows upward. For example, a rect with y=452 and height 75 gives
