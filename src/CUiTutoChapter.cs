@@ -289,6 +289,7 @@ public class CUiTutoChapter : MonoBehaviour
 			ArrayList level_cont = sceneTutorial.m_scpGame.m_tutorial_info.get_level_cont();
 			if( level_cont.Count == 0)
 			{
+				m_bView = false;
 				return;
 			}
 			m_chapter_cont = ((CTutorial.mj_tutorial_info_level_c)level_cont[0]).get_chapter_cont();
