@@ -277,8 +277,7 @@ public class CUiTutoQuiz : MonoBehaviour
 
         m_eQuizType = (QUIZ_TYPE)quiz.quizType;
 
-        // m_strQuestion may stay null here, yet WndQuiz iterates it unconditionally, so a quiz
-        // with no question text cannot be drawn.
+        // m_strQuestion may stay null here, in which case WndQuiz draws no question text.
         m_strQuestion = null;
         m_strChoice = null;
         m_dataQuestion.initData();
@@ -508,6 +507,7 @@ public class CUiTutoQuiz : MonoBehaviour
         }
 
         QuizBeginFontScale();
+        if (null != m_strQuestion)
         foreach (String str in m_strQuestion)
         {
             GUI.Label(QuizFontScaleRect(x + 16, py, m_rcWnd.width - 32, 20), str, m_styLabel);
@@ -679,9 +679,9 @@ public class CUiTutoQuiz : MonoBehaviour
                         {
                             iDi = m_iRands[i];
                             string strChoice = string.Empty;
-                            // The length check uses slot i but the array is read at m_iRands[i],
-                            // so fewer than four choice strings can index past the end.
-                            if (null != m_strChoice && m_strChoice.Length > i)
+                            // The length check uses the shuffled index m_iRands[i], the same one
+                            // the array is read at, so missing choice strings show as empty.
+                            if (null != m_strChoice && m_strChoice.Length > iDi)
                             {
                                 strChoice = m_strChoice[iDi];
                             }
@@ -801,7 +801,7 @@ public class CUiTutoQuiz : MonoBehaviour
                     {
                         ipae = m_iRands[i];
                         iPaeName = string.Empty;
-                        if (null != m_strChoice && m_strChoice.Length > i)
+                        if (null != m_strChoice && m_strChoice.Length > ipae)
                         {
                             iPaeName = m_strChoice[ipae];
                         }
