@@ -262,7 +262,7 @@ public class CUiTutoTeacher : MonoBehaviour
 
 		if( arrayCont != null && arrayCont.Count > 0 )
 		{
-			if( scpTutorial.get_action_step() >= 0 )
+			if( scpTutorial.get_action_step() >= 0 && scpTutorial.get_action_step() < arrayCont.Count )
 			{
 				if( ((CTutorial.mj_tutorial_action_desc_s) arrayCont[scpTutorial.get_action_step()]).action_type == MJ_TUTORIAL_TEACHER_ACTION_TYPE.MJTT_TA_TALK_BRANCH_START )
 				{
