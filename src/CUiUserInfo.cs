@@ -758,6 +758,7 @@ public class CUiUserInfo : MonoBehaviour
 		{
 			if (item.getUid() == player_info_s.uid && item.getType() == CUiPhoto.eType.PT_TITLE)
 			{
+				item.setPosition(mUserInfo[_pos_idx].gameObject, CUSTOM_PHOTO_POS);
 				flag = true;
 			}
 		}
