@@ -63,7 +63,7 @@ public partial class CYaku {
             {
                 if (meld.melds_opened[i].meld_type != (byte)GlobalDefines.MJ_MELDS_TYPE.MJMT_NIL)
                 {
-                    m_info_meld.melds_opened[i] = meld.melds_opened[i];
+                    m_info_meld.melds_opened[i] = meld.melds_opened[i].Clone();
                 }
             }
         }
