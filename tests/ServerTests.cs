@@ -148,6 +148,34 @@ public class ServerTests
 	}
 
 	[Fact]
+	public void ChangeEmail_SendsNothingForAnEmptyField_AndSavesTheNewAddress()
+	{
+		string prefs = NewFolder();
+		try
+		{
+			using (CStandInServers servers = CStandInServers.Start(null))
+			{
+				CStandInAccount hank = servers.m_data.Create(CPacket.eAccountType.eAT_NORMAL, "hank", "pass1234", "hank");
+				hank.email = "hank@example.com";
+				// log in; settings → account → change e-mail → change with the field empty, then with a new address
+				List<string> log = new List<string>();
+				List<string> screens = HostTests.RunHost(prefs, MAIN_PAGE + AccountLogin("hank", "pass1234")
+					+ "click 916 41\nwait 1\nclick 137 244\nwait 1\nclick 823 440\nwait 1\nclick 360 423\nwait 2\nscreen\n"
+					+ "click 554 340\ntype hank2@example.com\nclick 360 423\nwait 2\nscreen\nquit\n", log);
+				Assert.Equal(2, screens.Count);
+				Assert.Contains("text \"Enter your new e-mail address.\"", screens[0]);
+				Assert.Single(log, line => line.EndsWith("C -> S : MSG_UPDATE_EMAIL_REQUEST"));
+				Assert.Equal("hank2@example.com", hank.email);
+				Assert.Contains("text \"hank2@example.com\"", screens[1]);
+			}
+		}
+		finally
+		{
+			Delete(prefs);
+		}
+	}
+
+	[Fact]
 	public void FacebookSignIn_CreatesItsAccount()
 	{
 		string prefs = NewFolder();

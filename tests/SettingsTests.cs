@@ -158,4 +158,31 @@ public class SettingsTests
 			Delete(data, prefs);
 		}
 	}
+
+	[Fact]
+	public void LobbyEntry_ANewTitlesNoticeOverTheRefillNotice_ClosesBackToTheRefill()
+	{
+		string data = NewFolder(), prefs = NewFolder();
+		try
+		{
+			using (CStandInServers servers = CStandInServers.Start(data))
+			{
+				CStandInAccount alice = Alice(servers);
+				alice.gp = CGameServerStandIn.REFILL_MIN_GP - 1;
+				alice.titles[0] = 1;		// title 1, not told yet
+				List<string> log = new List<string>();
+				// the title's notice comes over the refill's; its OK
+				List<string> screens = HostTests.RunHost(prefs, MAIN_PAGE + LOGIN + "screen\nclick 480 433\nwait 1\nscreen\nquit\n", log);
+				Assert.Equal(2, screens.Count);
+				Assert.Contains("text \"You earned a title!\"", screens[0]);
+				Assert.Contains("text \"Your GP was below " + CGameServerStandIn.REFILL_MIN_GP, screens[1]);
+				Assert.DoesNotContain("title_001", screens[1]);
+				Assert.DoesNotContain(log, line => line.Contains("Exception"));
+			}
+		}
+		finally
+		{
+			Delete(data, prefs);
+		}
+	}
 }
