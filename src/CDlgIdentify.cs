@@ -58,7 +58,7 @@ public class CDlgIdentify : CDialog
 
         CPacket.MSGCheckUserAccountEmailRequest kPacket = new CPacket.MSGCheckUserAccountEmailRequest();
 
-        kPacket.h_cmd = 2124;
+        kPacket.h_cmd = (ushort)CCommand.MessageServerCommand.MSG_CHECK_USER_ACCOUNT_EMAIL_REQUEST;
         // Both strings are copied into the fixed-size fields of the packet; the text fields below
         // cap them at 10 and 40 characters.
         CUtil.SafeBlockCopy_WSTR(m_strAccount, kPacket.account);

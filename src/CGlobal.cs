@@ -326,7 +326,7 @@ public class CGlobal : MonoBehaviour
                     cbFunc, scpLobby.SetActiveLobbyPageToStore);
 
                 CPacket.MsgBase msg = new CPacket.MsgBase();
-                msg.h_cmd = 3164;
+                msg.h_cmd = (ushort)CCommand.GameServerCommand.GS_EXPIRATION_PREMIUM_ITEM_CONFIRM_REQUEST;
                 m_scpSocketGame.SendPacket(msg, msg.h_psize);
 
                 // Clearing the flag here keeps the notice dialog and the packet from being sent

@@ -275,7 +275,7 @@ public class CSocketGame : CSocketBase
 		}
 		CPacket.MsgBase msgBase = new CPacket.MsgBase();
 		msgBase.h_psize = (ushort)Marshal.SizeOf(msgBase);
-		msgBase.h_cmd = 3026;
+		msgBase.h_cmd = (ushort)CCommand.GameServerCommand.GS_EXIT_ROOM_REQUEST;
 		if (!base.SendPacket(msgBase, (int)msgBase.h_psize))
 		{
 			CUtil.LogError(string.Concat(new object[]
@@ -306,7 +306,7 @@ public class CSocketGame : CSocketBase
 		}
 		CPacket.MsgBase msgBase = new CPacket.MsgBase();
 		msgBase.h_psize = (ushort)Marshal.SizeOf(msgBase);
-		msgBase.h_cmd = 3008;
+		msgBase.h_cmd = (ushort)CCommand.GameServerCommand.GS_EXIT_CHANNEL_REQUEST;
 		if (!base.SendPacket(msgBase, (int)msgBase.h_psize))
 		{
 			CUtil.LogError(string.Concat(new object[]
@@ -391,7 +391,7 @@ public class CSocketGame : CSocketBase
 		}
 		CPacket.MsgBase msgBase = new CPacket.MsgBase();
 		msgBase.h_psize = (ushort)Marshal.SizeOf(msgBase);
-		msgBase.h_cmd = 3130;
+		msgBase.h_cmd = (ushort)CCommand.GameServerCommand.GS_ENTRANCE_LOBBY_CHECK_REQUEST;
 		if (!base.SendPacket(msgBase, (int)msgBase.h_psize))
 		{
 			CUtil.Log(string.Concat(new object[]
@@ -411,7 +411,7 @@ public class CSocketGame : CSocketBase
 		}
 		CPacket.GsGetBaseScoreExRequest gsGetBaseScoreExRequest = new CPacket.GsGetBaseScoreExRequest();
 		gsGetBaseScoreExRequest.h_psize = (ushort)Marshal.SizeOf(gsGetBaseScoreExRequest);
-		gsGetBaseScoreExRequest.h_cmd = 3100;
+		gsGetBaseScoreExRequest.h_cmd = (ushort)CCommand.GameServerCommand.GS_GET_BASESCORE_EX_REQUEST;
 		gsGetBaseScoreExRequest.uid = this.m_scpGlobal.m_uid;
 		gsGetBaseScoreExRequest.game = 78;
 		if (!base.SendPacket(gsGetBaseScoreExRequest, (int)gsGetBaseScoreExRequest.h_psize))
@@ -433,7 +433,7 @@ public class CSocketGame : CSocketBase
 		}
 		CPacket.GsAdminAddGPRequest gsAdminAddGPRequest = new CPacket.GsAdminAddGPRequest();
 		gsAdminAddGPRequest.h_psize = (ushort)Marshal.SizeOf(gsAdminAddGPRequest);
-		gsAdminAddGPRequest.h_cmd = 3139;
+		gsAdminAddGPRequest.h_cmd = (ushort)CCommand.GameServerCommand.GS_ADMIN_ADD_GP_REQUEST;
 		gsAdminAddGPRequest.targetUid = uid;
 		gsAdminAddGPRequest.addAmount = addGP;
 		if (!base.SendPacket(gsAdminAddGPRequest, (int)gsAdminAddGPRequest.h_psize))
@@ -454,7 +454,7 @@ public class CSocketGame : CSocketBase
 			return;
 		}
 		CPacket.GsAdminSetBaseScoreExRequest gsAdminSetBaseScoreExRequest = new CPacket.GsAdminSetBaseScoreExRequest();
-		gsAdminSetBaseScoreExRequest.h_cmd = 3157;
+		gsAdminSetBaseScoreExRequest.h_cmd = (ushort)CCommand.GameServerCommand.GS_ADMIN_SET_BASESCORE_EX_REQUEST;
 		gsAdminSetBaseScoreExRequest.uid = uid;
 		gsAdminSetBaseScoreExRequest.baseScoreEx = basescore;
 		if (!base.SendPacket(gsAdminSetBaseScoreExRequest, gsAdminSetBaseScoreExRequest.h_psize))
@@ -679,7 +679,7 @@ public class CSocketGame : CSocketBase
 		}
 		CPacket.GsJoinChannelRequest gsJoinChannelRequest = new CPacket.GsJoinChannelRequest();
 		gsJoinChannelRequest.h_psize = (ushort)Marshal.SizeOf(gsJoinChannelRequest);
-		gsJoinChannelRequest.h_cmd = 3004;
+		gsJoinChannelRequest.h_cmd = (ushort)CCommand.GameServerCommand.GS_JOIN_CHANNEL_REQUEST;
 		gsJoinChannelRequest.channelGroup = channel_group;
 		gsJoinChannelRequest.channelIndex = channel_index;
 		if (!base.SendPacket(gsJoinChannelRequest, (int)gsJoinChannelRequest.h_psize))
@@ -748,7 +748,7 @@ public class CSocketGame : CSocketBase
 		}
 		CPacket.GsJoinRoomRequest gsJoinRoomRequest = new CPacket.GsJoinRoomRequest();
 		gsJoinRoomRequest.h_psize = (ushort)Marshal.SizeOf(gsJoinRoomRequest);
-		gsJoinRoomRequest.h_cmd = 3021;
+		gsJoinRoomRequest.h_cmd = (ushort)CCommand.GameServerCommand.GS_JOIN_ROOM_REQUEST;
 		gsJoinRoomRequest.isGm = (gm ? (sbyte)1 : (sbyte)0);
 		gsJoinRoomRequest.roomIdx = idx;
 		// A zero first byte makes roomPass an empty password.
@@ -880,8 +880,8 @@ public class CSocketGame : CSocketBase
 
 	/// <summary>
 	/// Match states before matchmaking return false without sending; COMPLETED only resets to
-	/// LOGGED_IN. MATCH_MAKING, ENTERING_GAME_ROOM and any other state send command 7040 to report
-	/// the failure.
+	/// LOGGED_IN. MATCH_MAKING, ENTERING_GAME_ROOM and any other state send
+	/// MATCH_MAKING_PROCESSING_COMPLETE_FAIL_NOTIFY to report the failure.
 	/// </summary>
 	private bool match_game_complete_fail()
 	{
@@ -905,7 +905,7 @@ public class CSocketGame : CSocketBase
 		}
 		CPacket.MsgBase msgBase = new CPacket.MsgBase();
 		msgBase.h_psize = (ushort)Marshal.SizeOf(msgBase);
-		msgBase.h_cmd = 7040;
+		msgBase.h_cmd = (ushort)CCommand.MatchMakingServerCommand.MATCH_MAKING_PROCESSING_COMPLETE_FAIL_NOTIFY;
 		if (!base.SendPacket(msgBase, (int)msgBase.h_psize))
 		{
 			CUtil.LogError("socket_match_c::match_game_complete_fail() send_fail state(" + this.m_scpGlobal.get_match_state() + ")");

@@ -149,7 +149,7 @@ public class CSocketMessage : CSocketBase
 		CPacket.MsgBase msgBase = new CPacket.MsgBase();
 		int size = Marshal.SizeOf(msgBase);
 		msgBase.h_psize = (ushort)size;
-		msgBase.h_cmd = 2047;
+		msgBase.h_cmd = (ushort)CCommand.MessageServerCommand.MSG_IS_DISCONNECTED_REQUEST;
 		if (!this.SendPacket(msgBase, size))
 		{
 			CUtil.Log(" failed to CSocketMessage::send( SLE_IS_DISCONNECTED_NAK )", CUtil.eLogType.eLT_NORMAL, true);
@@ -163,7 +163,7 @@ public class CSocketMessage : CSocketBase
 		CPacket.MSGGetPhotoInfoRequest mSGGetPhotoInfoRequest = new CPacket.MSGGetPhotoInfoRequest();
 		int size = Marshal.SizeOf(mSGGetPhotoInfoRequest);
 		mSGGetPhotoInfoRequest.h_psize = (ushort)size;
-		mSGGetPhotoInfoRequest.h_cmd = 2080;
+		mSGGetPhotoInfoRequest.h_cmd = (ushort)CCommand.MessageServerCommand.MSG_GET_USER_PHOTO_INFO_REQUEST;
 		mSGGetPhotoInfoRequest.targetUid = uid;
 		if (!this.SendPacket(mSGGetPhotoInfoRequest, size))
 		{
