@@ -952,7 +952,7 @@ public class C2DEffectManager : MonoBehaviour
 		base.StartCoroutine(this.aniAppear(array2, face));
 		// 0.12 here must match the per-stick wait in aniAppear, which is also the value of
 		// delayMoveBar.
-		return 2.5f + (float)num * 0.12f;
+		return 2.5f + num * 0.12f;
 	}
 
 	/// <summary>

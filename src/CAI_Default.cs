@@ -22,7 +22,7 @@ internal class CAI_Default : CAI_Base
         ArrayList tile_type_cont = new ArrayList();
         foreach (short tile in player_mine.get_hand_tile_cont())
         {
-            tile_type_cont.Add((object)m_scpGame.get_tile_type(tile));
+            tile_type_cont.Add(m_scpGame.get_tile_type(tile));
         }
 
         // Fewer candidate types means a clearer choice, so the candidate count drives

@@ -15,7 +15,7 @@ internal class CAI_Honiisoo : CAI_Base
     {
         // 清一色や混一色
         ArrayList filtered_tile_cont = new ArrayList();
-        GlobalDefines.MJ_TILE_ATTR filtered_attr = (GlobalDefines.MJ_TILE_ATTR)0;
+        GlobalDefines.MJ_TILE_ATTR filtered_attr = 0;
         // check_suitable fills filtered_tile_cont with the off-suit tiles that should go, so the
         // discard search runs only over those.
         if (!check_suitable(player_mine, filtered_tile_cont, ref filtered_attr, GlobalDefines.MJ_PLAYER_DECLARE.MJPD_DRAW))
@@ -46,7 +46,7 @@ internal class CAI_Honiisoo : CAI_Base
     {
         // 清一色
         ArrayList filtered_tile_cont = new ArrayList();
-        GlobalDefines.MJ_TILE_ATTR filtered_attr = (GlobalDefines.MJ_TILE_ATTR)0;
+        GlobalDefines.MJ_TILE_ATTR filtered_attr = 0;
         if (!check_suitable(player_mine, filtered_tile_cont, ref filtered_attr, GlobalDefines.MJ_PLAYER_DECLARE.MJPD_CHI))
         {
             return false;
@@ -63,7 +63,7 @@ internal class CAI_Honiisoo : CAI_Base
         {
             // Any chi candidate outside the chosen suit rejects the call as a whole, not just that
             // candidate.
-            if ((GlobalDefines.MJGetTileAttr(dec.tiles[0]) & (ushort)filtered_attr) == (ushort)0)
+            if ((GlobalDefines.MJGetTileAttr(dec.tiles[0]) & (ushort)filtered_attr) == 0)
             {
                 return false;
             }
@@ -82,7 +82,7 @@ internal class CAI_Honiisoo : CAI_Base
     {
         // 清一色
         ArrayList filtered_tile_cont = new ArrayList();
-        GlobalDefines.MJ_TILE_ATTR filtered_attr = (GlobalDefines.MJ_TILE_ATTR)0;
+        GlobalDefines.MJ_TILE_ATTR filtered_attr = 0;
         if (!check_suitable(player_mine, filtered_tile_cont, ref filtered_attr, GlobalDefines.MJ_PLAYER_DECLARE.MJPD_PON))
         {
             return false;
@@ -99,7 +99,7 @@ internal class CAI_Honiisoo : CAI_Base
         {
             // Pon is allowed on the chosen suit or on wind-flagged tiles, since both fit the
             // target hand.
-            if ((GlobalDefines.MJGetTileAttr(dec.tiles[0]) & (ushort)filtered_attr) == (ushort)0 &&
+            if ((GlobalDefines.MJGetTileAttr(dec.tiles[0]) & (ushort)filtered_attr) == 0 &&
                 (GlobalDefines.MJGetTileFlag(dec.tiles[0]) & (byte)GlobalDefines.MJ_TILE_FLAG.MJT_FLAG_WIND) == 0)
             {
                 return false;
@@ -119,7 +119,7 @@ internal class CAI_Honiisoo : CAI_Base
     {
         // 清一色
         ArrayList filtered_tile_cont = new ArrayList();
-        GlobalDefines.MJ_TILE_ATTR filtered_attr = (GlobalDefines.MJ_TILE_ATTR)0;
+        GlobalDefines.MJ_TILE_ATTR filtered_attr = 0;
         if (!check_suitable(player_mine, filtered_tile_cont, ref filtered_attr, GlobalDefines.MJ_PLAYER_DECLARE.MJPD_KAN))
         {
             return false;
@@ -134,7 +134,7 @@ internal class CAI_Honiisoo : CAI_Base
 
         foreach (CYaku.player_declare_s dec in kan_cont)
         {
-            if ((GlobalDefines.MJGetTileAttr(dec.tiles[0]) & (ushort)filtered_attr) == (ushort)0 &&
+            if ((GlobalDefines.MJGetTileAttr(dec.tiles[0]) & (ushort)filtered_attr) == 0 &&
                 (GlobalDefines.MJGetTileFlag(dec.tiles[0]) & (byte)GlobalDefines.MJ_TILE_FLAG.MJT_FLAG_WIND) == 0)
             {
                 return false;
@@ -149,7 +149,7 @@ internal class CAI_Honiisoo : CAI_Base
     {
         // 清一色
         ArrayList filtered_tile_cont = new ArrayList();
-        GlobalDefines.MJ_TILE_ATTR filtered_attr = (GlobalDefines.MJ_TILE_ATTR)0;
+        GlobalDefines.MJ_TILE_ATTR filtered_attr = 0;
         if (!check_suitable(player_mine, filtered_tile_cont, ref filtered_attr, GlobalDefines.MJ_PLAYER_DECLARE.MJPD_KAN_CLOSED))
         {
             return false;
@@ -231,7 +231,7 @@ internal class CAI_Honiisoo : CAI_Base
         filtered_tile_cont.Clear();
         foreach (short tile in player_mine.get_hand_tile_cont())
         {
-            filtered_tile_cont.Add((object)m_scpGame.get_tile_type(tile));
+            filtered_tile_cont.Add(m_scpGame.get_tile_type(tile));
         }
 
         int man_count = 0;
@@ -331,7 +331,7 @@ internal class CAI_Honiisoo : CAI_Base
             foreach (short tile in meld.tile_cont)
             {
                 GlobalDefines.MJ_TILE_TYPE tile_type = m_scpGame.get_tile_type(tile);
-                if ((GlobalDefines.MJGetTileAttr(tile_type) & (ushort)filtered_attr) == (ushort)0 &&
+                if ((GlobalDefines.MJGetTileAttr(tile_type) & (ushort)filtered_attr) == 0 &&
                     (GlobalDefines.MJGetTileFlag(tile_type) & (byte)GlobalDefines.MJ_TILE_FLAG.MJT_FLAG_WIND) == 0)
                 {
                     return false;
@@ -345,7 +345,7 @@ internal class CAI_Honiisoo : CAI_Base
         while (i < filtered_tile_cont.Count)
         {
             GlobalDefines.MJ_TILE_TYPE tile_type = (GlobalDefines.MJ_TILE_TYPE)(int)filtered_tile_cont[i];
-            if ((GlobalDefines.MJGetTileAttr(tile_type) & (ushort)filtered_attr) != (ushort)0)
+            if ((GlobalDefines.MJGetTileAttr(tile_type) & (ushort)filtered_attr) != 0)
             {
                 filtered_tile_cont.RemoveAt(i);
             }

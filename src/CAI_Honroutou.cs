@@ -156,7 +156,7 @@ internal class CAI_Honroutou : CAI_Base
 
         foreach (short tile in player_mine.get_hand_tile_cont())
         {
-            filtered_tile_cont.Add((object)m_scpGame.get_tile_type(tile));
+            filtered_tile_cont.Add(m_scpGame.get_tile_type(tile));
         }
         // Melds are searched on a copy so that removals do not disturb the list used for discards.
         ArrayList tmp_to_count_the_number_of_the_same_pair = (ArrayList)filtered_tile_cont.Clone();

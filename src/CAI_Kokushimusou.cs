@@ -114,7 +114,7 @@ internal class CAI_Kokushimusou : CAI_Base
         filtered_tile_cont.Clear();
         foreach (short tile in player_mine.get_hand_tile_cont())
         {
-            filtered_tile_cont.Add((object)m_scpGame.get_tile_type(tile));
+            filtered_tile_cont.Add(m_scpGame.get_tile_type(tile));
         }
 
         GlobalDefines.MJ_TILE_TYPE[] tiles = new GlobalDefines.MJ_TILE_TYPE[]

@@ -32,7 +32,7 @@ internal class CAI_Riichi : CAI_Base
         ArrayList tile_type_cont = new ArrayList();
         foreach (short tile in player_mine.get_hand_tile_cont())
         {
-            tile_type_cont.Add((object)m_scpGame.get_tile_type(tile));
+            tile_type_cont.Add(m_scpGame.get_tile_type(tile));
         }
 
         ArrayList best_tile_type_cont = find_best_discard_tile_cont(player_mine, tile_type_cont);

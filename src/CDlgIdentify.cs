@@ -64,7 +64,7 @@ public class CDlgIdentify : CDialog
         CUtil.SafeBlockCopy_WSTR(m_strAccount, kPacket.account);
         CUtil.SafeBlockCopy_WSTR(m_strEmailAddress, kPacket.emailAddress);
 
-        if (!m_scpLobby.m_scpGlobal.m_scpSocketMessage.SendPacket(kPacket, (int)kPacket.h_psize))
+        if (!m_scpLobby.m_scpGlobal.m_scpSocketMessage.SendPacket(kPacket, kPacket.h_psize))
             return false;
 
         // The curtain is shown only after a successful send, so it blocks input until the reply

@@ -63,28 +63,28 @@ public class CDlgLogInSelect : CDialog
         Texture texture = m_loginWithDemo.getStyle().normal.background;
         // Each button is sized from its normal-state texture, so it always matches the image
         // loaded for the current language.
-        m_loginWithDemo.setRect(new Rect((float)(49.0f  + m_wideGap), 107.0f, (float)texture.width, (float)texture.height));
+        m_loginWithDemo.setRect(new Rect((float)(49.0f  + m_wideGap), 107.0f, texture.width, texture.height));
         
         
         m_loginWithJRM.setFilePath(path);
         m_loginWithJRM.setStyle("ectLogin_button_jan_normal", CButton.eStyle.BS_NORMAL);
         m_loginWithJRM.setStyle("ectLogin_button_jan_over"  , CButton.eStyle.BS_TOUCH );
         texture = m_loginWithJRM.getStyle().normal.background;
-        m_loginWithJRM.setRect(new Rect((float)(271.0f + m_wideGap), 107.0f, (float)texture.width, (float)texture.height));
+        m_loginWithJRM.setRect(new Rect((float)(271.0f + m_wideGap), 107.0f, texture.width, texture.height));
         
         
         m_loginWithFaceBook.setFilePath(path);
         m_loginWithFaceBook.setStyle("ectLogin_button_facebook_normal", CButton.eStyle.BS_NORMAL);
         m_loginWithFaceBook.setStyle("ectLogin_button_facebook_over"  , CButton.eStyle.BS_TOUCH );
         texture = m_loginWithFaceBook.getStyle().normal.background;
-        m_loginWithFaceBook.setRect(new Rect((float)(493.0f + m_wideGap), 107.0f, (float)texture.width, (float)texture.height));
+        m_loginWithFaceBook.setRect(new Rect((float)(493.0f + m_wideGap), 107.0f, texture.width, texture.height));
         
         
         m_loginWithTwitter.setFilePath(path);
         m_loginWithTwitter.setStyle("ectLogin_button_twitter_normal", CButton.eStyle.BS_NORMAL);
         m_loginWithTwitter.setStyle("ectLogin_button_twitter_over"  , CButton.eStyle.BS_TOUCH );
         texture = m_loginWithTwitter.getStyle().normal.background;
-        m_loginWithTwitter.setRect(new Rect((float)(715.0f + m_wideGap), 107.0f, (float)texture.width, (float)texture.height));
+        m_loginWithTwitter.setRect(new Rect((float)(715.0f + m_wideGap), 107.0f, texture.width, texture.height));
     }
 
     void OnGUI()

@@ -188,7 +188,7 @@ public class CDlgMyInfo : CDialog
 			for(int i = 0; i < a.Length; ++i) {
 				for(int j = 0; j < 4; ++j) {
 					for(int k = 0; k < 4; ++k) {
-						m_iRanks[k] += (int)a[i].rank_count[j, k];
+						m_iRanks[k] += a[i].rank_count[j, k];
 					}
 				}
 			}	
@@ -368,7 +368,7 @@ public class CDlgMyInfo : CDialog
 		
 		GlobalDefines.COUNTRY country = (GlobalDefines.COUNTRY)m_scpLobby.m_scpGlobal.m_cMessageInfo.country;				
 		packTex.Draw((int)CGlobal.GET_GRADE_UI_ID((GlobalDefines.UserLevelType)baseScore2.grade), startX + 150, startY + 22);
-		packTex.Draw((int)CGlobal.GET_COUNNTRY_UI_ID((GlobalDefines.COUNTRY)country), startX + 150 + 62, startY + 22);
+		packTex.Draw((int)CGlobal.GET_COUNNTRY_UI_ID(country), startX + 150 + 62, startY + 22);
 
 		CUtil.BeginIdScale();
 		GUI.Label(CUtil.FontScaleRect(startX + 246, startY + 24 - 3, 200, 30), m_strNick, m_styIDLabel);

@@ -406,7 +406,7 @@ public partial class CGame : CMsgHandler
 
                                 // 칸한건 더 진행할 필요가 없다. 다른 사람이 칸하는 행동을 한것이라면. 
                                 for (sbyte i = 0; i < 4; ++i )
-                                    get_player((sbyte)i).set_no_other_declare(false);
+                                    get_player(i).set_no_other_declare(false);
 
                                 if ((player_current) && (player_))
                                 {
@@ -427,9 +427,9 @@ public partial class CGame : CMsgHandler
                                         // three hand tiles. The dora count used for the meld sound
                                         // is computed from these.
                                         opened_tiles[opened_tile_cont++] = player_current.get_last_discarded();
-                                        opened_tiles[opened_tile_cont++] = (short)m_pk_kan.m_tiles[0].index;
-                                        opened_tiles[opened_tile_cont++] = (short)m_pk_kan.m_tiles[1].index;
-                                        opened_tiles[opened_tile_cont++] = (short)m_pk_kan.m_tiles[2].index;
+                                        opened_tiles[opened_tile_cont++] = m_pk_kan.m_tiles[0].index;
+                                        opened_tiles[opened_tile_cont++] = m_pk_kan.m_tiles[1].index;
+                                        opened_tiles[opened_tile_cont++] = m_pk_kan.m_tiles[2].index;
                                     }
                                 }
                                 
@@ -468,7 +468,7 @@ public partial class CGame : CMsgHandler
                                 }
 
                                 // The turn moves to the caller, skipping the seats in between.
-                                m_player_turn = (sbyte)m_pk_kan.m_player;
+                                m_player_turn = m_pk_kan.m_player;
 
                                 CPlayer player_mine_ = get_player(m_player_mine);
                                 // Reservations are refreshed after the turn change because the
@@ -569,8 +569,8 @@ public partial class CGame : CMsgHandler
                                             // opened_tiles gets three entries here, and its
                                             // size-four array leaves one slot unused.
                                             opened_tiles[opened_tile_cont++] = player_current.get_last_discarded();
-                                            opened_tiles[opened_tile_cont++] = (short)m_pk_pon.m_tiles[0].index;
-                                            opened_tiles[opened_tile_cont++] = (short)m_pk_pon.m_tiles[1].index;
+                                            opened_tiles[opened_tile_cont++] = m_pk_pon.m_tiles[0].index;
+                                            opened_tiles[opened_tile_cont++] = m_pk_pon.m_tiles[1].index;
                                         }
                                     }
 
@@ -602,7 +602,7 @@ public partial class CGame : CMsgHandler
                                     if (m_player_turn == m_player_mine)
                                         on_taken(m_pk_pon.m_player);
 
-                                    m_player_turn = (sbyte)m_pk_pon.m_player;
+                                    m_player_turn = m_pk_pon.m_player;
 
                                     CPlayer player_mine_ = get_player(m_player_mine);
                                     player_mine_.update_reservation();
@@ -697,8 +697,8 @@ public partial class CGame : CMsgHandler
                                             m_opened_tile_cont.Add(m_pk_chi.m_tiles[1].index);
 
                                             opened_tiles[opened_tile_cont++] = player_current.get_last_discarded();
-                                            opened_tiles[opened_tile_cont++] = (short)m_pk_chi.m_tiles[0].index;
-                                            opened_tiles[opened_tile_cont++] = (short)m_pk_chi.m_tiles[1].index;
+                                            opened_tiles[opened_tile_cont++] = m_pk_chi.m_tiles[0].index;
+                                            opened_tiles[opened_tile_cont++] = m_pk_chi.m_tiles[1].index;
                                         }
                                     }
 
@@ -726,7 +726,7 @@ public partial class CGame : CMsgHandler
                                     if (m_player_turn == m_player_mine)
                                         on_taken(m_pk_chi.m_player);
 
-                                    m_player_turn = (sbyte)m_pk_chi.m_player;
+                                    m_player_turn = m_pk_chi.m_player;
 
                                     CPlayer player_mine_ = get_player(m_player_mine);
                                     player_mine_.update_reservation();

@@ -323,7 +323,7 @@ public partial class CGame : CMsgHandler
 							// Each tile gets its list position, so tiles can act in order.
 							for (short i = 0; i < m_listTiles.Count; i++)
 							{
-								(m_listTiles[i] as CTile).ended(i);
+								m_listTiles[i].ended(i);
 							}
 							m_nActionState = 4;
 						}
@@ -404,7 +404,7 @@ public partial class CGame : CMsgHandler
 			// have already been reset.
 			for (short i = 0; i < m_listTiles.Count; ++i)
 			{
-				(m_listTiles[i] as CTile).cleanup();
+				m_listTiles[i].cleanup();
 			}
 			ClearTempTile();
 
@@ -480,7 +480,7 @@ public partial class CGame : CMsgHandler
 
 			for (int i = 0; i < m_listPlayers.Count; i++)
 			{
-				CPlayer player = m_listPlayers[i] as CPlayer;
+				CPlayer player = m_listPlayers[i];
 				// Packet player entries are matched by list position, so m_listPlayers must be in
 				// the same order as the packet.
 				CPacket.pk_game_cleanup_jp_c.player_s pk_player = packet.m_players[i];

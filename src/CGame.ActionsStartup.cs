@@ -179,10 +179,10 @@ public partial class CGame : CMsgHandler
 					"############## ",
 					index,
 					" : (uid:",
-					pk_game_startup_jp_c.m_players[(int)index].uid,
+					pk_game_startup_jp_c.m_players[index].uid,
 					")"
 				}));
-				if (pk_game_startup_jp_c.m_players[(int)index].uid == this.GetMyUID())
+				if (pk_game_startup_jp_c.m_players[index].uid == this.GetMyUID())
 				{
 					this.m_player_mine = index;
 					break;
@@ -197,8 +197,8 @@ public partial class CGame : CMsgHandler
 			}));
 			for (sbyte playerIndex = 0; playerIndex < 4; playerIndex += 1)
 			{
-				CPacket.pk_game_startup_jp_c.player_s player_s = pk_game_startup_jp_c.m_players[(int)playerIndex];
-				CPlayer player = this.m_listPlayers[(int)playerIndex];
+				CPacket.pk_game_startup_jp_c.player_s player_s = pk_game_startup_jp_c.m_players[playerIndex];
+				CPlayer player = this.m_listPlayers[playerIndex];
 				if (player != null)
 				{
 					player.SetInfo(player_s.uid, playerIndex);
@@ -214,7 +214,7 @@ public partial class CGame : CMsgHandler
 					player.strName = CUtil.makeStrNick(player_s.nickName);
 					// The wind is the seat offset from the lead player, kept in range; for example
 					// seat 1 with lead 3 gives 4+1-3 = 2.
-					player.set_wind((GlobalDefines.MJ_WIND)this.player_index_in_bound((sbyte)(4 + (int)playerIndex - (int)this.m_player_lead)));
+					player.set_wind((GlobalDefines.MJ_WIND)this.player_index_in_bound((sbyte)(4 + playerIndex - m_player_lead)));
 					player.set_ps_info(player_s.ps_info);
 					player.set_rank_count(player_s.rank_count);
 					player.set_grade(player_s.grade);
@@ -299,7 +299,7 @@ public partial class CGame : CMsgHandler
 		{
 			CPacket.pk_jan_startup_c pk_jan_startup_c = new CPacket.pk_jan_startup_c();
 			pk_jan_startup_c.SetBytes(msg.mBuff);
-			this.m_jan = (int)pk_jan_startup_c.m_jan;
+			this.m_jan = pk_jan_startup_c.m_jan;
 			// The round number is used directly as the prevailing wind, so MJ_WIND ordering must
 			// match the round order.
 			this.m_wind = (GlobalDefines.MJ_WIND)this.m_jan;
@@ -335,7 +335,7 @@ public partial class CGame : CMsgHandler
 			// Outside replay m_jan comes from the round start message; replays take it from here.
 			if (this.m_bReplayMode)
 			{
-				this.m_jan = (int)pk_guk_startup_jp_c.m_jan;
+				this.m_jan = pk_guk_startup_jp_c.m_jan;
 			}
 			this.m_guk = pk_guk_startup_jp_c.m_guk;
 			this.m_repeat = pk_guk_startup_jp_c.m_repeat;
@@ -366,7 +366,7 @@ public partial class CGame : CMsgHandler
 			// from the previous hand shows through.
 			for (short tileIndex = 0; tileIndex < (short)this.m_listTiles.Count; tileIndex += 1)
 			{
-				CTile ctile = this.m_listTiles[(int)tileIndex];
+				CTile ctile = this.m_listTiles[tileIndex];
 				ctile.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
 				ctile.StartUp(tileIndex, GlobalDefines.MJ_TILE_TYPE.MJTT_UNKNOWN);
 			}
@@ -445,7 +445,7 @@ public partial class CGame : CMsgHandler
 			// In replay mode the tile types are not applied from this packet.
 			if (!this.m_bReplayMode)
 			{
-				for (int i = 0; i < (int)pk_guk_deal_c.m_dealt_count; i++)
+				for (int i = 0; i < pk_guk_deal_c.m_dealt_count; i++)
 				{
 					this.SetTileType(pk_guk_deal_c.m_dealts[i].index, (GlobalDefines.MJ_TILE_TYPE)pk_guk_deal_c.m_dealts[i].type);
 				}
@@ -479,7 +479,7 @@ public partial class CGame : CMsgHandler
 		case GlobalDefines.MJ_ACTION_TYPE.MJAT_ING:
 			// m_player_turn indexes m_listPlayers below, so a bad value from the server would
 			// throw. Instead it is logged, the disconnect dialog is shown, and this update stops.
-			if (this.m_player_turn < 0 || this.m_listPlayers.Count <= (int)this.m_player_turn)
+			if (this.m_player_turn < 0 || this.m_listPlayers.Count <= m_player_turn)
 			{
 				CUtil.Log(string.Concat(new object[]
 				{
@@ -506,21 +506,21 @@ public partial class CGame : CMsgHandler
 				{
 					if (!this.m_tutorial_info.get_pause())
 					{
-						CPlayer cplayer = this.m_listPlayers[(int)this.m_player_turn];
+						CPlayer cplayer = this.m_listPlayers[m_player_turn];
 						short handTileCount = cplayer.GetHandTileCount();
 						// First of four consecutive wall tiles for the current seat, counted from
 						// m_tile_broken; tile_index_in_bound keeps the index on the wall, so a
 						// break near the end continues from the start. Only the first Draw of the
 						// batch passes true.
-						cplayer.Draw(this.tile_index_in_bound((short)((int)this.m_tile_broken + (int)this.m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_4_TILE, 0.15f, true);
+						cplayer.Draw(this.tile_index_in_bound((short)(m_tile_broken + m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_4_TILE, 0.15f, true);
 						// m_tile_drawing must advance after each Draw, because it selects the next
 						// wall tile and later decides the deal phase in state 2.
 						this.m_tile_drawing += 1;
-						cplayer.Draw(this.tile_index_in_bound((short)((int)this.m_tile_broken + (int)this.m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_4_TILE, 0.15f, false);
+						cplayer.Draw(this.tile_index_in_bound((short)(m_tile_broken + m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_4_TILE, 0.15f, false);
 						this.m_tile_drawing += 1;
-						cplayer.Draw(this.tile_index_in_bound((short)((int)this.m_tile_broken + (int)this.m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_4_TILE, 0.15f, false);
+						cplayer.Draw(this.tile_index_in_bound((short)(m_tile_broken + m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_4_TILE, 0.15f, false);
 						this.m_tile_drawing += 1;
-						cplayer.Draw(this.tile_index_in_bound((short)((int)this.m_tile_broken + (int)this.m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_4_TILE, 0.15f, false);
+						cplayer.Draw(this.tile_index_in_bound((short)(m_tile_broken + m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_4_TILE, 0.15f, false);
 						this.m_tile_drawing += 1;
 						short handTileCount2 = cplayer.GetHandTileCount();
 						if (!this.m_bObserverMode)
@@ -544,9 +544,9 @@ public partial class CGame : CMsgHandler
 				{
 					if (!this.m_tutorial_info.get_pause())
 					{
-						CPlayer cplayer2 = this.m_listPlayers[(int)this.m_player_turn];
+						CPlayer cplayer2 = this.m_listPlayers[m_player_turn];
 						short handTileCount3 = cplayer2.GetHandTileCount();
-						cplayer2.Draw(this.tile_index_in_bound((short)((int)this.m_tile_broken + (int)this.m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_1_TILE, 0.15f, true);
+						cplayer2.Draw(this.tile_index_in_bound((short)(m_tile_broken + m_tile_drawing)), CTile.TILE_DRAW_STYLE.TDS_DEAL_DRAW_1_TILE, 0.15f, true);
 						this.m_tile_drawing += 1;
 						short handTileCount4 = cplayer2.GetHandTileCount();
 						if (!this.m_bObserverMode)
@@ -683,7 +683,7 @@ public partial class CGame : CMsgHandler
 			case 0:
 				if (this.hand_animation_done() || this.IsReplayMode())
 				{
-					CTile tile = this.GetTile((short)this.m_pk_dora.m_tile.index);
+					CTile tile = this.GetTile(m_pk_dora.m_tile.index);
 					// An invalid index is only logged, so the next line is still reached with that
 					// tile.
 					if (!tile)
@@ -716,7 +716,7 @@ public partial class CGame : CMsgHandler
 					// game (jan, guk and repeat all 0), and never in replay.
 					if (this.m_tile_dora_cont.Count == 1 && !this.IsReplayMode() && this.m_guk == 0 && this.m_jan == 0 && this.m_repeat == 0)
 					{
-						CTile ctile = this.m_listTiles[(int)this.m_pk_dora.m_tile.index];
+						CTile ctile = this.m_listTiles[m_pk_dora.m_tile.index];
 						this.m_scpCamera.FocusInDora(ctile.transform.position);
 					}
 					this.m_nActionState = 1;
@@ -737,7 +737,7 @@ public partial class CGame : CMsgHandler
 			case 2:
 				if ((this.tile_animation_done() && this.hand_animation_done()) || this.IsReplayMode())
 				{
-					CTile tile2 = this.GetTile((short)this.m_pk_dora.m_tile.index);
+					CTile tile2 = this.GetTile(m_pk_dora.m_tile.index);
                     tile2.set_enable_color(true);
                     this.on_dora_appear(tile2.get_tile_index());
 					this.m_nActionState = 3;
@@ -754,7 +754,7 @@ public partial class CGame : CMsgHandler
 				this.m_nActionState = 4;
 				// The state moves to 4 before the tutorial cut loads, so the next update waits for
 				// that pause to clear.
-				this.on_tuto_load_cut(CTutorial.MJ_TUTORIAL_CONDITION_TYPE.MJTT_CON_DORA, (sbyte)this.m_player_turn);
+				this.on_tuto_load_cut(CTutorial.MJ_TUTORIAL_CONDITION_TYPE.MJTT_CON_DORA, m_player_turn);
 				break;
 			case 4:
 				if (!this.m_tutorial_info.get_pause())

@@ -297,11 +297,11 @@ public partial class CGame : CMsgHandler {
 
                     if (m_pk_tsumo_deal.m_player_index == m_player_turn)
                     {
-                        SetTileType(m_pk_tsumo_deal.m_tiles, (int)m_pk_tsumo_deal.m_tile_count);
+                        SetTileType(m_pk_tsumo_deal.m_tiles, m_pk_tsumo_deal.m_tile_count);
 
                         CPlayer player = m_listPlayers[m_player_turn];
 
-                        if(player != (CPlayer)null)
+                        if(player != null)
                         {
                             // In replay mode the hand already held is kept. For another player
                             // outside replay, the hidden hand is replaced with the revealed tiles
@@ -311,7 +311,7 @@ public partial class CGame : CMsgHandler {
                             } else if (m_pk_tsumo_deal.m_player_index != m_player_mine) {
                                 player.get_hand_tile_cont ().Clear ();
 
-                                for (int i = 0; i < (int)m_pk_tsumo_deal.m_tile_count; ++i) {
+                                for (int i = 0; i < m_pk_tsumo_deal.m_tile_count; ++i) {
                                     player.get_hand_tile_cont ().Add (m_pk_tsumo_deal.m_tiles [i].index);
                                 }
                             }
@@ -394,7 +394,7 @@ public partial class CGame : CMsgHandler {
                         }
 
                         CPlayer player = m_listPlayers[m_player_turn];
-                        if (player != (CPlayer)null) {
+                        if (player != null) {
                             player.kan_closed (m_pk_kan_close.m_tiles, false);
                         }
                         // The UI is refreshed only when the kan belongs to the viewed seat. In
@@ -425,7 +425,7 @@ public partial class CGame : CMsgHandler {
             case 2:
                 if (hand_animation_done (m_pk_kan_close.m_player) || m_bReplayMode) {
                     CPlayer player = m_listPlayers[m_player_mine];
-                    if (player != (CPlayer)null) {
+                    if (player != null) {
                         // Reservations are re-evaluated for the local player after the kan changes
                         // the hand.
                         player.update_reservation();
@@ -472,7 +472,7 @@ public partial class CGame : CMsgHandler {
                         SetTileType(m_pk_kan_late.m_tile.index, (GlobalDefines.MJ_TILE_TYPE)m_pk_kan_late.m_tile.type);
 
                         CPlayer player = get_player(m_pk_kan_late.m_player);
-                        if (player != (CPlayer)null) {
+                        if (player != null) {
                             player.kan_late(m_pk_kan_late.m_tile.index, false);
                         }
 
@@ -608,7 +608,7 @@ public partial class CGame : CMsgHandler {
                 riichi_type = CYaku.MJ_YAKU_RIICHI.MJY_RIICHI_DOUBLE;
             }
 
-            if (player != (CPlayer)null) {
+            if (player != null) {
                 player.set_no_other_declare (true);
 
 
@@ -684,7 +684,7 @@ public partial class CGame : CMsgHandler {
             case 1:
                 if (IsReplayMode()) {
                     CPlayer turn_player = get_player (m_player_turn);
-                    if (m_scpTable != (CTable)null) {
+                    if (m_scpTable != null) {
                         m_scpTable.riichi (m_player_turn);
                     }
                     turn_player.set_score (turn_player.get_score () - 1000);
@@ -809,7 +809,7 @@ public partial class CGame : CMsgHandler {
             SetTileType(pk.m_tile.index, (GlobalDefines.MJ_TILE_TYPE)pk.m_tile.type);
             CPlayer player = get_player(pk.m_player);
 
-            if(player != (CPlayer)null)
+            if(player != null)
             {
                     // The hand is rebuilt from the packet for other players, and in replay for
                     // every player. This happens only when the packet carries a nonzero tile

@@ -459,7 +459,7 @@ public partial class CGame : CMsgHandler
 				{
 					// The tile one type below is marked unless the chosen tile is suit index 1, so
 					// nothing is marked below the first of a suit.
-					GlobalDefines.MJ_TILE_TYPE left = (GlobalDefines.MJ_TILE_TYPE)(normal - 1);
+					GlobalDefines.MJ_TILE_TYPE left = normal - 1;
 					maketypes[left] = CTile.TILE_COLOR.TC_LIGHTBLUE;
 					
 					// When the left neighbour is a dora type, the type one further down is marked
@@ -473,7 +473,7 @@ public partial class CGame : CMsgHandler
 				// The tile one type above is marked unless the chosen tile is suit index 9.
 				if(nSuitIndex != GlobalDefines.MJ_TILE_ATTR.MJTA_SUIT9)
 				{
-					GlobalDefines.MJ_TILE_TYPE right = (GlobalDefines.MJ_TILE_TYPE)(normal + 1); 
+					GlobalDefines.MJ_TILE_TYPE right = normal + 1; 
 					maketypes[right] = CTile.TILE_COLOR.TC_LIGHTBLUE;
 					
 					ushort rAttr = GlobalDefines.MJGetTileAttr(right);
@@ -852,7 +852,7 @@ public partial class CGame : CMsgHandler
 		{
 			CPacket.MsgOfflineContentsInfoNotify notify = new CPacket.MsgOfflineContentsInfoNotify();
 			notify.type 		= 2;	// 종료
-			notify.marketType 	= (ushort)CUtil.GetServerMatketType();
+			notify.marketType 	= CUtil.GetServerMatketType();
 			// Network type is 2 on wifi and 1 otherwise.
 			notify.netType		= (ushort)(PlugInManager.GetNetworkReachable() == PlugInManager.eNetworkReachable.eNR_WIFI ? 2 : 1);
 			notify.version 		= 13;

@@ -233,7 +233,7 @@ public partial class CGame : CMsgHandler
 
             if (false == m_scpHud.get_away_from_computer())
             {
-                ((Component)cup).SendMessage("set_declare_button_enable", CUiButton.DECLARE_BUTTONS.DB_AGARI);
+                cup.SendMessage("set_declare_button_enable", CUiButton.DECLARE_BUTTONS.DB_AGARI);
                 bautoset = true;
             }
         }
@@ -344,7 +344,7 @@ public partial class CGame : CMsgHandler
 
         CYaku.mj_yaku_jp_c cyj = cpl.get_yaku();
 
-        ((Component)cup).SendMessage("stop_all_button");
+        cup.SendMessage("stop_all_button");
 
         if (true == cyj.enable_tsumo())
         {
@@ -418,7 +418,7 @@ public partial class CGame : CMsgHandler
         CUiButton cup = m_scpHud.GetUiButton();
         CUiGame cug = m_scpHud.GetUiGame();
 
-        ((Component)cup).SendMessage("stop_all_button");
+        cup.SendMessage("stop_all_button");
 
         if (cyj.enable_ron())
         {
@@ -433,8 +433,8 @@ public partial class CGame : CMsgHandler
                 // Robbing-kan choices get a fixed 6-second timer rather than the option's time
                 // limit.
                 show_timer(6.0f);
-                ((Component)cup).SendMessage("set_declare_button_enable", CUiButton.DECLARE_BUTTONS.DB_AGARI);
-                ((Component)cup).SendMessage("set_declare_button_enable", CUiButton.DECLARE_BUTTONS.DB_CANCEL);
+                cup.SendMessage("set_declare_button_enable", CUiButton.DECLARE_BUTTONS.DB_AGARI);
+                cup.SendMessage("set_declare_button_enable", CUiButton.DECLARE_BUTTONS.DB_CANCEL);
             }
         }
         else
@@ -750,7 +750,7 @@ public partial class CGame : CMsgHandler
         else
         {
             // Server-info messages are too frequent to be logged.
-            if (cmd != (ushort)CCommand.MSG.LOBBY_CMD_SERVER_INFO)
+            if (cmd != CCommand.MSG.LOBBY_CMD_SERVER_INFO)
             {
                 CUtil.Log("# GAME # SERVER->C " + CCommand.CMD_to_String(cmd), CUtil.eLogType.eLT_NORMAL, true);
             }
@@ -817,12 +817,12 @@ public partial class CGame : CMsgHandler
                     CUtil.LogWarning(strLog);
                 }
                 break;
-            case (ushort)CCommand.MSG.LOBBY_CMD_MATCH_FAIL_ACK:
+            case CCommand.MSG.LOBBY_CMD_MATCH_FAIL_ACK:
                 ShowDialog(true, CDialog.eDLG_ID.eDID_SOCKET_DISCONNECT, CStringTable.GetString("ST_MATCH_FAIL"));
                 break;
-            case (ushort)CCommand.MSG.LOBBY_CMD_REGI_MATCH_ACK: // 매치 등록 확인(Response) Dummy
+            case CCommand.MSG.LOBBY_CMD_REGI_MATCH_ACK: // 매치 등록 확인(Response) Dummy
                 break;
-            case (ushort)CCommand.MSG.LOBBY_CMD_RECON_NFY:
+            case CCommand.MSG.LOBBY_CMD_RECON_NFY:
                 {
                     CPacket.GsRematchGameInfoNotify packet = new CPacket.GsRematchGameInfoNotify();
                     packet.SetBytes(msg.mBuff);
@@ -830,10 +830,10 @@ public partial class CGame : CMsgHandler
                     ExitGameRoom();
                 }
                 break;
-            case (ushort)CCommand.MSG.LOBBY_CMD_NOTIFY_BATCH_TIME: // 모든 유저 재접속 마감경과 알림 NFY
+            case CCommand.MSG.LOBBY_CMD_NOTIFY_BATCH_TIME: // 모든 유저 재접속 마감경과 알림 NFY
                 ShowDialog(true, CDialog.eDLG_ID.eDID_SOCKET_DISCONNECT, CStringTable.GetString("ST_LOGIN_FAIL_OUT"));
                 break;
-            case (ushort)CCommand.MSG.LOBBY_CMD_NOTIFY_UNIJOIN_BAN: // 일방적 통합 인증 채널 입장 패턴으로 어뷰징 알림 NFY
+            case CCommand.MSG.LOBBY_CMD_NOTIFY_UNIJOIN_BAN: // 일방적 통합 인증 채널 입장 패턴으로 어뷰징 알림 NFY
                 {
                     m_scpGlobal.m_cMessageInfo.restrictionFlag = 1;
                     ShowDialog(true, CDialog.eDLG_ID.eDID_SOCKET_DISCONNECT, CStringTable.GetString("ST_LOGIN_FAIL_RESTRICT"));

@@ -50,7 +50,7 @@ public partial class CGame : CMsgHandler
                     {
                         CPacket.pk_game_rematch_c result = new CPacket.pk_game_rematch_c();
                         result.SetBytes(msg.mBuff);
-                        for (int ii = 0; ii < (int)result.m_players.Length; ii++)
+                        for (int ii = 0; ii < result.m_players.Length; ii++)
                         {
                             // Players are looked up by the index the packet carries, not by array
                             // position. An unknown index returns null and that entry is skipped.
@@ -652,7 +652,7 @@ public partial class CGame : CMsgHandler
         {
             CPacket.pk_reset_c.player_s reset_player = reset.m_players[ii];
 
-            SetTileType(reset_player.discards, (int)reset_player.discard_count);
+            SetTileType(reset_player.discards, reset_player.discard_count);
             CPlayer player = get_player(ii);
 
             for (short jj = 0; jj < reset_player.discard_count; jj++)
@@ -748,7 +748,7 @@ public partial class CGame : CMsgHandler
             // Hands are drawn except in a tutorial scene that still has its deal pending.
             if ((m_scpGlobal.gameMode == GlobalDefines.GAME_MODE_TYPE.GMT_TUTORIAL_LECTURE && !m_tuto_scene_deal) || m_scpGlobal.gameMode != GlobalDefines.GAME_MODE_TYPE.GMT_TUTORIAL_LECTURE)
             {
-                    SetTileType(reset_player.hands, (int)reset_player.hand_count);
+                    SetTileType(reset_player.hands, reset_player.hand_count);
                 for (short jj = 0; jj < reset_player.hand_count; jj++)
                 {
                     player.Draw(reset_player.hands[jj].index, CTile.TILE_DRAW_STYLE.TDS_RESET_DRAW, false);

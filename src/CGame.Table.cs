@@ -152,7 +152,7 @@ public partial class CGame : CMsgHandler
         // The camera root is placed per absolute seat index and turned -90 degrees per seat, so
         // seat 2 faces 180 degrees away from seat 0.
         m_goCutInCameraRoot.transform.position = m_cutInCamPosition[ player ];
-        m_goCutInCameraRoot.transform.rotation = Quaternion.Euler( 0f, (float)player * -90.0f, 0f );
+        m_goCutInCameraRoot.transform.rotation = Quaternion.Euler( 0f, player * -90.0f, 0f );
 
         //アニメーション開始
         Animation animation = m_CutInCamera.GetComponent( typeof( Animation ) ) as Animation;
@@ -162,7 +162,7 @@ public partial class CGame : CMsgHandler
         int random = Random.Range( 1, 3 );
 
         //アニメーションに切替え
-        if ( (int)agariType == (int)GlobalDefines.eCutInAgariType.eCIAT_Ron ){
+        if ( agariType == (int)GlobalDefines.eCutInAgariType.eCIAT_Ron ){
             aniName = string.Format( "ron_{0:D2}_", random );
         } else {
             aniName = string.Format( "chemo_{0:D2}_", random );
@@ -315,7 +315,7 @@ public partial class CGame : CMsgHandler
             //ロンかツモかにより番号を取得
             CEffectManager.TYPE type;
 
-            if ( (int)agariType == (int)GlobalDefines.eCutInAgariType.eCIAT_Ron ){
+            if ( agariType == (int)GlobalDefines.eCutInAgariType.eCIAT_Ron ){
                 type = CEffectManager.TYPE.CUTIN_3D_DRAGON;
                 CSoundManager.Instance.PlaySound( CSoundManager.SFX.EFF_DRAGON );
             } else {
@@ -336,7 +336,7 @@ public partial class CGame : CMsgHandler
             //ロンかツモかにより番号を取得
             C2DEffectManager.EFFECT type;
 
-            if ( (int)agariType == (int)GlobalDefines.eCutInAgariType.eCIAT_Ron ){
+            if ( agariType == (int)GlobalDefines.eCutInAgariType.eCIAT_Ron ){
                 type = C2DEffectManager.EFFECT.TE_DRAGON;
                 CSoundManager.Instance.PlaySound( CSoundManager.SFX.EFF_DRAGON_IMAGE );
             } else {

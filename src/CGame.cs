@@ -625,7 +625,7 @@ public partial class CGame : CMsgHandler
 			goPlayer.name = iCntPlayer + "Player";
 			goPlayer.transform.parent = goPlayers.transform;
 			
-			CPlayer cPlayerScript = (CPlayer)goPlayer.GetComponent( typeof( CPlayer ) ) as CPlayer;
+			CPlayer cPlayerScript = (CPlayer)goPlayer.GetComponent( typeof( CPlayer ) );
 			cPlayerScript.initPlayer( this );
 			// Uid and seat start as the loop index; the local modes overwrite the uids below and
 			// must keep the seat order.
@@ -646,7 +646,7 @@ public partial class CGame : CMsgHandler
 		case GlobalDefines.GAME_MODE_TYPE.GMT_TUTORIAL_VSCPU:
 
 			GameObject goServer = (GameObject)Instantiate( RefServer, Vector3.zero, Quaternion.identity );
-			CServer cServer = (CServer)goServer.GetComponent( typeof( CServer ) ) as CServer;
+			CServer cServer = (CServer)goServer.GetComponent( typeof( CServer ) );
 			
 			if( m_scpGlobal.gameMode == GlobalDefines.GAME_MODE_TYPE.GMT_TUTORIAL_VSCPU )
 				cServer.StartUp( GlobalDefines.MJ_MATCH_PLAY_TYPE.MJMPT_CPU );

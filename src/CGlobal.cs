@@ -389,7 +389,7 @@ public class CGlobal : MonoBehaviour
 			// time, which is the last server time plus the local seconds since it was received,
 			// plus the purchased seconds. For example, a server time of 1000, 30 local seconds
 			// since then and sec 3600 give an end of 4630.
-			SetPremiumEndTime((long)(m_serverTime + (long)(Time.time - m_serverTimeGetTime) + sec));
+			SetPremiumEndTime(m_serverTime + (long)(Time.time - m_serverTimeGetTime) + sec);
 		}
         
         UpdatePremium();
@@ -407,7 +407,7 @@ public class CGlobal : MonoBehaviour
 				// turns seconds into 100-nanosecond TimeSpan ticks. Any positive remainder counts
 				// as at least one, so 90 minutes left gives (int)1.5 + 1 = 2, and the value is
 				// whole hours plus one even though the method name says days.
-				TimeSpan span = new TimeSpan((long)(1000 * 10000 * (m_premiumEndTime - m_serverTime - (long)fTime)));
+				TimeSpan span = new TimeSpan(1000 * 10000 * (m_premiumEndTime - m_serverTime - (long)fTime));
 				if (span.TotalHours > 0)
 				{
 					return (int)(span.TotalHours) + 1;
@@ -539,7 +539,7 @@ public class CGlobal : MonoBehaviour
 		// The getter is not used here: assigning through the setter writes the same value back to
 		// PlayerPrefs. Any stored non-zero type turns on auto login.
 		LastLoginAccoutType = (CPacket.eAccountType)PlayerPrefs.GetInt("last_login_account_type", 0);
-		if((int)LastLoginAccoutType != 0)
+		if(LastLoginAccoutType != 0)
 		{
 			m_bAutoLoginInPlayingTime = true;
 		}

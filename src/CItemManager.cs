@@ -88,8 +88,8 @@ public class CItemManager
 				CItem item = s_dicItem[(int)info.itemID];
 
 				item.m_visible = info.visibleFlag == 1;
-				item.m_gp = (int)info.addPoint;
-				item.m_bonusGp = (int)info.addBonusPoint;
+				item.m_gp = info.addPoint;
+				item.m_bonusGp = info.addBonusPoint;
 				item.m_period = info.addPeriod;
 				item.m_bonusPeriod = info.addBonusPeriod;
 				item.m_tag = (CItem.TAG)info.status;
@@ -194,7 +194,7 @@ public class CItemManager
 									} 
 									// Items with id 0 or type 0 are dropped, including ones whose
 									// itemID or type attribute is absent.
-									if(item.m_itemID == 0 || (int)item.m_itemTYPE == 0) {
+									if(item.m_itemID == 0 || item.m_itemTYPE == 0) {
         								CUtil.LogError("wrong item id:"+ item.m_itemID + " type:" + item.m_itemTYPE);
         								continue;
 									}

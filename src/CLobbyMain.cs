@@ -223,12 +223,12 @@ public class CLobbyMain : CLobbyBasePage
 		if (m_scpLobby.m_scpGlobal.m_scpSocketMessage.ConnectAsync() == CSocketBase.ConnectResult.OK)
 		{
 			CPacket.MsgOfflineContentsInfoNotify packet = new CPacket.MsgOfflineContentsInfoNotify();
-			packet.type		    = (ushort)1;	// tutorial
-			packet.marketType   = (ushort)CUtil.GetServerMatketType();
+			packet.type		    = 1;	// tutorial
+			packet.marketType   = CUtil.GetServerMatketType();
 			// 2 means wifi, 1 any other network.
 			packet.netType	    = (ushort)((PlugInManager.GetNetworkReachable() == PlugInManager.eNetworkReachable.eNR_WIFI) ? 2 : 1);		// wifi
-			packet.version      = (ushort)13;
-			packet.language     = (ushort)CUtil.ConvertLanguageToServerType(m_scpLobby.m_scpGlobal.m_scpSetting.GetLanguageType());
+			packet.version      = 13;
+			packet.language     = CUtil.ConvertLanguageToServerType(m_scpLobby.m_scpGlobal.m_scpSetting.GetLanguageType());
 			CUtil.SafeBlockCopy_WSTR(CUtil.GetServerDeviceType(), packet.strMachineType);
 			CUtil.SafeBlockCopy_WSTR(PlugInManager.GetOpenUDID(), packet.machineID);
 			m_scpLobby.m_scpGlobal.m_scpSocketMessage.SendPacket(packet);

@@ -439,7 +439,7 @@ public class CLobbyMatchMaking : CLobbyBasePage
 
 		// Only the room master of a friend match sees the start button.
 		if ( CLobbyMatch.MATCH_MAKING_TYPE.MATCHMAKING_FRIEND == m_eMakingType
-		    && m_scpLobby.m_scpGlobal.m_nMasterUID == (long)m_scpLobby.m_scpGlobal.m_uid)
+		    && m_scpLobby.m_scpGlobal.m_nMasterUID == m_scpLobby.m_scpGlobal.m_uid)
 		{
 			// After the master presses start, the button stays disabled until Enter resets the
 			// flag, so the start request is sent only once per visit.

@@ -1120,11 +1120,11 @@ public class CLobbyRecord : CLobbyBasePage
 	/// <summary>
 	/// Percentage with zero for an empty divisor: 3 of 8 gives 37.5.
 	/// </summary>
-	private float RATE_CALC(int x, int y)					{ return (y == 0) ? 0.0f : ((float)x / (float)y) * 100.0f; }
-	private float RATE_CALC(long x, long y)					{ return (y == 0) ? 0.0f : ((float)x / (float)y) * 100.0f; }
+	private float RATE_CALC(int x, int y)					{ return (y == 0) ? 0.0f : (x / (float)y) * 100.0f; }
+	private float RATE_CALC(long x, long y)					{ return (y == 0) ? 0.0f : (x / (float)y) * 100.0f; }
 	private int	 AVE_CALC(int x, int y)						{ return (y == 0) ? 0 : x / y; }
-	private float AVE_CALCF(int x, int y)					{ return (y == 0) ? 0.0f : (float)x / (float)y; }
-	private float AVE_CALCF(long x, int y)					{ return (y == 0) ? 0.0f : (float)x / (float)y; }
+	private float AVE_CALCF(int x, int y)					{ return (y == 0) ? 0.0f : x / (float)y; }
+	private float AVE_CALCF(long x, int y)					{ return (y == 0) ? 0.0f : x / (float)y; }
 	/// <summary>
 	/// Integer math scaled by 100 with truncation: 257 over 3 gives 8566. x*100 can overflow int
 	/// past about 21.4 million.

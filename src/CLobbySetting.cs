@@ -1183,7 +1183,7 @@ public class CLobbySetting : CLobbyBasePage
                 // That leaves its grid cell empty.
                 if (m_txtrTitle[i - 1] != null)
                 {
-                    GUI.DrawTexture(new Rect(x, y, 118, 32), m_txtrTitle[i - 1] as Texture);
+                    GUI.DrawTexture(new Rect(x, y, 118, 32), m_txtrTitle[i - 1]);
                     // mOn is reset from the equipped index on every draw, before OnGui. After a
                     // click, mOn holds the toggled state. A title turned off sets the index to 0,
                     // which means none is equipped.
@@ -1328,7 +1328,7 @@ public class CLobbySetting : CLobbyBasePage
     {
         GlobalDefines.ClientMatchUserInfo myUserInfo = m_scpLobby.m_scpGlobal.m_myUserInfo;
         if (myUserInfo.m_bUsePhotoImage)
-            GUI.DrawTexture(new Rect(17, 70, 120, 160), m_scpLobby.m_scpGlobal.m_txtrMyPhoto as Texture);
+            GUI.DrawTexture(new Rect(17, 70, 120, 160), m_scpLobby.m_scpGlobal.m_txtrMyPhoto);
         else
             packId.Draw((int)CGlobal.UI_ID.CHARACTER_PHOTO_UNKNOWN + myUserInfo.m_defaultImageNum, 17, 70, false);
         m_scpLobby.DrawPhotoRect(new Rect(17, 70, 120, 160));
@@ -1336,7 +1336,7 @@ public class CLobbySetting : CLobbyBasePage
         // The equipped index is 1-based, and 0 means none. The texture slot is index-1, to match
         // how the textures were loaded.
         if (m_scpLobby.m_scpGlobal.m_sBaseScoreEx.equiped_title_index > 0)
-            GUI.DrawTexture(new Rect(17, 198, 120, 32), m_txtrTitle[m_scpLobby.m_scpGlobal.m_sBaseScoreEx.equiped_title_index - 1] as Texture);
+            GUI.DrawTexture(new Rect(17, 198, 120, 32), m_txtrTitle[m_scpLobby.m_scpGlobal.m_sBaseScoreEx.equiped_title_index - 1]);
     }
 
     public void UpdateTitleInfo()

@@ -440,14 +440,14 @@ public class CLobbyStore : CLobbyBasePage
         string strNum = CUtil.CommaNumber(nBaseScore.ToString(), CItem.CURRENCY_COMMA.DEFAULT);
         // The number and the unit are drawn at the same x position, offset by half the wide gap to
         // follow the shifted window.
-        m_scpLobby.PackTexLocal.DrawString(strNum, m_gpNumTex, (int)m_wideGap + (int)m_infoGpPos, (int)m_infoGPTitle.y,
+        m_scpLobby.PackTexLocal.DrawString(strNum, m_gpNumTex, (int)m_wideGap + m_infoGpPos, (int)m_infoGPTitle.y,
             false, 0, false);
-        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.ICON_GP, (int)m_wideGap + (int)m_infoGpPos, (int)m_infoGPTitle.y);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.ICON_GP, (int)m_wideGap + m_infoGpPos, (int)m_infoGPTitle.y);
 
         m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.TITLE_DDAY, m_infoDayTitle, true);
         strNum = CUtil.CommaNumber(nDayBase.ToString(), CItem.CURRENCY_COMMA.DEFAULT);
-        m_scpLobby.PackTexLocal.DrawString(strNum, m_dayNumTex, (int)m_wideGap + (int)m_infoDayPos, (int)m_infoDayTitle.y, false, 0, false);
-        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.ICON_DDAY, (int)m_wideGap + (int)m_infoDayPos, (int)m_infoDayTitle.y);
+        m_scpLobby.PackTexLocal.DrawString(strNum, m_dayNumTex, (int)m_wideGap + m_infoDayPos, (int)m_infoDayTitle.y, false, 0, false);
+        m_scpLobby.PackTexLocal.Draw((int)CLobby.PACK_LOCAL.ICON_DDAY, (int)m_wideGap + m_infoDayPos, (int)m_infoDayTitle.y);
 
         
         GUI.Box(m_infoMiddleLineRect, "", m_scpLobby.CustomStyle("ListLine"));
@@ -562,7 +562,7 @@ public class CLobbyStore : CLobbyBasePage
             CUtil.LogError("wrong icon " + item.m_icon);
 
         // A tag value of 0 means the item has no tag, so nothing is drawn.
-        if ((int)item.m_tag != 0 )
+        if (item.m_tag != 0 )
         {
             if (m_itemTagTex.ContainsKey(item.m_tag))
                 CGUI.DrawTextureFontScale(pos + m_itemIconPos + m_itemtagPos, m_itemTagTex[item.m_tag]);

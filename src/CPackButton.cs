@@ -139,14 +139,14 @@ public class CPackButton
 		if (mTexture != null)
 		{
 			// 이미지를 버튼 영역의 중앙에 오도록 그린다.
-			int imageX = (int)((float)fWidth - (float)mTexture.width) / 2;
-			int imageY = (int)((float)fHeight - (float)mTexture.height) / 2;
+			int imageX = (int)(fWidth - mTexture.width) / 2;
+			int imageY = (int)(fHeight - mTexture.height) / 2;
 
 			GUI.DrawTexture(new Rect(
 				iX + imageX
 				, (iY - mTexture.height) - imageY
-				, (float)mTexture.width
-				, (float)mTexture.height)
+				, mTexture.width
+                , mTexture.height)
 				, mTexture); // 이미지가 버튼 크기보다 커도 크기 그대로 그리고.
 		}
 	}

@@ -85,15 +85,15 @@ public class CPackTexture  {
 								string spName = subnode.Attributes[k].Value.ToString();
 								if (string.Compare(subnode.Attributes[k].Name, "sx") == 0) {
 									nWork.sx = System.Convert.ToInt32(spName);
-									nWork.su = (float)nWork.sx/(float)mSx;
+									nWork.su = nWork.sx/(float)mSx;
 								}
 								else if (string.Compare(subnode.Attributes[k].Name, "sy") == 0) {
 									nWork.sy = System.Convert.ToInt32(spName);
-									nWork.sv = (float)nWork.sy/(float)mSy;				
+									nWork.sv = nWork.sy/(float)mSy;				
 								}								
 								else if (string.Compare(subnode.Attributes[k].Name, "x") == 0) {
 									int xpos =	System.Convert.ToInt32(spName);
-									nWork.u = (float)xpos/(float)mSx;							
+									nWork.u = xpos/(float)mSx;							
 								}								
 								else if (string.Compare(subnode.Attributes[k].Name, "y") == 0) {									
 									y = System.Convert.ToInt32(spName);
@@ -102,7 +102,7 @@ public class CPackTexture  {
 							// The XML y counts from the top, while UV v counts from the bottom.
 							// Example: atlas 256 high, y=0, sy=32 gives v = 1 - 32/256 = 0.875.
 							y += nWork.sy;
-							nWork.v = 1.0f- (float)y/(float)mSy;							
+							nWork.v = 1.0f- y/(float)mSy;							
 							mData.Add(nWork);
 							continue;
 						}
@@ -180,7 +180,7 @@ public class CPackTexture  {
 				// early.
 				if (Event.current.type != EventType.Repaint)
 					return -1;
-				Graphics.DrawTexture(new Rect((float)_x,(float)_y,nWork.sx,nWork.sy), mTexture, new Rect(nWork.u,nWork.v,nWork.su,nWork.sv),0,0,0,0);
+				Graphics.DrawTexture(new Rect(_x,_y,nWork.sx,nWork.sy), mTexture, new Rect(nWork.u,nWork.v,nWork.su,nWork.sv),0,0,0,0);
 			}
 			retX = nWork.sx;
 		} else {

@@ -1431,11 +1431,11 @@ public class CPlayer : MonoBehaviour
 	/// </summary>
 	public void DoRiichied()
 	{
-		Vector3 riichiPos = m_scpGame.m_riichiBarPosition[(int)m_player_index];
+		Vector3 riichiPos = m_scpGame.m_riichiBarPosition[m_player_index];
 		m_goHandR.transform.position = riichiPos;
 
 		GameObject obj = CResourceManager.Instance.Load("Object/prefabs/PointBarPrefab", "prefab") as GameObject;
-		GameObject instance = Instantiate(obj, riichiPos, Quaternion.AngleAxis(-90 * (int)m_player_index, Vector3.up)) as GameObject;
+		GameObject instance = Instantiate(obj, riichiPos, Quaternion.AngleAxis(-90 * m_player_index, Vector3.up)) as GameObject;
 
 		if (false == m_scpGame.get_resetting())
 		{

@@ -112,7 +112,7 @@ public class CQuadGroup
 		
 		while ( i < mList.Count )
 		{
-			GUIQuadObj obj = mList[ i ] as GUIQuadObj;
+			GUIQuadObj obj = mList[ i ];
 
 			if ( _enum == obj.mUiEnum )
 			{
@@ -225,7 +225,7 @@ public class CQuadGroup
 		}
 		
 		// mOffsetX keeps the alignment from the last addNumber.
-		mBase.setParent( mObjRoot , objParent , ( int )( _x + mOffsetX ) , ( int )( _y ) );
+		mBase.setParent( mObjRoot , objParent , ( int )( _x + mOffsetX ) , _y );
 		
 		mObjRoot.BroadcastMessage( "UpdateTransform" );
 

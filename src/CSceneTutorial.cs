@@ -359,7 +359,7 @@ public class CSceneTutorial : MonoBehaviour
 						// ROTATE is pushed before the tile it turns, never after; the draw loops
 						// read the next entry as the tile id.
 						if(bRot) {
-							m_data.Add((int)ROTATE);
+							m_data.Add(ROTATE);
 						}
 						
 						// The stored id is the tile's image id in the pack for hand size (real) or

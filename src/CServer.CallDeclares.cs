@@ -134,7 +134,7 @@ public partial class CServer : MonoBehaviour
 		for (short k =0; k < m_game.dora_count; k++)
 			list1.Add ( m_game.tiles [ DORA_INDEX (k) ] );
 
-		if ((int)play_play.riichi != 0 && m_game.option_rule.mj_optionrule_recognize_uradora ())
+		if (play_play.riichi != 0 && m_game.option_rule.mj_optionrule_recognize_uradora ())
 		{
 			for (short k =0; k < m_game.dora_count; k++)
 				list1.Add ( m_game.tiles [ URA_DORA_INDEX (k) ] );
@@ -184,8 +184,8 @@ public partial class CServer : MonoBehaviour
 				play_winner.yakus[i] = ptr.fan_cont[i];
 
 				// server flag 세팅
-				if ((int)play_winner.yakus[i].yaku_type >= (int)CYaku.MJ_YAKU_TYPE.MJYT_JP_YAKUHAI_HAKU &&
-				    (int)play_winner.yakus[i].yaku_type <= (int)CYaku.MJ_YAKU_TYPE.MJYT_JP_YAKUHAI_PEI)
+				if (play_winner.yakus[i].yaku_type >= (int)CYaku.MJ_YAKU_TYPE.MJYT_JP_YAKUHAI_HAKU &&
+                    play_winner.yakus[i].yaku_type <= (int)CYaku.MJ_YAKU_TYPE.MJYT_JP_YAKUHAI_PEI)
 				{
 					switch((CYaku.MJ_YAKU_TYPE)play_winner.yakus[i].yaku_type)
 					{
@@ -233,7 +233,7 @@ public partial class CServer : MonoBehaviour
 					break;
 					}
 				}
-				else if ((int)play_winner.yakus[i].yaku_type == (int)CYaku.MJ_YAKU_TYPE.MJYT_JP_DORA &&
+				else if (play_winner.yakus[i].yaku_type == (int)CYaku.MJ_YAKU_TYPE.MJYT_JP_DORA &&
 				    play_winner.yakus[i].fan >= 8)
 				{
 					// 야쿠만 도라 8개
@@ -321,7 +321,7 @@ public partial class CServer : MonoBehaviour
 			}
 
 			// 승자의 리치 시 도라
-			if ((int)play_play.riichi != 0)
+			if (play_play.riichi != 0)
 			{
 				play_winner.m_uradora_count = m_game.dora_count;
 			}
@@ -439,7 +439,7 @@ public partial class CServer : MonoBehaviour
 				CPacket.pk_tutorial_answer_c pk = new CPacket.pk_tutorial_answer_c ();
 
 				pk.m_mark = false;
-				pk.m_type = (sbyte)8;
+				pk.m_type = 8;
 
 				SendPacketToClient (0, pk);
 			}
@@ -530,7 +530,7 @@ public partial class CServer : MonoBehaviour
 				CPacket.pk_tutorial_answer_c pk = new CPacket.pk_tutorial_answer_c ();
 
 				pk.m_mark = false;
-				pk.m_type = (sbyte)8;
+				pk.m_type = 8;
 
 				SendPacketToClient (0, pk);
 			}
@@ -606,7 +606,7 @@ public partial class CServer : MonoBehaviour
                 CPacket.pk_tutorial_answer_c pk = new CPacket.pk_tutorial_answer_c();
 
                 pk.m_mark = false;
-                pk.m_type = (sbyte)8;
+                pk.m_type = 8;
 
                 SendPacketToClient(0, pk);
             }
@@ -697,7 +697,7 @@ public partial class CServer : MonoBehaviour
 				CPacket.pk_tutorial_answer_c pk = new CPacket.pk_tutorial_answer_c ();
 
 				pk.m_mark = false;
-				pk.m_type = (sbyte)8;
+				pk.m_type = 8;
 
 				SendPacketToClient (0, pk);
 			}
@@ -787,7 +787,7 @@ public partial class CServer : MonoBehaviour
 				CPacket.pk_tutorial_answer_c pk = new CPacket.pk_tutorial_answer_c ();
 
 				pk.m_mark = false;
-				pk.m_type = (sbyte)8;
+				pk.m_type = 8;
 
 				SendPacketToClient (0, pk);
 			}

@@ -140,7 +140,7 @@ public partial class CServer : UnityEngine.MonoBehaviour
             }
             else if (m_game.ryuukouku_type != GlobalDefines.MJ_RYUUKOUKU_TYPE.MJRT_END_TILE)
             {
-                CUtil.Log((object)"OnGukRyyukoyku : m_game.ryuukouku_type != MJRT_END_TILE");
+                CUtil.Log("OnGukRyyukoyku : m_game.ryuukouku_type != MJRT_END_TILE");
             }
             else
             {
@@ -263,7 +263,7 @@ public partial class CServer : UnityEngine.MonoBehaviour
         CPacket.pk_tileset_c tileset = (CPacket.pk_tileset_c)packet;
         if (tileset.game_cmdtype != 1)
         {
-            CUtil.Log((object)"OnTileSet : Invalid cmdtype");
+            CUtil.Log("OnTileSet : Invalid cmdtype");
             return true;
         }
         PlayerFlagSet(uid, CServer.MJ_PLAYER_FLAG.MJPF_RESPONSE);

@@ -107,7 +107,7 @@ public partial class CServer : MonoBehaviour {
 
 			yaku.startup_game( m_game.option_rule );
 			yaku.startup_jan( (GlobalDefines.MJ_WIND)( m_game.jan%4 ) );				
-			yaku.startup_guk( m_game.repeat, (GlobalDefines.MJ_WIND)( player.wind ) );	
+			yaku.startup_guk( m_game.repeat, player.wind );	
 			yaku.set_menzen( true );
 			for( int i = 0; i < player.meld_count; i++ ) {
 				// Only closed kans keep the hand concealed. Any other meld clears menzen.
@@ -216,7 +216,7 @@ public partial class CServer : MonoBehaviour {
 
 				yaku.startup_game( m_game.option_rule );
 				yaku.startup_jan( (GlobalDefines.MJ_WIND)( m_game.jan%4 ) );				
-				yaku.startup_guk( m_game.repeat, (GlobalDefines.MJ_WIND)( player.wind ) );	
+				yaku.startup_guk( m_game.repeat, player.wind );	
 				
 				List<GlobalDefines.MJ_TILE_TYPE>	doras = new List<GlobalDefines.MJ_TILE_TYPE>();
 
@@ -428,7 +428,7 @@ public partial class CServer : MonoBehaviour {
 			if( m_game.option_rule.mj_optionrule_recognize_uradora() ) {
 				pk.m_uradora_count	= (ushort)m_game.dora_count;
 			} else {
-				pk.m_uradora_count	= (ushort)0;
+				pk.m_uradora_count	= 0;
 			}
 			
 			for( short i = 0; i < pk.m_uradora_count; i++ ) {
@@ -641,7 +641,7 @@ public partial class CServer : MonoBehaviour {
 			// balances at 0 as set above.
 			if( m_game.option_rule.get_grade( COptionRule.MJ_OPTION_RULE_JP_TYPE.MJOR_AGARI_NOETENDARKMARK ) == 0 ) {
 				for( sbyte i = 0; i < GlobalDefines.MJ_NUMBER_OF_PLAYER; i++ ) {
-					pk.m_balances[i]	= (ushort)0;
+					pk.m_balances[i]	= 0;
 				}
 			} else
 				
@@ -703,7 +703,7 @@ public partial class CServer : MonoBehaviour {
 		if( m_game.is_repeat() ) {
 			if( m_game.ryuukouku_type == GlobalDefines.MJ_RYUUKOUKU_TYPE.MJRT_NONE || m_game.ryuukouku_type == GlobalDefines.MJ_RYUUKOUKU_TYPE.MJRT_NAGASHIMANKAN ) {
 				
-				m_game.players[m_game.player_lead].cash_data.info.baseScoreCh.record[(int)record_id].total_repeat_count++;
+				m_game.players[m_game.player_lead].cash_data.info.baseScoreCh.record[record_id].total_repeat_count++;
 			}
 		}
 

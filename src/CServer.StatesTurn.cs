@@ -183,7 +183,7 @@ public partial class CServer : MonoBehaviour {
 
         for (int i = 0; i < declarer.meld_count; i++) {
             CServer.mj_player_meld_s meld = declarer.melds[i];
-            switch ((GlobalDefines.MJ_MELD_TYPE)meld.meld_type) {
+            switch (meld.meld_type) {
                 case GlobalDefines.MJ_MELD_TYPE.MJMT_KAN_LATE:
                     if (meld.tiles[3] == m_game.declare_kan_tile) {
                         packet.m_check = (int)CYaku.MJ_YAKU_CHECK.MJY_CHECK_KAN_LATE;
@@ -688,7 +688,7 @@ public partial class CServer : MonoBehaviour {
                     packet.m_roned_tile = loser.discards[loser.discard_count - 1]; break;
                 case CYaku.MJ_YAKU_CHECK.MJY_CHECK_KAN_LATE:
                 case CYaku.MJ_YAKU_CHECK.MJY_CHECK_KAN_CLOSE:
-                    packet.m_roned_tile = (short)m_game.declare_kan_tile;
+                    packet.m_roned_tile = m_game.declare_kan_tile;
                     break;
             }
 

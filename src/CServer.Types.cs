@@ -419,7 +419,7 @@ public partial class CServer : MonoBehaviour {
 			ranking.Sort(new CUtil.pair.compare(false));
 			int rank = 1;
 			for (int i=0; i < 4; i++) {
-				mj_player_s player = players[(int)((CUtil.pair)ranking[i]).second];
+				mj_player_s player = players[((CUtil.pair)ranking[i]).second];
 				// The previous rank is kept so callers can compare placement before and after a
 				// penalty pass.
 				player.pre_rank = player.rank;

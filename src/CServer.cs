@@ -747,7 +747,7 @@ public partial class CServer : MonoBehaviour {
             guk_draw.m_draw_tile.index = target_tile;
 			guk_draw.m_kan = kan;		// 글로벌 캐쉬 버젼과 싱글 버전의 달라서 패킷에 이걸추가했음. 캐쉬 버젼에서는 이 루틴에서 false표시됨.
 			
-			mj_player_s player = m_game.players[(sbyte)i];
+			mj_player_s player = m_game.players[i];
 			if(i == m_game.player_turn)	// 현재 플레이어면
 			{
                 if (is_this_tutorial_server())
@@ -761,7 +761,7 @@ public partial class CServer : MonoBehaviour {
                     }
                 }
 
-                m_game.history_add((sbyte)i, GlobalDefines.MJ_TILE_HISTORY_TYPE.DRAW, target_tile, 0);
+                m_game.history_add(i, GlobalDefines.MJ_TILE_HISTORY_TYPE.DRAW, target_tile, 0);
 
                 guk_draw.m_draw_tile.type = (sbyte)m_game.tiles[target_tile];			// 타일번호
 

@@ -112,7 +112,7 @@ public class CSocketBase : MonoBehaviour
     {
         m_connectState = ConnectState.VERSION_CHECKING;
         CPacket.MsgCheckVersionRequest packet = new CPacket.MsgCheckVersionRequest();
-        SendPacket(packet, (int)packet.h_psize);
+        SendPacket(packet, packet.h_psize);
     }
 
     //게임서버에서 버전체크 성공 했을 때 호출됨
@@ -126,7 +126,7 @@ public class CSocketBase : MonoBehaviour
         m_connectState = ConnectState.GET_SESSION_KEY;
         CPacket.MsgBase packet = new CPacket.MsgBase();
         packet.h_cmd = (ushort)CCommand.CommonCommand.SESSION_KEY_REQUEST;
-        SendPacket(packet, (int)packet.h_psize);
+        SendPacket(packet, packet.h_psize);
 
         //클라는 서버가 보낸 시퀀스넘을 아니까... 세션키 요청했던 패킷은 리플레이방지와 무관하니까... 뻥튀기
         m_sequenceNum--;
@@ -368,7 +368,7 @@ public class CSocketBase : MonoBehaviour
                 CPacket.MsgBase packet = new CPacket.MsgBase();
                 packet.h_cmd = (ushort)CCommand.CommonCommand.HEART_BEAT;
 
-                return SendPacket(packet, (int)packet.h_psize);
+                return SendPacket(packet, packet.h_psize);
             }
         }
 
@@ -449,7 +449,7 @@ public class CSocketBase : MonoBehaviour
         m_recvFar += recvSize; 
 
         // readSize 는 cmd 가 제대로 정리된 패킷의 단위.
-        int lenFar = (int)m_recvFar;
+        int lenFar = m_recvFar;
         int readSize = 0;
 
         // 잘못된 packet 사이즈가 나왔을 경우의 비상 탈출 변수.
@@ -467,7 +467,7 @@ public class CSocketBase : MonoBehaviour
                 return;
             }
 
-            if (lenFar < (int)msg_size)		// 한개의 메세지가 채워질만큼만 읽어오자.. 암튼 여기선 무조건 하나의 메세지를 받는다!
+            if (lenFar < msg_size)		// 한개의 메세지가 채워질만큼만 읽어오자.. 암튼 여기선 무조건 하나의 메세지를 받는다!
                 break;
 
             NetBuffer packet = new NetBuffer();

@@ -87,7 +87,7 @@ public class CSocketGame : CSocketBase
 	{
 		CPacket.GsGameDllRequest gsGameDllRequest = new CPacket.GsGameDllRequest();
 		gsGameDllRequest.SetBody(packet.GetBytes(), iSize);
-		this.SendPacket(gsGameDllRequest, (int)gsGameDllRequest.h_psize);
+		this.SendPacket(gsGameDllRequest, gsGameDllRequest.h_psize);
 		CUtil.Log("# GAME # C -> S " + (CPacket.MJ_COMMAND)packet.game_cmd, CUtil.eLogType.eLT_NORMAL, true);
 		return true;
 	}
@@ -119,7 +119,7 @@ public class CSocketGame : CSocketBase
 		else
 		{
 			base.SetIPAddress(addr);
-			CSocketBase.ConnectResult result = base.openSocket((int)CSocketBase.GAME_SERVER_PORT);
+			CSocketBase.ConnectResult result = base.openSocket(GAME_SERVER_PORT);
 			if (result != CSocketBase.ConnectResult.OK)
 			{
 				CUtil.Log(string.Concat(new object[]
@@ -146,7 +146,7 @@ public class CSocketGame : CSocketBase
 		this.m_login_type = login_type;
 		CPacket.GsLoginRequest gsLoginRequest = new CPacket.GsLoginRequest();
 		gsLoginRequest.uid = this.m_scpGlobal.m_uid;
-		this.SendPacket(gsLoginRequest, (int)gsLoginRequest.h_psize);
+		this.SendPacket(gsLoginRequest, gsLoginRequest.h_psize);
 		base.SetHeartBeat(true);
 		return true;
 	}
@@ -276,7 +276,7 @@ public class CSocketGame : CSocketBase
 		CPacket.MsgBase msgBase = new CPacket.MsgBase();
 		msgBase.h_psize = (ushort)Marshal.SizeOf(msgBase);
 		msgBase.h_cmd = (ushort)CCommand.GameServerCommand.GS_EXIT_ROOM_REQUEST;
-		if (!base.SendPacket(msgBase, (int)msgBase.h_psize))
+		if (!base.SendPacket(msgBase, msgBase.h_psize))
 		{
 			CUtil.LogError(string.Concat(new object[]
 			{
@@ -307,7 +307,7 @@ public class CSocketGame : CSocketBase
 		CPacket.MsgBase msgBase = new CPacket.MsgBase();
 		msgBase.h_psize = (ushort)Marshal.SizeOf(msgBase);
 		msgBase.h_cmd = (ushort)CCommand.GameServerCommand.GS_EXIT_CHANNEL_REQUEST;
-		if (!base.SendPacket(msgBase, (int)msgBase.h_psize))
+		if (!base.SendPacket(msgBase, msgBase.h_psize))
 		{
 			CUtil.LogError(string.Concat(new object[]
 			{
@@ -392,7 +392,7 @@ public class CSocketGame : CSocketBase
 		CPacket.MsgBase msgBase = new CPacket.MsgBase();
 		msgBase.h_psize = (ushort)Marshal.SizeOf(msgBase);
 		msgBase.h_cmd = (ushort)CCommand.GameServerCommand.GS_ENTRANCE_LOBBY_CHECK_REQUEST;
-		if (!base.SendPacket(msgBase, (int)msgBase.h_psize))
+		if (!base.SendPacket(msgBase, msgBase.h_psize))
 		{
 			CUtil.Log(string.Concat(new object[]
 			{
@@ -414,7 +414,7 @@ public class CSocketGame : CSocketBase
 		gsGetBaseScoreExRequest.h_cmd = (ushort)CCommand.GameServerCommand.GS_GET_BASESCORE_EX_REQUEST;
 		gsGetBaseScoreExRequest.uid = this.m_scpGlobal.m_uid;
 		gsGetBaseScoreExRequest.game = 78;
-		if (!base.SendPacket(gsGetBaseScoreExRequest, (int)gsGetBaseScoreExRequest.h_psize))
+		if (!base.SendPacket(gsGetBaseScoreExRequest, gsGetBaseScoreExRequest.h_psize))
 		{
 			CUtil.Log(string.Concat(new object[]
 			{
@@ -436,7 +436,7 @@ public class CSocketGame : CSocketBase
 		gsAdminAddGPRequest.h_cmd = (ushort)CCommand.GameServerCommand.GS_ADMIN_ADD_GP_REQUEST;
 		gsAdminAddGPRequest.targetUid = uid;
 		gsAdminAddGPRequest.addAmount = addGP;
-		if (!base.SendPacket(gsAdminAddGPRequest, (int)gsAdminAddGPRequest.h_psize))
+		if (!base.SendPacket(gsAdminAddGPRequest, gsAdminAddGPRequest.h_psize))
 		{
 			CUtil.Log(string.Concat(new object[]
 			{
@@ -682,7 +682,7 @@ public class CSocketGame : CSocketBase
 		gsJoinChannelRequest.h_cmd = (ushort)CCommand.GameServerCommand.GS_JOIN_CHANNEL_REQUEST;
 		gsJoinChannelRequest.channelGroup = channel_group;
 		gsJoinChannelRequest.channelIndex = channel_index;
-		if (!base.SendPacket(gsJoinChannelRequest, (int)gsJoinChannelRequest.h_psize))
+		if (!base.SendPacket(gsJoinChannelRequest, gsJoinChannelRequest.h_psize))
 		{
 			CUtil.Log(string.Concat(new object[]
 			{
@@ -753,7 +753,7 @@ public class CSocketGame : CSocketBase
 		gsJoinRoomRequest.roomIdx = idx;
 		// A zero first byte makes roomPass an empty password.
 		gsJoinRoomRequest.roomPass[0] = 0;
-		if (!base.SendPacket(gsJoinRoomRequest, (int)gsJoinRoomRequest.h_psize))
+		if (!base.SendPacket(gsJoinRoomRequest, gsJoinRoomRequest.h_psize))
 		{
 			CUtil.Log(string.Concat(new object[]
 			{
@@ -906,7 +906,7 @@ public class CSocketGame : CSocketBase
 		CPacket.MsgBase msgBase = new CPacket.MsgBase();
 		msgBase.h_psize = (ushort)Marshal.SizeOf(msgBase);
 		msgBase.h_cmd = (ushort)CCommand.MatchMakingServerCommand.MATCH_MAKING_PROCESSING_COMPLETE_FAIL_NOTIFY;
-		if (!base.SendPacket(msgBase, (int)msgBase.h_psize))
+		if (!base.SendPacket(msgBase, msgBase.h_psize))
 		{
 			CUtil.LogError("socket_match_c::match_game_complete_fail() send_fail state(" + this.m_scpGlobal.get_match_state() + ")");
 			CUtil.LogError("send(MATCH_MAKING_PROCESSING_COMPLETE_FAIL_NOTIFY)");

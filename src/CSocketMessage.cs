@@ -65,7 +65,7 @@ public class CSocketMessage : CSocketBase
 			CUtil.Log("ALREADY CONNECTED MESSAGE SERVER ADDR", CUtil.eLogType.eLT_NORMAL, true);
 			return CSocketBase.ConnectResult.OK;
 		}
-		return base.openSocketAsync((int)CSocketBase.MESSAGE_SERVER_PORT);
+		return base.openSocketAsync(MESSAGE_SERVER_PORT);
 	}
 
 	public CSocketBase.ConnectResult Connect()
@@ -75,7 +75,7 @@ public class CSocketMessage : CSocketBase
 			CUtil.Log("ALREADY CONNECTED MESSAGE SERVER ADDR", CUtil.eLogType.eLT_NORMAL, true);
 			return CSocketBase.ConnectResult.OK;
 		}
-		CSocketBase.ConnectResult connectResult = base.openSocket((int)CSocketBase.MESSAGE_SERVER_PORT);
+		CSocketBase.ConnectResult connectResult = base.openSocket(MESSAGE_SERVER_PORT);
 		if (connectResult == CSocketBase.ConnectResult.OK)
 		{
 			this.on_connecting_ok();
@@ -112,7 +112,7 @@ public class CSocketMessage : CSocketBase
 		CUtil.SafeBlockCopy_WSTR(CUtil.GetServerDeviceType(), msgLoginRequest.strMachineType);
 		CUtil.SafeBlockCopy_WSTR(PlugInManager.GetOSVersion(), msgLoginRequest.osVersionInfo);
 		CUtil.Log("account type:" + accountType + " login", CUtil.eLogType.eLT_NORMAL, true);
-		return this.SendPacket(msgLoginRequest, (int)msgLoginRequest.h_psize);
+		return this.SendPacket(msgLoginRequest, msgLoginRequest.h_psize);
 	}
 
 	public void LogOut()
@@ -200,7 +200,7 @@ public class CSocketMessage : CSocketBase
 			mSGSetPhotoInfoRequest.currentDataSize = ((remaining >= 4000) ? 4000 : remaining);
 			int offset = 4000 * i;
 			Buffer.BlockCopy(this.m_scpGlobal.m_myUserInfo.m_photoData, offset, mSGSetPhotoInfoRequest.photoData, 0, mSGSetPhotoInfoRequest.currentDataSize);
-			if (!this.SendPacket(mSGSetPhotoInfoRequest, (int)mSGSetPhotoInfoRequest.h_psize))
+			if (!this.SendPacket(mSGSetPhotoInfoRequest, mSGSetPhotoInfoRequest.h_psize))
 			{
 				CUtil.Log(" failed to CSocketMessage::send( MSG_SET_USER_PHOTO_INFO_REQUEST )", CUtil.eLogType.eLT_NORMAL, true);
 				return false;

@@ -821,7 +821,7 @@ public partial class CTile : UnityEngine.MonoBehaviour
         // Shift is stored in full tile units and halved here to centre the hand.
         float shift = get_shift() / 2.0f;
 
-        Vector3 tile_position = m_scpGame.m_handPositions[(int)player_index] - m_scpGame.m_handOffsets[(int)player_index] * shift + m_scpGame.m_handOffsets[(int)player_index] * (float)tile_offset;
+        Vector3 tile_position = m_scpGame.m_handPositions[player_index] - m_scpGame.m_handOffsets[player_index] * shift + m_scpGame.m_handOffsets[player_index] * tile_offset;
         // Hand tiles stand at height 1.87, whatever height the hand position carries.
         tile_position = new Vector3(tile_position.x, 1.87f, tile_position.z);
 
@@ -1248,7 +1248,7 @@ public partial class CTile : UnityEngine.MonoBehaviour
         offset_e1 = 0;
         offset_s2 = 0;
         offset_e2 = 0;
-        int player_turn = (int)m_scpGame.GetPlayerTurn();
+        int player_turn = m_scpGame.GetPlayerTurn();
         // Wall positions wrap modulo 136, with 34 per player side, which is 17 stacks of two.
         // start and end bound the span that is still occupied. For example, with broken = 10 and
         // remain = 70, start = 126 and end = (126 + 14 + 70) % 136 = 74.
@@ -1385,7 +1385,7 @@ public partial class CTile : UnityEngine.MonoBehaviour
         sbyte claim = putdown_t != null ? putdown_t.get_wall_player_index() : (sbyte)-1;
 
         CPlayer player = m_scpGame.get_player(wall);
-        CPlayer player2 = (claim != (sbyte)-1 ? m_scpGame.get_player(claim) : null);
+        CPlayer player2 = (claim != -1 ? m_scpGame.get_player(claim) : null);
 
         eDoraOpenType type = eDoraOpenType.DOT_UNKNOWN;
         if (putdown != -1)
@@ -1626,11 +1626,11 @@ public partial class CTile : UnityEngine.MonoBehaviour
         CPlayer player = m_scpGame.get_player(m_draw_player_index);
         if (player != null)
         {
-            short hand_count = (short)(player.GetHandTileCount());
+            short hand_count = player.GetHandTileCount();
             // Hand tile 0 leads the closing animation and sound, and the last tile is taken as the
             // drawn one.
-            short hand_14th = (short)(player.GetHandTile(0));
-            short draw_tile = (short)(player.GetHandTile((short)(hand_count - 1)));
+            short hand_14th = player.GetHandTile(0);
+            short draw_tile = player.GetHandTile((short)(hand_count - 1));
             if (hand_count < 4)
             {
                 if (get_tile_index() == hand_14th)

@@ -64,7 +64,7 @@ public class CTranslateEvent : MonoBehaviour
 				}
 				else
 				{
-					float fRate = fTime / (float)m_fLifeTime;
+					float fRate = fTime / m_fLifeTime;
 					
 					m_goRoot.transform.position = Vector3.Lerp( m_startPos, m_endPos, fRate );
 

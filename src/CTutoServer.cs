@@ -1920,13 +1920,13 @@ public class CTutoServer : CServer
 		}
 		m_game.special_play = GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_NORMAL;
 
-		m_game.jan = (sbyte)0;
-		m_game.guk = (sbyte)0;
-		m_game.repeat = (sbyte)0;
-		m_game.score100 = (short)0;
-		m_game.score1000 = (short)0;
-		m_game.player_lead = (sbyte)0;
-		m_game.player_turn = (sbyte)0;
+		m_game.jan = 0;
+		m_game.guk = 0;
+		m_game.repeat = 0;
+		m_game.score100 = 0;
+		m_game.score1000 = 0;
+		m_game.player_lead = 0;
+		m_game.player_turn = 0;
 		m_game.his_total_ryuukouku_endtile_num = 0;
 		
 		for (int ii = 0; ii < 4; ii++)
@@ -2129,11 +2129,11 @@ public class CTutoServer : CServer
 
 	public override void OnStateTutoSceneCleanUp()
 	{
-		m_game.repeat = (sbyte)0;
-		m_game.score100 = (short)0;
-		m_game.score1000 = (short)0;
+		m_game.repeat = 0;
+		m_game.score100 = 0;
+		m_game.score1000 = 0;
 		m_game.ryuukouku_type = GlobalDefines.MJ_RYUUKOUKU_TYPE.MJRT_NONE;
-		m_game.player_winner_count = (sbyte)0;
+		m_game.player_winner_count = 0;
 		m_game.tutorial_scene_startup_effect = false;
 		
 		for( sbyte ii=0; ii<4; ++ii )

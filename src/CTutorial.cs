@@ -1778,7 +1778,7 @@ public class CTutorial : CGame
         {
             foreach (CTile tile in m_listTiles)
             {
-                if ((tile.get_draw_player_index() != -1 && tile.get_draw_player_index() != GetMyIndex()) || (int)tile.get_meld_type() != 0 || tile.get_discarded())
+                if ((tile.get_draw_player_index() != -1 && tile.get_draw_player_index() != GetMyIndex()) || tile.get_meld_type() != 0 || tile.get_discarded())
                 {
                     tile.GetBody().renderer.enabled = true;
                     tile.Fade(true, 1f);

@@ -74,7 +74,7 @@ public class CUITile : CTile{
         // The type value is one-based, so type 1 maps to atlas entry 0. Type 0 uses entry 34.
         // m_TileUVs must hold at least 35 entries.
         int index = (int)type - 1;
-        if ((int)type == 0) {
+        if (type == 0) {
             index = 34;
         }
 

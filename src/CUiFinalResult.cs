@@ -436,7 +436,7 @@ public class CUiFinalResult : MonoBehaviour {
 
       for (sbyte playerIndex = 0; playerIndex < GlobalDefines.user_count; ++playerIndex)
       {
-        CPlayer player = m_scpGame.get_player((sbyte)playerIndex);
+        CPlayer player = m_scpGame.get_player(playerIndex);
         if (player == null)
         {
           CUtil.LogError("!!! CUiFinalResult :: startup() => Can't Find player !!!");
@@ -605,7 +605,7 @@ public class CUiFinalResult : MonoBehaviour {
     for (int playerIndex = 0; playerIndex < resultPlayers.Length; ++playerIndex)
     {
       C2DEffectManager.Instance.playEffect(C2DEffectManager.EFFECT.TE_FINAL_SCORE_MENU_A,
-        new Vector3(402f - (float)(USER_X + playerIndex * USER_GAP + 22), 0,
+        new Vector3(402f - (USER_X + playerIndex * USER_GAP + 22), 0,
           -288f + TOP_Y + 264));
     }
 
@@ -674,7 +674,7 @@ public class CUiFinalResult : MonoBehaviour {
     for (int playerIndex = 0; playerIndex < resultPlayers.Length; ++playerIndex)
     {
       C2DEffectManager.Instance.playEffect(C2DEffectManager.EFFECT.TE_FINAL_SCORE_MENU_B,
-        new Vector3(402f - (float)(USER_X + playerIndex * USER_GAP + 22), 0,
+        new Vector3(402f - (USER_X + playerIndex * USER_GAP + 22), 0,
           -295f + TOP_Y + 325));
     }
 
@@ -726,7 +726,7 @@ public class CUiFinalResult : MonoBehaviour {
     for (int playerIndex = 0; playerIndex < resultPlayers.Length; ++playerIndex)
     {
       C2DEffectManager.Instance.playEffect(C2DEffectManager.EFFECT.TE_FINAL_SCORE_MENU_C,
-        new Vector3(402f - (float)(USER_X + playerIndex * USER_GAP + 22), 0,
+        new Vector3(402f - (USER_X + playerIndex * USER_GAP + 22), 0,
           -276f + TOP_Y + 365));
     }
     mUiBgUser.addUi((int)UI_PACK.TITLE_EXP, TITLE_X + 14, TOP_Y + 393);
@@ -860,11 +860,11 @@ public class CUiFinalResult : MonoBehaviour {
     // Level is clamped to the last entry of s_exp_table so that s_exp_table[baseGrade] stays in
     // range.
     int baseGrade = Mathf.Min(score.level, GlobalDefines.s_exp_table.Length - 1);
-    int baseDragon = (int)(score.current_exp / (int)GlobalDefines.mj_multy_rule.MJMR_EXP_PER_PHOENIX);
-    int basePhoenix = (int)(score.current_exp % (int)GlobalDefines.mj_multy_rule.MJMR_EXP_PER_PHOENIX);
+    int baseDragon = score.current_exp / (int)GlobalDefines.mj_multy_rule.MJMR_EXP_PER_PHOENIX;
+    int basePhoenix = score.current_exp % (int)GlobalDefines.mj_multy_rule.MJMR_EXP_PER_PHOENIX;
 
-    int varDragon = (int)(player.variance_exp / (int)GlobalDefines.mj_multy_rule.MJMR_EXP_PER_PHOENIX);
-    int varPhoenix = (int)(player.variance_exp % (int)GlobalDefines.mj_multy_rule.MJMR_EXP_PER_PHOENIX);
+    int varDragon = player.variance_exp / (int)GlobalDefines.mj_multy_rule.MJMR_EXP_PER_PHOENIX;
+    int varPhoenix = player.variance_exp % (int)GlobalDefines.mj_multy_rule.MJMR_EXP_PER_PHOENIX;
 
     bool varPlus = true;
     if (player.variance_exp < 0)
@@ -1359,7 +1359,7 @@ public class CUiFinalResult : MonoBehaviour {
     int nUserLackCount = 0;
     for (sbyte i = 0; i < GlobalDefines.user_count; ++i)
     {
-      CPlayer player = m_scpGame.get_player((sbyte)i);
+      CPlayer player = m_scpGame.get_player(i);
       if (player == null)
       {
         continue;

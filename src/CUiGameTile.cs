@@ -479,7 +479,7 @@ public class CUiGameTile : MonoBehaviour
 		if ( scpGame.GetMyIndex() != scpGame.GetPlayerTurn() )
 		{
 			short nTile = scpGame.get_player( scpGame.GetPlayerTurn() ).get_last_discarded ();
-			if ( nTile == (short)-1 )	return;
+			if ( nTile == -1 )	return;
 
 			GlobalDefines.MJ_TILE_TYPE typeTile = scpGame.get_tile_type ( nTile );
 			if ( typeTile == GlobalDefines.MJ_TILE_TYPE.MJTT_UNKNOWN )  return;

@@ -645,7 +645,7 @@ public class CUiInfo : MonoBehaviour {
 
         for (int i = 0; i < 4; i++) {
             int img_id = (int)UI_GROUP.UG_PLAYER_ME + i;
-            GUIQuadObj pTurn = mUiMgr.getUi((int)UI_GAME.GAME_USER_BG, (int)img_id);
+            GUIQuadObj pTurn = mUiMgr.getUi((int)UI_GAME.GAME_USER_BG, img_id);
             if (null != pTurn) {
                 // The seat whose player has the turn is drawn at half alpha, and every other seat
                 // at full alpha.
@@ -662,13 +662,13 @@ public class CUiInfo : MonoBehaviour {
     GUIQuadObj getPlayerBg(int player_index, int group_index) {
         int img_id = (int)UI_GAME.GAME_USER_BG;
         // player의 background 정보를 리기
-        return mUiMgr.getUi((int)img_id, (int)group_index);
+        return mUiMgr.getUi(img_id, group_index);
     }
 
     void hide_turns() {
         for (int i = 0; i < 4; i++) {
             int img_id = (int)UI_GROUP.UG_PLAYER_ME + i;
-            GUIQuadObj pTurn = mUiMgr.getUi((int)UI_GAME.GAME_USER_BG, (int)img_id);
+            GUIQuadObj pTurn = mUiMgr.getUi((int)UI_GAME.GAME_USER_BG, img_id);
             if (null != pTurn) {
                 pTurn.Tint = new Color(1f, 1f, 1f, 1f);
             }

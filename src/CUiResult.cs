@@ -287,7 +287,7 @@ public class CUiResult : MonoBehaviour {
 		}
 		
 		// Score(base)
-		int base_score = (win.m_grade_alone > 0) ? win.m_grade_alone : ((int)win.m_grade_leader > 0) ? (int)win.m_grade_leader + (win.m_grade_member * 2) : (win.m_grade_member * 3);
+		int base_score = (win.m_grade_alone > 0) ? win.m_grade_alone : (win.m_grade_leader > 0) ? win.m_grade_leader + (win.m_grade_member * 2) : (win.m_grade_member * 3);
 		resultInfo.score		= base_score;
 
 		// Score(1000 base)

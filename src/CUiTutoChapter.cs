@@ -314,7 +314,7 @@ public class CUiTutoChapter : MonoBehaviour
 			CPacket.MsgOfflineContentsInfoNotify msg = new CPacket.MsgOfflineContentsInfoNotify();
 			msg.type = 3;
 			msg.chapter	= (ushort)chapter;
-			msg.marketType		= (ushort)CUtil.GetServerMatketType();
+			msg.marketType		= CUtil.GetServerMatketType();
 			msg.netType			= (ushort)((PlugInManager.GetNetworkReachable() == PlugInManager.eNetworkReachable.eNR_WIFI) ? 2 : 1);
 			msg.version				= 13;
 			msg.language			= CUtil.ConvertLanguageToServerType( g.m_scpSetting.GetLanguageType());

@@ -44,9 +44,9 @@ public class CUiTutoGoalResult : MonoBehaviour
 		
 
 
-		m_texClear = (Texture2D)(CResourceManager.Instance.Load( basePath+"tutorial_goal_result_clear", "png" ) as Texture2D);
+		m_texClear = CResourceManager.Instance.Load(basePath + "tutorial_goal_result_clear", "png") as Texture2D;
 
-		m_texFail = (Texture2D)(CResourceManager.Instance.Load( basePath+"tutorial_goal_result_fail", "png" ) as Texture2D);
+		m_texFail = CResourceManager.Instance.Load(basePath + "tutorial_goal_result_fail", "png") as Texture2D;
 			
 	}
 
@@ -108,10 +108,10 @@ public class CUiTutoGoalResult : MonoBehaviour
 		{
 		  default:
 		  case RESULT_TYLE.RT_CLEAR:
-		    with = ((Texture2D)m_texClear).width;
+		    with = m_texClear.width;
 		    break;
 		  case RESULT_TYLE.RT_FAIL:
-		    with = ((Texture2D)m_texFail).width;
+		    with = m_texFail.width;
 		    break;
 		}
 

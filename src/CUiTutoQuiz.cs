@@ -579,7 +579,7 @@ public class CUiTutoQuiz : MonoBehaviour
             QuizBeginFontScale();
             foreach (String str in m_strQuestionSub)
             {
-                GUI.Label(QuizFontScaleRect(x + 26 + 26, (int)GameInfoTextIndex, 430, 20), str, m_styLabel);
+                GUI.Label(QuizFontScaleRect(x + 26 + 26, GameInfoTextIndex, 430, 20), str, m_styLabel);
                 GameInfoTextIndex += TEXT_LINE;
             }
             QuizEndFontScale();

@@ -372,7 +372,7 @@ public class CUiTutoTeacher : MonoBehaviour
 			{
 				case CSceneTutorial.IMAGE_TYPE.IT_PAE:
 				{
-					nX += (int) m_paeCenters.DrawPae( sceneTutorial.m_packPae, i, new Vector2( nX, nY ), true );
+					nX += m_paeCenters.DrawPae( sceneTutorial.m_packPae, i, new Vector2( nX, nY ), true );
 
 					break;
 				}
@@ -1004,7 +1004,7 @@ public class CUiTutoTeacher : MonoBehaviour
 
 						if( m_images.getImageType() == CSceneTutorial.IMAGE_TYPE.IT_PAE )
 						{
-							nX += (int) m_images.DrawPae( tutorial.m_packPae, i, new Vector2( m_position.x + nX, m_position.y - 5 ), false );
+							nX += m_images.DrawPae( tutorial.m_packPae, i, new Vector2( m_position.x + nX, m_position.y - 5 ), false );
 						}
 						else
 						{

@@ -828,7 +828,7 @@ public class CUiUserInfo : MonoBehaviour
 						{
 							num5++;
 						}
-						num6 = (float)num5 * 1.64f;
+						num6 = num5 * 1.64f;
 						GUIQuadObj gUIQuadObj2 = mUiMgr.addUiBorder(54 + num7, 2 + num, new RectOffset(1, 1, 0, 0));
 						mUiMgr.setSize(gUIQuadObj2, new Vector2((int)num6, 19f), new Vector2(200 + num9, 152f));
 						mUiMgr.setParent(gUIQuadObj2, mUserInfo[_pos_idx]);
@@ -1140,7 +1140,7 @@ public class CUiUserInfo : MonoBehaviour
 			{
 				for (sbyte b4 = 0; b4 < 4; b4++)
 				{
-					if ((int)playerWinner3.m_player_index == (int)b4)
+					if (playerWinner3.m_player_index == b4)
 					{
 						b3 = GetStPlayerIndex(playerWinner3.m_player_index);
 						stPlayer[b3].richi_tumi_score = num4 * 1000 + num3 * 300;
@@ -1478,7 +1478,7 @@ public class CUiUserInfo : MonoBehaviour
 							int num9 = -269;
 							// Converts the panel's local UI position into effect space. Example: x
 							// 292 gives 480 + 292 - 269 = 503.
-							Vector3 position3 = new Vector3(480f + mUserInfo[num8].transform.localPosition.x + (float)num9, 0f, -320f - mUserInfo[num8].transform.localPosition.y + 129f - 11.5f);
+							Vector3 position3 = new Vector3(480f + mUserInfo[num8].transform.localPosition.x + num9, 0f, -320f - mUserInfo[num8].transform.localPosition.y + 129f - 11.5f);
 							C2DEffectManager.Instance.playEffect(eFFECT, position3);
 						}
 					}
@@ -1540,7 +1540,7 @@ public class CUiUserInfo : MonoBehaviour
 				if (flag2 && !C2DEffectManager.Instance.isEffectExist(eFFECT2))
 				{
 					int num10 = -269;
-					Vector3 position4 = new Vector3(480f + mUserInfo[stPlayerIndex].transform.localPosition.x + (float)num10, 0f, -320f - mUserInfo[stPlayerIndex].transform.localPosition.y + 129f - 11.5f);
+					Vector3 position4 = new Vector3(480f + mUserInfo[stPlayerIndex].transform.localPosition.x + num10, 0f, -320f - mUserInfo[stPlayerIndex].transform.localPosition.y + 129f - 11.5f);
 					C2DEffectManager.Instance.playEffect(eFFECT2, position4);
 					if (player_info_s.rank == GlobalDefines.RANKING_TYPE.RANKING_1ST)
 					{

@@ -17,7 +17,7 @@ public partial class CYaku
 	/// </summary>
 	public enum MJ_YAKU_RULE_INDEX
 	{
-		MJR_MISC_Special0 = (int)MJ_YAKU_TYPE.MJYT_NONE,
+		MJR_MISC_Special0 = MJ_YAKU_TYPE.MJYT_NONE,
 	}
 
 	/// <summary>
@@ -26,8 +26,8 @@ public partial class CYaku
 	/// </summary>
 	public enum MJ_RESULT_YAKU_TYPE
 	{
-		MJRYT_JP_YAKUHAI_JN_TON = (int)MJ_YAKU_TYPE.MJYT_JP_DOUBLE_TON,
-		MJRYT_JP_YAKUHAI_JN_NAN = (int)MJ_YAKU_TYPE.MJYT_JP_DOUBLE_NAN,
+		MJRYT_JP_YAKUHAI_JN_TON = MJ_YAKU_TYPE.MJYT_JP_DOUBLE_TON,
+		MJRYT_JP_YAKUHAI_JN_NAN = MJ_YAKU_TYPE.MJYT_JP_DOUBLE_NAN,
 	}
 
 	/// <summary>

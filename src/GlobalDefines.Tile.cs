@@ -121,7 +121,7 @@ public static partial class GlobalDefines
 
 	public enum eTILE_FLAG_TYPE
 	{
-		RED				= (int)MJ_TILE_FLAG.MJTF_RED,
+		RED				= MJ_TILE_FLAG.MJTF_RED,
 	}
 
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]

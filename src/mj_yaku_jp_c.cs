@@ -44,7 +44,7 @@ public partial class CYaku
                             CUtil.LogDetail("build_tenpai_cont :" + CUtil.TilesString(temp)
                                 + " C,D,B: " + tileKind.crks_num + " " + tileKind.dots_num + " " + tileKind.bams_num + " " + tileKind.char_num);
                             GlobalDefines.MJ_TILE_TYPE prev = GlobalDefines.MJ_TILE_TYPE.MJTT_UNKNOWN;
-                            for (int i = 0; i < (int)temp.Count; i++)
+                            for (int i = 0; i < temp.Count; i++)
                             {
                                 //向聴数-1牌の取得
                                 GlobalDefines.MJ_TILE_TYPE old_tile = temp[i];
@@ -176,7 +176,7 @@ public partial class CYaku
                 if (m_info_anal.riichi != 0)
                 {//リーチ後
                     //直前に捨てた牌が待ち牌の場合リーチ中の待ち牌すべてがフリテンになる
-                    for (int i = 0; i < (int)m_info_declare.riichi_tenpai.waiting_tile_count; i++)
+                    for (int i = 0; i < m_info_declare.riichi_tenpai.waiting_tile_count; i++)
                     {
                         bool discarded_flag = false;
                         //ロンスルー時　全て
@@ -200,7 +200,7 @@ public partial class CYaku
                         //捨て牌のチェック
                         if (discarded_flag)
                         {//フリテン状態
-                            for (short t = 0; t < (int)m_info_declare.riichi_tenpai.waiting_tile_count; t++)
+                            for (short t = 0; t < m_info_declare.riichi_tenpai.waiting_tile_count; t++)
                             {
                                 // One discarded wait marks every wait of the riichi hand with bit
                                 // 2, not only the matching tile.
@@ -209,7 +209,7 @@ public partial class CYaku
                         }
                     }
 
-                    for (int i = 0; i < (int)m_info_declare.riichi_tenpai.waiting_tile_count; i++)
+                    for (int i = 0; i < m_info_declare.riichi_tenpai.waiting_tile_count; i++)
                     {
                         // Bit 4 is set when the player's own draw, hand and melds hold all four
                         // copies, so the tile can't arrive. Bit 16 is set when exactly three
@@ -229,7 +229,7 @@ public partial class CYaku
                 {//リーチ前
                     foreach (player_tenpai_s item in m_info_declare.tenpai_cont)
                     {
-                        for (int i = 0; i < (int)item.waiting_tile_count; i++)
+                        for (int i = 0; i < item.waiting_tile_count; i++)
                         {
                             bool discarded_flag = false;
                             // A passed ron marks every wait only when the check is not a draw, a
@@ -264,7 +264,7 @@ public partial class CYaku
                             //捨て牌のチェック
                             if (discarded_flag)
                             {//フリテン状態
-                                for (short t = 0; t < (int)item.waiting_tile_count; t++)
+                                for (short t = 0; t < item.waiting_tile_count; t++)
                                 {
                                     item.waiting_type[t] |= 2;
                                 }
@@ -276,7 +276,7 @@ public partial class CYaku
 
                         // Same dead-tile marks as in the riichi branch, applied to each candidate
                         // discard.
-                        for (int i = 0; i < (int)item.waiting_tile_count; i++)
+                        for (int i = 0; i < item.waiting_tile_count; i++)
                         {
                             if (mytiles[(int)item.waiting_tiles[i]] < 4)
                             {
@@ -310,7 +310,7 @@ public partial class CYaku
                 player_riichi.declare = GlobalDefines.MJ_PLAYER_DECLARE.MJPD_NONE;
 
                 //まず、聴牌している待牌の中に残っている待牌があるかどうか
-                for (int i = 0; i < (int)item.waiting_tile_count; i++)
+                for (int i = 0; i < item.waiting_tile_count; i++)
                 {
                     // Riichi is offered for a discard only when at least one of its waits is not
                     // marked bit 4.
