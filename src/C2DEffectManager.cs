@@ -475,9 +475,9 @@ public class C2DEffectManager : MonoBehaviour
 		{
 			if (C2DEffectManager.instance == null)
 			{
-				GameObject gameObject = new GameObject();
-				C2DEffectManager.instance = gameObject.AddComponent<C2DEffectManager>();
-				gameObject.name = "C2DEffectManager";
+				GameObject host = new GameObject();
+				C2DEffectManager.instance = host.AddComponent<C2DEffectManager>();
+				host.name = "C2DEffectManager";
 			}
 			return C2DEffectManager.instance;
 		}
@@ -538,10 +538,10 @@ public class C2DEffectManager : MonoBehaviour
 	/// example, 6 gives (0, 0.25). Values outside 0 to 9 fall through to (0, 0), the same cell as
 	/// 0.
 	/// </summary>
-	private Vector2 uvBonjang(int num)
+	private Vector2 uvBonjang(int digit)
 	{
 		Vector2 result = Vector2.zero;
-		switch (num)
+		switch (digit)
 		{
 		case 1:
 			result = new Vector2(-0.25f, 0.5f);
@@ -589,22 +589,22 @@ public class C2DEffectManager : MonoBehaviour
 		{
 			if (current.m_type == C2DEffectManager.EFFECT.TE_GUKSTART_BONJANG)
 			{
-				GameObject gameObject = CUtil.FindChild(current.m_goEffect, "daekuk_bonjang_num01");
+				GameObject digitObject = CUtil.FindChild(current.m_goEffect, "daekuk_bonjang_num01");
 				if (num >= 10)
 				{
-					MeshRenderer meshRenderer = (MeshRenderer)gameObject.GetComponent(typeof(MeshRenderer));
+					MeshRenderer tensRenderer = (MeshRenderer)digitObject.GetComponent(typeof(MeshRenderer));
 					// For num of 100 or more, num / 10 is above 9, so the tens cell falls back to
 					// the 0 cell.
-					meshRenderer.materials[0].SetTextureOffset("_MainTex", this.uvBonjang(num / 10));
+					tensRenderer.materials[0].SetTextureOffset("_MainTex", this.uvBonjang(num / 10));
 					num %= 10;
 				}
 				else
 				{
-					UnityEngine.Object.Destroy(gameObject);
+					UnityEngine.Object.Destroy(digitObject);
 				}
-				gameObject = CUtil.FindChild(current.m_goEffect, "daekuk_bonjang_num02");
-				MeshRenderer meshRenderer2 = (MeshRenderer)gameObject.GetComponent(typeof(MeshRenderer));
-				meshRenderer2.materials[0].SetTextureOffset("_MainTex", this.uvBonjang(num));
+				digitObject = CUtil.FindChild(current.m_goEffect, "daekuk_bonjang_num02");
+				MeshRenderer onesRenderer = (MeshRenderer)digitObject.GetComponent(typeof(MeshRenderer));
+				onesRenderer.materials[0].SetTextureOffset("_MainTex", this.uvBonjang(num));
 				return true;
 			}
 		}
@@ -642,8 +642,8 @@ public class C2DEffectManager : MonoBehaviour
 			this.playEffect(C2DEffectManager.EFFECT.TE_FINAL_SCORE_NO01_APPEAR, parent, offsetPos, scaleWeight);
 			break;
 		}
-		GameObject gameObject = CResourceManager.Instance.Load(this.strEffectName[(int)effect], "prefab") as GameObject;
-		if (gameObject == null)
+		GameObject prefab = CResourceManager.Instance.Load(this.strEffectName[(int)effect], "prefab") as GameObject;
+		if (prefab == null)
 		{
 			CUtil.LogWarning(string.Concat(new object[]
 			{
@@ -664,20 +664,20 @@ public class C2DEffectManager : MonoBehaviour
 		{
 			offsetPos.y += 50f * -1f;
 		}
-		GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(gameObject);
-		gameObject2.transform.position += offsetPos;
+		GameObject effectObject = (GameObject)UnityEngine.Object.Instantiate(prefab);
+		effectObject.transform.position += offsetPos;
 		// scaleWeight multiplies the prefab's own scale per axis instead of replacing it.
-		gameObject2.transform.localScale = Vector3.Scale(gameObject2.transform.localScale, scaleWeight);
+		effectObject.transform.localScale = Vector3.Scale(effectObject.transform.localScale, scaleWeight);
 		if (parent)
 		{
-			CUtil.setParentKeepLocalPos(gameObject2, parent);
+			CUtil.setParentKeepLocalPos(effectObject, parent);
 		}
-		C2DEffectManager.CTextEffectNode cTextEffectNode = new C2DEffectManager.CTextEffectNode(effect, gameObject2);
-		this.created_effect_cont.Add(cTextEffectNode);
+		C2DEffectManager.CTextEffectNode node = new C2DEffectManager.CTextEffectNode(effect, effectObject);
+		this.created_effect_cont.Add(node);
 		// Hidden for about 0.43 seconds so the appear effect spawned above plays first.
 		if (effect == C2DEffectManager.EFFECT.TE_FINAL_RESULT_RANK_LOOP)
 		{
-			base.StartCoroutine(this.delayStart(cTextEffectNode, 0.433333337f));
+			base.StartCoroutine(this.delayStart(node, 0.433333337f));
 		}
 		this.playEffectSound(effect);
 		return true;
@@ -728,23 +728,23 @@ public class C2DEffectManager : MonoBehaviour
 	/// </summary>
 	public bool playEffect(C2DEffectManager.EFFECT effect, C2DEffectManager.POS pos)
 	{
-		Vector3 vector = Vector3.zero;
-		float num = 1f;
+		Vector3 offset = Vector3.zero;
+		float scale = 1f;
 		if (effect == C2DEffectManager.EFFECT.TE_GAME_DOUBLE_RIICHI)
 		{
 			if (pos != C2DEffectManager.POS.LEFT)
 			{
 				if (pos == C2DEffectManager.POS.RIGHT)
 				{
-					vector.x = 50f;
+					offset.x = 50f;
 				}
 			}
 			else
 			{
-				vector.x = -50f;
+				offset.x = -50f;
 			}
 		}
-		return this.playEffect(effect, this._2D_Scene_UserPos[(int)pos], vector, new Vector3(num, num, num));
+		return this.playEffect(effect, this._2D_Scene_UserPos[(int)pos], offset, new Vector3(scale, scale, scale));
 	}
 
 	/// <summary>
@@ -854,20 +854,20 @@ public class C2DEffectManager : MonoBehaviour
 	public bool addTurnEff(C2DEffectManager.EFFECT eff, Vector3 pos, Quaternion rotate)
 	{
 		bool result = this.playEffect(eff, pos);
-		C2DEffectManager.CTextEffectNode cTextEffectNode = null;
-		foreach (C2DEffectManager.CTextEffectNode cTextEffectNode2 in this.created_effect_cont)
+		C2DEffectManager.CTextEffectNode turnNode = null;
+		foreach (C2DEffectManager.CTextEffectNode node in this.created_effect_cont)
 		{
-			if (cTextEffectNode2.m_type == eff)
+			if (node.m_type == eff)
 			{
-				cTextEffectNode = cTextEffectNode2;
+				turnNode = node;
 			}
 		}
-		this.mEffTurn.Add(cTextEffectNode);
-		this.created_effect_cont.Remove(cTextEffectNode);
-		cTextEffectNode.m_goEffect.transform.localRotation = rotate;
+		this.mEffTurn.Add(turnNode);
+		this.created_effect_cont.Remove(turnNode);
+		turnNode.m_goEffect.transform.localRotation = rotate;
 		// Stretches the bar to the board frame regardless of the prefab's own scale.
-		cTextEffectNode.m_goEffect.transform.localScale = new Vector3(1.26087f, 1f, 1.23333f);
-		cTextEffectNode.m_goEffect.SetActiveRecursively(false);
+		turnNode.m_goEffect.transform.localScale = new Vector3(1.26087f, 1f, 1.23333f);
+		turnNode.m_goEffect.SetActiveRecursively(false);
 		return result;
 	}
 
@@ -922,37 +922,37 @@ public class C2DEffectManager : MonoBehaviour
 	{
 		C2DEffectManager.eBarFace face = this.mMoveBarFace[loser, winner];
 		this.playBarAni(C2DEffectManager.BAR_MOVE.BAR_BG, face);
-		int[] array = new int[]
+		int[] stickValues = new int[]
 		{
 			10000,
 			5000,
 			1000,
 			100
 		};
-		int[] array2 = new int[4];
-		int num = 0;
-		for (int i = 0; i < array.Length; i++)
+		int[] stickCounts = new int[4];
+		int stickCount = 0;
+		for (int i = 0; i < stickValues.Length; i++)
 		{
 			int j = 0;
-			int num2 = 0;
+			int remainder = 0;
 			// Subtracts one unit at a time while the remainder stays non-negative. The loop ends
 			// on the first subtraction that would go negative, and that subtraction is discarded.
-			while (num2 >= 0)
+			while (remainder >= 0)
 			{
-				num2 = score - array[i];
-				if (num2 >= 0)
+				remainder = score - stickValues[i];
+				if (remainder >= 0)
 				{
 					j++;
-					num++;
-					score = num2;
+					stickCount++;
+					score = remainder;
 				}
 			}
-			array2[i] = j;
+			stickCounts[i] = j;
 		}
-		base.StartCoroutine(this.aniAppear(array2, face));
+		base.StartCoroutine(this.aniAppear(stickCounts, face));
 		// 0.12 here must match the per-stick wait in aniAppear, which is also the value of
 		// delayMoveBar.
-		return 2.5f + num * 0.12f;
+		return 2.5f + stickCount * 0.12f;
 	}
 
 	/// <summary>
@@ -991,38 +991,38 @@ public class C2DEffectManager : MonoBehaviour
 	/// </summary>
 	public bool playBarAni(C2DEffectManager.BAR_MOVE effect, C2DEffectManager.eBarFace face)
 	{
-		GameObject gameObject = null;
-		Vector3 vector = Vector3.zero;
-		Vector3 zero = Vector3.zero;
-		Quaternion identity = Quaternion.identity;
+		GameObject prefab = null;
+		Vector3 position = Vector3.zero;
+		Vector3 scale = Vector3.zero;
+		Quaternion rotation = Quaternion.identity;
 		// The backdrop sits 5 units lower in depth than the sticks so that the sticks draw over
 		// it.
-		float num = (effect != C2DEffectManager.BAR_MOVE.BAR_BG) ? -120f : -125f;
+		float depth = (effect != C2DEffectManager.BAR_MOVE.BAR_BG) ? -120f : -125f;
 		switch (face)
 		{
 		case C2DEffectManager.eBarFace.BF_LEFTUP_UP:
 		case C2DEffectManager.eBarFace.BF_LEFTUP_DOWN:
-			vector = new Vector3(255f, num, -182f);
+			position = new Vector3(255f, depth, -182f);
 			break;
 		case C2DEffectManager.eBarFace.BF_LEFTDOWN_UP:
 		case C2DEffectManager.eBarFace.BF_LEFTDOWN_DOWN:
-			vector = new Vector3(255f, num, 182f);
+			position = new Vector3(255f, depth, 182f);
 			break;
 		case C2DEffectManager.eBarFace.BF_RIGHTUP_UP:
 		case C2DEffectManager.eBarFace.BF_RIGHTUP_DOWN:
-			vector = new Vector3(-255f, num, -182f);
+			position = new Vector3(-255f, depth, -182f);
 			break;
 		case C2DEffectManager.eBarFace.BF_RIGHTDOWN_UP:
 		case C2DEffectManager.eBarFace.BF_RIGHTDOWN_DOWN:
-			vector = new Vector3(-255f, num, 182f);
+			position = new Vector3(-255f, depth, 182f);
 			break;
 		case C2DEffectManager.eBarFace.BF_LEFT:
 		case C2DEffectManager.eBarFace.BF_RIGHT:
-			vector = new Vector3(0f, num, 0f);
+			position = new Vector3(0f, depth, 0f);
 			break;
 		case C2DEffectManager.eBarFace.BF_UP:
 		case C2DEffectManager.eBarFace.BF_DOWN:
-			vector = new Vector3(0f, num, 0f);
+			position = new Vector3(0f, depth, 0f);
 			break;
 		}
 		switch (effect)
@@ -1032,36 +1032,36 @@ public class C2DEffectManager : MonoBehaviour
 			{
 			case C2DEffectManager.eBarFace.BF_LEFTUP_UP:
 			case C2DEffectManager.eBarFace.BF_LEFTUP_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[4], "prefab") as GameObject);
-				zero = new Vector3(28f, 1f, 28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[4], "prefab") as GameObject);
+				scale = new Vector3(28f, 1f, 28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_LEFTDOWN_UP:
 			case C2DEffectManager.eBarFace.BF_LEFTDOWN_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[4], "prefab") as GameObject);
-				zero = new Vector3(28f, 1f, -28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[4], "prefab") as GameObject);
+				scale = new Vector3(28f, 1f, -28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_RIGHTUP_UP:
 			case C2DEffectManager.eBarFace.BF_RIGHTUP_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[4], "prefab") as GameObject);
-				zero = new Vector3(-28f, 1f, 28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[4], "prefab") as GameObject);
+				scale = new Vector3(-28f, 1f, 28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_RIGHTDOWN_UP:
 			case C2DEffectManager.eBarFace.BF_RIGHTDOWN_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[4], "prefab") as GameObject);
-				zero = new Vector3(-28f, 1f, -28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[4], "prefab") as GameObject);
+				scale = new Vector3(-28f, 1f, -28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_LEFT:
 			case C2DEffectManager.eBarFace.BF_RIGHT:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[5], "prefab") as GameObject);
-				zero = new Vector3(19.5f, 1f, 35f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[5], "prefab") as GameObject);
+				scale = new Vector3(19.5f, 1f, 35f);
 				break;
 			case C2DEffectManager.eBarFace.BF_UP:
 			case C2DEffectManager.eBarFace.BF_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[6], "prefab") as GameObject);
-				zero = new Vector3(21.5f, 1f, 39f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[6], "prefab") as GameObject);
+				scale = new Vector3(21.5f, 1f, 39f);
 				// Only the vertical backdrop is rotated 90 degrees about Y. Every other case keeps
 				// the identity rotation.
-				identity.eulerAngles = new Vector3(0f, 90f, 0f);
+				rotation.eulerAngles = new Vector3(0f, 90f, 0f);
 				break;
 			default:
 				return false;
@@ -1074,55 +1074,55 @@ public class C2DEffectManager : MonoBehaviour
 			switch (face)
 			{
 			case C2DEffectManager.eBarFace.BF_LEFTUP_UP:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[0], "prefab") as GameObject);
-				zero = new Vector3(28f, 1f, 28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[0], "prefab") as GameObject);
+				scale = new Vector3(28f, 1f, 28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_LEFTUP_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[1], "prefab") as GameObject);
-				zero = new Vector3(28f, 1f, 28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[1], "prefab") as GameObject);
+				scale = new Vector3(28f, 1f, 28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_LEFTDOWN_UP:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[1], "prefab") as GameObject);
-				zero = new Vector3(28f, 1f, -28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[1], "prefab") as GameObject);
+				scale = new Vector3(28f, 1f, -28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_LEFTDOWN_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[0], "prefab") as GameObject);
-				zero = new Vector3(28f, 1f, -28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[0], "prefab") as GameObject);
+				scale = new Vector3(28f, 1f, -28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_RIGHTUP_UP:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[0], "prefab") as GameObject);
-				zero = new Vector3(-28f, 1f, 28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[0], "prefab") as GameObject);
+				scale = new Vector3(-28f, 1f, 28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_RIGHTUP_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[1], "prefab") as GameObject);
-				zero = new Vector3(-28f, 1f, 28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[1], "prefab") as GameObject);
+				scale = new Vector3(-28f, 1f, 28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_RIGHTDOWN_UP:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[1], "prefab") as GameObject);
-				zero = new Vector3(-28f, 1f, -28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[1], "prefab") as GameObject);
+				scale = new Vector3(-28f, 1f, -28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_RIGHTDOWN_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[0], "prefab") as GameObject);
-				zero = new Vector3(-28f, 1f, -28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[0], "prefab") as GameObject);
+				scale = new Vector3(-28f, 1f, -28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_LEFT:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[2], "prefab") as GameObject);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[2], "prefab") as GameObject);
 				// Side-to-side sticks are offset 4 units toward the moving direction.
-				vector.x = 4f;
-				zero = new Vector3(29f, 1f, 29f);
+				position.x = 4f;
+				scale = new Vector3(29f, 1f, 29f);
 				break;
 			case C2DEffectManager.eBarFace.BF_RIGHT:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[2], "prefab") as GameObject);
-				vector.x = -4f;
-				zero = new Vector3(-29f, 1f, 29f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[2], "prefab") as GameObject);
+				position.x = -4f;
+				scale = new Vector3(-29f, 1f, 29f);
 				break;
 			case C2DEffectManager.eBarFace.BF_UP:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[3], "prefab") as GameObject);
-				zero = new Vector3(28f, 1f, 28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[3], "prefab") as GameObject);
+				scale = new Vector3(28f, 1f, 28f);
 				break;
 			case C2DEffectManager.eBarFace.BF_DOWN:
-				gameObject = (CResourceManager.Instance.Load(this.strBarEffectName[3], "prefab") as GameObject);
-				zero = new Vector3(28f, 1f, -28f);
+				prefab = (CResourceManager.Instance.Load(this.strBarEffectName[3], "prefab") as GameObject);
+				scale = new Vector3(28f, 1f, -28f);
 				break;
 			default:
 				return false;
@@ -1132,52 +1132,52 @@ public class C2DEffectManager : MonoBehaviour
 			CUtil.LogWarning(" CTextEffect::play2DEffect(effect, pos) => Can't Find Effect Type " + effect);
 			return false;
 		}
-		GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(gameObject);
+		GameObject barObject = (GameObject)UnityEngine.Object.Instantiate(prefab);
 		// "(Clone)" is stripped so the child mesh can be found by the prefab's name in
 		// transform.Find below.
-		gameObject2.name = gameObject2.name.Replace("(Clone)", string.Empty);
-		gameObject2.transform.rotation = identity;
-		gameObject2.transform.position = vector;
-		gameObject2.transform.localScale = zero;
+		barObject.name = barObject.name.Replace("(Clone)", string.Empty);
+		barObject.transform.rotation = rotation;
+		barObject.transform.position = position;
+		barObject.transform.localScale = scale;
 		// Parented after the world position is set, keeping that position relative to the center
 		// anchor.
-		CUtil.setParentKeepLocalPos(gameObject2, this._2D_Scene_Center);
-		float p = 0.9f;
+		CUtil.setParentKeepLocalPos(barObject, this._2D_Scene_Center);
+		float soundDelay = 0.9f;
 		switch (effect)
 		{
 		// Each denomination selects its cell in the stick texture by V offset. BAR_1000 keeps the
 		// prefab's default cell. BAR_BG gets no texture change and no sound.
 		case C2DEffectManager.BAR_MOVE.BAR_100:
 		{
-			Transform transform = gameObject2.transform.Find(gameObject2.name);
-			MeshRenderer meshRenderer = (MeshRenderer)transform.GetComponent(typeof(MeshRenderer));
+			Transform meshChild = barObject.transform.Find(barObject.name);
+			MeshRenderer meshRenderer = (MeshRenderer)meshChild.GetComponent(typeof(MeshRenderer));
 			meshRenderer.materials[0].SetTextureOffset("_MainTex", new Vector2(0f, 0.390625f));
-			CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_STICKMOVE04, p);
+			CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_STICKMOVE04, soundDelay);
 			break;
 		}
 		case C2DEffectManager.BAR_MOVE.BAR_1000:
-			CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_STICKMOVE03, p);
+			CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_STICKMOVE03, soundDelay);
 			break;
 		case C2DEffectManager.BAR_MOVE.BAR_5000:
 		{
-			Transform transform = gameObject2.transform.Find(gameObject2.name);
-			MeshRenderer meshRenderer = (MeshRenderer)transform.GetComponent(typeof(MeshRenderer));
+			Transform meshChild = barObject.transform.Find(barObject.name);
+			MeshRenderer meshRenderer = (MeshRenderer)meshChild.GetComponent(typeof(MeshRenderer));
 			meshRenderer.materials[0].SetTextureOffset("_MainTex", new Vector2(0f, 0.796875f));
-			CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_STICKMOVE02, p);
+			CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_STICKMOVE02, soundDelay);
 			break;
 		}
 		case C2DEffectManager.BAR_MOVE.BAR_10000:
 		{
-			Transform transform = gameObject2.transform.Find(gameObject2.name);
-			MeshRenderer meshRenderer = (MeshRenderer)transform.GetComponent(typeof(MeshRenderer));
+			Transform meshChild = barObject.transform.Find(barObject.name);
+			MeshRenderer meshRenderer = (MeshRenderer)meshChild.GetComponent(typeof(MeshRenderer));
 			meshRenderer.materials[0].SetTextureOffset("_MainTex", new Vector2(0f, 0.59375f));
-			CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_STICKMOVE01, p);
+			CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_STICKMOVE01, soundDelay);
 			break;
 		}
 		}
 		// Every stick is tagged TE_SCORE_BAR, which isMoveBarDone uses as its filter.
-		C2DEffectManager.CTextEffectNode item = new C2DEffectManager.CTextEffectNode(C2DEffectManager.EFFECT.TE_SCORE_BAR, gameObject2);
-		this.mEffMoverBar.Add(item);
+		C2DEffectManager.CTextEffectNode barNode = new C2DEffectManager.CTextEffectNode(C2DEffectManager.EFFECT.TE_SCORE_BAR, barObject);
+		this.mEffMoverBar.Add(barNode);
 		return true;
 	}
 
