@@ -726,12 +726,12 @@ public partial class CServer : UnityEngine.MonoBehaviour
     /// </summary>
     public void PlayerFlagSet(uint uid, CServer.MJ_PLAYER_FLAG flag)
     {
-        uint flag2 = (uint)flag;
+        uint flagBits = (uint)flag;
         if (0 == uid)
         {
             for (int i = 0; i < 4; i++)
             {
-                m_game.players[i].flag |= flag2;
+                m_game.players[i].flag |= flagBits;
             }
         }
         else
@@ -739,7 +739,7 @@ public partial class CServer : UnityEngine.MonoBehaviour
             CServer.mj_player_s player = GetPlayer(uid);
             if (player != null)
             {
-                player.flag |= flag2;
+                player.flag |= flagBits;
             }
         }
     }

@@ -2656,26 +2656,26 @@ public class CTutorial : CGame
                 CTutorial.mj_tutorial_action_desc_s action = (CTutorial.mj_tutorial_action_desc_s)action_cont[0];
                 if (action_cont.Count > 0 && action.condition_type == condition && action.player == player && action.kandraw_num == kandraw_num)
                 {
-                    bool flag = false;
+                    bool sexMatches = false;
                     if (action.condition_sex == CTutorial.MJ_SEX_TYPE.MJ_SEX_NONE)
                     {
-                        flag = true;
+                        sexMatches = true;
                     }
                     else if (action.condition_sex == CTutorial.MJ_SEX_TYPE.MJ_SEX_MALE)
                     {
                         if (action.condition_sex == sex)
                         {
-                            flag = true;
+                            sexMatches = true;
                         }
                     }
                     else if (action.condition_sex == CTutorial.MJ_SEX_TYPE.MJ_SEX_FEMALE)
                     {
                         if (action.condition_sex == sex)
                         {
-                            flag = true;
+                            sexMatches = true;
                         }
                     }
-                    if (flag)
+                    if (sexMatches)
                     {
                         return action_cont;
                     }

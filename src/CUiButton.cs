@@ -684,16 +684,16 @@ public class CUiButton : MonoBehaviour
 	/// </summary>
 	private void UpdateGestureForbidArea()
 	{
-		bool flag = false;
+		bool anyShown = false;
 		Rect rect = new Rect(0f, 0f, 0f, 0f);
 		foreach (CPackButton btn in btnPack)
 		{
 			if (btn == null) continue;
 			if (btn.isPlay())
 			{
-				if (!flag)
+				if (!anyShown)
 				{
-					flag = true;
+					anyShown = true;
 					rect = btn.getRect();
 				}
 				else
@@ -703,7 +703,7 @@ public class CUiButton : MonoBehaviour
 				}
 			}
 		}
-		if (flag)
+		if (anyShown)
 		{
 			// Flips the area back to bottom-up y.
 			rect.y = 640f - rect.yMax;
