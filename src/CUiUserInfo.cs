@@ -292,12 +292,12 @@ public class CUiUserInfo : MonoBehaviour
 			aniPlayer[i] = new CNodeMove();
 			vPlayer[i] = player_intro_pos_out[i];
 		}
-		GameObject gameObject = CUtil.FindChild(base.gameObject, "uiUserinfo");
-		mUiMgr = (CUiBase)gameObject.GetComponent(typeof(CUiBase));
+		GameObject uiUserinfoObj = CUtil.FindChild(base.gameObject, "uiUserinfo");
+		mUiMgr = (CUiBase)uiUserinfoObj.GetComponent(typeof(CUiBase));
 		mUiMgr.reserveGroup(25);
 		mUiMgr.SetLayer(GUIManager.Layers.GUILayer0);
-		string text = "UiImage/" + sceneHud.m_scpGlobal.m_scpSetting.GetLanguageTypeStr() + "/UiGame/";
-		mUiMgr.setPackImage(text, "userinfo", "userinfoXml");
+		string imagePath = "UiImage/" + sceneHud.m_scpGlobal.m_scpSetting.GetLanguageTypeStr() + "/UiGame/";
+		mUiMgr.setPackImage(imagePath, "userinfo", "userinfoXml");
 	}
 
 	public bool isPressUserInfo()
@@ -316,17 +316,17 @@ public class CUiUserInfo : MonoBehaviour
 		m_rcHitArea[1] = new Rect(sceneHud.vUserBar[1].x, sceneHud.vUserBar[1].y - sceneHud.vUserBarSize.x, sceneHud.vUserBarSize.y, sceneHud.vUserBarSize.x);
 		m_rcHitArea[2] = new Rect(sceneHud.vUserBar[2].x, sceneHud.vUserBar[2].y, sceneHud.vUserBarSize.x, sceneHud.vUserBarSize.y);
 		m_rcHitArea[3] = new Rect(sceneHud.vUserBar[3].x - sceneHud.vUserBarSize.y, sceneHud.vUserBar[3].y, sceneHud.vUserBarSize.y, sceneHud.vUserBarSize.x);
-		float num = CUtil.UiWideGab() / 2f;
+		float halfWideGap = CUtil.UiWideGab() / 2f;
 		for (int i = 0; i < 4; i++)
 		{
-			Rect[] array = m_rcHitArea;
-			int num2 = i;
-			array[num2].x += num;
+			Rect[] hitAreas = m_rcHitArea;
+			int areaIdx = i;
+			hitAreas[areaIdx].x += halfWideGap;
 		}
 		// Side panels move outward by half the extra width of a wide screen, capped at 60 pixels.
-		float num3 = Math.Min(60f, CUtil.UiWideGab() / 2f);
-		player_info_pos[1].x += num3;
-		player_info_pos[3].x -= num3;
+		float sideShift = Math.Min(60f, CUtil.UiWideGab() / 2f);
+		player_info_pos[1].x += sideShift;
+		player_info_pos[3].x -= sideShift;
 	}
 
 	private void Update()
@@ -341,10 +341,10 @@ public class CUiUserInfo : MonoBehaviour
 			return;
 		}
 		float deltaTime = Time.deltaTime;
-		bool flag = CInputManager.Touches.Count > 0;
+		bool hasTouch = CInputManager.Touches.Count > 0;
 		if (sceneHud.GetUiDialog().IsShow())
 		{
-			flag = false;
+			hasTouch = false;
 		}
 		switch (eView)
 		{
@@ -355,19 +355,19 @@ public class CUiUserInfo : MonoBehaviour
 			if (sceneHud.m_scpGlobal.gameMode != GlobalDefines.GAME_MODE_TYPE.GMT_TUTORIAL_LECTURE)
 			{
 				bPress = false;
-				if (flag)
+				if (hasTouch)
 				{
 					// Touch y is flipped against a 640-high screen to match the top-left origin of
 					// the hit rectangles.
 					Vector2 retinaPos = CUtil.GetRetinaPos(CInputManager.Touches[0].pos);
 					retinaPos.y = 640f - retinaPos.y;
-					bool flag2 = false;
-					Rect[] array = m_rcHitArea;
-					foreach (Rect rect in array)
+					bool touchInHitArea = false;
+					Rect[] hitAreas = m_rcHitArea;
+					foreach (Rect rect in hitAreas)
 					{
 						if (rect.Contains(retinaPos))
 						{
-							flag2 = true;
+							touchInHitArea = true;
 							if (CInputManager.Touches[0].phase == TouchPhase.Began)
 							{
 								m_beginHitArea = true;
@@ -380,18 +380,18 @@ public class CUiUserInfo : MonoBehaviour
 							}
 							bPress = true;
 							bView = true;
-							int num = 0;
-							GUIQuadObj[] array2 = mUserInfo;
-							foreach (GUIQuadObj gUIQuadObj in array2)
+							int slot = 0;
+							GUIQuadObj[] panels = mUserInfo;
+							foreach (GUIQuadObj panel in panels)
 							{
-								mUiMgr.setPos(gUIQuadObj, player_info_pos[num].x, player_info_pos[num].y);
-								gUIQuadObj.gameObject.BroadcastMessage("UpdateTransform");
-								num++;
+								mUiMgr.setPos(panel, player_info_pos[slot].x, player_info_pos[slot].y);
+								panel.gameObject.BroadcastMessage("UpdateTransform");
+								slot++;
 							}
 							break;
 						}
 					}
-					if (!flag2)
+					if (!touchInHitArea)
 					{
 						m_beginHitArea = false;
 					}
@@ -406,13 +406,13 @@ public class CUiUserInfo : MonoBehaviour
 					bView = bPress;
 					if (!bView)
 					{
-						int num2 = 0;
-						GUIQuadObj[] array2 = mUserInfo;
-						foreach (GUIQuadObj gUIQuadObj2 in array2)
+						int slot = 0;
+						GUIQuadObj[] panels = mUserInfo;
+						foreach (GUIQuadObj panel in panels)
 						{
-							mUiMgr.setPos(gUIQuadObj2, player_intro_pos_out[num2].x, player_intro_pos_out[num2].y);
-							gUIQuadObj2.gameObject.BroadcastMessage("UpdateTransform");
-							num2++;
+							mUiMgr.setPos(panel, player_intro_pos_out[slot].x, player_intro_pos_out[slot].y);
+							panel.gameObject.BroadcastMessage("UpdateTransform");
+							slot++;
 						}
 						m_beginHitArea = false;
 					}
@@ -467,8 +467,8 @@ public class CUiUserInfo : MonoBehaviour
 				m_state[stPlayerIndex]++;
 				if (i == 0)
 				{
-					GameObject gameObject = GameObject.Find("Game");
-					CGame cGame = (CGame)gameObject.GetComponent(typeof(CGame));
+					GameObject gameRoot = GameObject.Find("Game");
+					CGame cGame = (CGame)gameRoot.GetComponent(typeof(CGame));
 					GlobalDefines.MJ_SPECIAL_PLAY special_play = cGame.get_special_play();
 					// Only special play values 1 to 11 show an effect; values outside that range
 					// play none.
@@ -476,47 +476,47 @@ public class CUiUserInfo : MonoBehaviour
 					{
 						break;
 					}
-					C2DEffectManager.EFFECT eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_NORMAL;
+					C2DEffectManager.EFFECT specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_NORMAL;
 					switch (special_play)
 					{
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_RIVAL:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_RIVAL;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_RIVAL;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_HANDICAP:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_HANDICAP;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_HANDICAP;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_PLAYSTYLE:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_PLAYSTYLE;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_PLAYSTYLE;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_PLAYSTYLE_UPMOST:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_PLAYSTYLE_UPMOST;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_PLAYSTYLE_UPMOST;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_MOO:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_MOO;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_MOO;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_WINNING_STREAK:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_WINNING_STREAK;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_WINNING_STREAK;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_LOOSER:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_LOOSER;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_LOOSER;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_RANK1:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_RANK1;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_RANK1;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_COUNTRY:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_COUNTRY;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_COUNTRY;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_BREAKAWAY:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_BREAKAWAY;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_BREAKAWAY;
 						break;
 					case GlobalDefines.MJ_SPECIAL_PLAY.MJ_SPLAY_VIP:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_VIP;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_VIP;
 						break;
 					default:
-						eFFECT = C2DEffectManager.EFFECT.TE_SPLAY_NORMAL;
+						specialPlayEffect = C2DEffectManager.EFFECT.TE_SPLAY_NORMAL;
 						break;
 					}
-					C2DEffectManager.Instance.playEffect(eFFECT);
+					C2DEffectManager.Instance.playEffect(specialPlayEffect);
 				}
 				break;
 			// The local player's pass holds every slot at this step for two seconds, then advances
@@ -643,18 +643,18 @@ public class CUiUserInfo : MonoBehaviour
 			return;
 		}
 		CPlayer player = cGame.get_player((sbyte)_idx);
-		CUiUserInfo.player_info_s value = new CUiUserInfo.player_info_s(0);
-		value.pos_index = _pos_idx;
-		value.uid = player.uid;
-		value.avatar_title = player.get_title_item();
-		value.country = player.get_country();
-		value.color_index = _idx;
-		value.game_point = player.get_score();
-		value.grade_index = player.get_grade();
-		value.nickname = string.Copy(player.strName);
-		value.play_style = set_play_style(player.get_playstyle());
-		value.wind = player.get_wind();
-		stPlayer[_pos_idx] = value;
+		CUiUserInfo.player_info_s playerInfo = new CUiUserInfo.player_info_s(0);
+		playerInfo.pos_index = _pos_idx;
+		playerInfo.uid = player.uid;
+		playerInfo.avatar_title = player.get_title_item();
+		playerInfo.country = player.get_country();
+		playerInfo.color_index = _idx;
+		playerInfo.game_point = player.get_score();
+		playerInfo.grade_index = player.get_grade();
+		playerInfo.nickname = string.Copy(player.strName);
+		playerInfo.play_style = set_play_style(player.get_playstyle());
+		playerInfo.wind = player.get_wind();
+		stPlayer[_pos_idx] = playerInfo;
 		UpdateRank(player, _pos_idx);
 		MakeUserInfoView(_pos_idx);
 	}
@@ -667,33 +667,33 @@ public class CUiUserInfo : MonoBehaviour
 			return;
 		}
 		CPlayer player = cGame.get_player((sbyte)_idx);
-		CUiUserInfo.player_info_s value = stPlayer[_pos_idx];
-		value.uid = player.uid;
-		value.pre_rank = (GlobalDefines.RANKING_TYPE)player.get_pre_rank();
-		value.rank = (GlobalDefines.RANKING_TYPE)player.get_rank();
-		value.grade_index = player.get_grade();
-		value.game_point = player.get_score();
-		value.play_style = set_play_style(player.get_playstyle());
-		value.wind = player.get_wind();
-		value.avatar_title = player.get_title_item();
-		value.country = player.get_country();
-		stPlayer[_pos_idx] = value;
-		SetUserWind(_pos_idx, value.wind);
+		CUiUserInfo.player_info_s playerInfo = stPlayer[_pos_idx];
+		playerInfo.uid = player.uid;
+		playerInfo.pre_rank = (GlobalDefines.RANKING_TYPE)player.get_pre_rank();
+		playerInfo.rank = (GlobalDefines.RANKING_TYPE)player.get_rank();
+		playerInfo.grade_index = player.get_grade();
+		playerInfo.game_point = player.get_score();
+		playerInfo.play_style = set_play_style(player.get_playstyle());
+		playerInfo.wind = player.get_wind();
+		playerInfo.avatar_title = player.get_title_item();
+		playerInfo.country = player.get_country();
+		stPlayer[_pos_idx] = playerInfo;
+		SetUserWind(_pos_idx, playerInfo.wind);
 	}
 
 	public void UpdateRank(CPlayer _player, int _pos_idx)
 	{
-		int[] array = new int[4];
-		_player.get_rank_count(array);
+		int[] rankCount = new int[4];
+		_player.get_rank_count(rankCount);
 		for (int i = 0; i < 4; i++)
 		{
-			stPlayer[_pos_idx].rank_count[i] = array[i];
+			stPlayer[_pos_idx].rank_count[i] = rankCount[i];
 		}
 	}
 
 	private void SetUserWind(int _pos_idx, GlobalDefines.MJ_WIND _wind)
 	{
-		int num = 6 * _pos_idx;
+		int groupBase = 6 * _pos_idx;
 		int viewIdx = 3;
 		switch (_wind)
 		{
@@ -710,8 +710,8 @@ public class CUiUserInfo : MonoBehaviour
 			viewIdx = 4;
 			break;
 		}
-		mUiMgr.clearGroup(0 + num);
-		mUiMgr.addUi(viewIdx, 0 + num);
+		mUiMgr.clearGroup(0 + groupBase);
+		mUiMgr.addUi(viewIdx, 0 + groupBase);
 		mUiMgr.setParent(null, mUserInfo[_pos_idx], 338f, 8f);
 	}
 
@@ -735,8 +735,8 @@ public class CUiUserInfo : MonoBehaviour
 	/// </summary>
 	private void MakeUserInfoView(int _pos_idx)
 	{
-		CUiUserInfo.player_info_s player_info_s = stPlayer[_pos_idx];
-		int num = 6 * _pos_idx;
+		CUiUserInfo.player_info_s playerInfo = stPlayer[_pos_idx];
+		int groupBase = 6 * _pos_idx;
 		float x = player_intro_pos_out[_pos_idx].x;
 		float y = player_intro_pos_out[_pos_idx].y;
 		mUserInfo[_pos_idx] = mUiMgr.addUiSkin(1, -1, new Rect(x, y, 376f, 204f), new RectOffset(4, 4, 75, 9));
@@ -752,105 +752,105 @@ public class CUiUserInfo : MonoBehaviour
 		mUiMgr.addUiBorder(2, -1, new RectOffset(1, 1, 0, 0));
 		mUiMgr.setSize(null, new Vector2(234f, 2f), new Vector2(135f, 111f));
 		mUiMgr.setParent(null, mUserInfo[_pos_idx]);
-		set_avata_image(player_info_s.uid, _pos_idx);
-		bool flag = false;
+		set_avata_image(playerInfo.uid, _pos_idx);
+		bool titleFound = false;
 		foreach (CUiPhoto item in m_cPhoto)
 		{
-			if (item.getUid() == player_info_s.uid && item.getType() == CUiPhoto.eType.PT_TITLE)
+			if (item.getUid() == playerInfo.uid && item.getType() == CUiPhoto.eType.PT_TITLE)
 			{
 				item.setPosition(mUserInfo[_pos_idx].gameObject, CUSTOM_PHOTO_POS);
-				flag = true;
+				titleFound = true;
 			}
 		}
-		if (player_info_s.avatar_title > 0 && !flag)
+		if (playerInfo.avatar_title > 0 && !titleFound)
 		{
-			CUiPhoto cUiPhoto = new CUiPhoto();
-			cUiPhoto.setUid(player_info_s.uid);
-			cUiPhoto.setType(CUiPhoto.eType.PT_TITLE);
-			cUiPhoto.setPhoto(CResourceManager.Instance.Load(string.Format("UiImage/common/Title/title_{0:D3}", player_info_s.avatar_title), "png") as Texture2D);
-			cUiPhoto.setPosition(mUserInfo[_pos_idx].gameObject, CUSTOM_PHOTO_POS);
-			m_cPhoto.Add(cUiPhoto);
+			CUiPhoto titlePhoto = new CUiPhoto();
+			titlePhoto.setUid(playerInfo.uid);
+			titlePhoto.setType(CUiPhoto.eType.PT_TITLE);
+			titlePhoto.setPhoto(CResourceManager.Instance.Load(string.Format("UiImage/common/Title/title_{0:D3}", playerInfo.avatar_title), "png") as Texture2D);
+			titlePhoto.setPosition(mUserInfo[_pos_idx].gameObject, CUSTOM_PHOTO_POS);
+			m_cPhoto.Add(titlePhoto);
 		}
 		CUiBase id = sceneHud.GetUiId();
-		int viewID = (int)CGlobal.GET_GRADE_UI_ID((GlobalDefines.UserLevelType)player_info_s.grade_index);
-		id.addUi(viewID, 0);
+		int gradeViewID = (int)CGlobal.GET_GRADE_UI_ID((GlobalDefines.UserLevelType)playerInfo.grade_index);
+		id.addUi(gradeViewID, 0);
 		id.setParent(null, mUserInfo[_pos_idx], 135f, 11f);
-		int viewID2 = (int)CGlobal.GET_COUNNTRY_UI_ID((GlobalDefines.COUNTRY)player_info_s.country);
-		id.addUi(viewID2, 0);
+		int countryViewID = (int)CGlobal.GET_COUNNTRY_UI_ID((GlobalDefines.COUNTRY)playerInfo.country);
+		id.addUi(countryViewID, 0);
 		id.setParent(null, mUserInfo[_pos_idx], 197f, 11f);
-		GUIQuadObj gUIQuadObj = mUiMgr.addUi(player_info_s.play_style, -1);
+		GUIQuadObj playStyleIcon = mUiMgr.addUi(playerInfo.play_style, -1);
 		mUiMgr.setParent(null, mUserInfo[_pos_idx], 229f, 11f);
-		gUIQuadObj.Scale = new Vector2(0.8f, 0.8f);
-		SetUserWind(_pos_idx, player_info_s.wind);
-		goID[_pos_idx] = sceneHud.AddText(mUserInfo[_pos_idx].gameObject, player_info_s.nickname, new Vector2(369f, 49f), TextAnchor.UpperRight);
-		int num2 = 0;
+		playStyleIcon.Scale = new Vector2(0.8f, 0.8f);
+		SetUserWind(_pos_idx, playerInfo.wind);
+		goID[_pos_idx] = sceneHud.AddText(mUserInfo[_pos_idx].gameObject, playerInfo.nickname, new Vector2(369f, 49f), TextAnchor.UpperRight);
+		int numberLeft = 0;
 		// setNumber returns the left edge of the right-aligned number, and the point icon goes 25
 		// pixels left of it.
-		CQuadGroup cQuadGroup = mUiMgr.readyNumber(15, 1 + num);
-		num2 = cQuadGroup.setNumber(player_info_s.game_point, new Vector2(369f, 81f), 18, CQuadGroup.ALIGN.RIGHT);
-		cQuadGroup.setGroupParent(mUserInfo[_pos_idx]);
-		mUiMgr.addUi(25, 1 + num);
-		mUiMgr.setParent(null, mUserInfo[_pos_idx], num2 - 25, 79f);
+		CQuadGroup numberGroup = mUiMgr.readyNumber(15, 1 + groupBase);
+		numberLeft = numberGroup.setNumber(playerInfo.game_point, new Vector2(369f, 81f), 18, CQuadGroup.ALIGN.RIGHT);
+		numberGroup.setGroupParent(mUserInfo[_pos_idx]);
+		mUiMgr.addUi(25, 1 + groupBase);
+		mUiMgr.setParent(null, mUserInfo[_pos_idx], numberLeft - 25, 79f);
 		if (sceneHud.m_scpGlobal.gameMode == GlobalDefines.GAME_MODE_TYPE.GMT_MATCHMAKING)
 		{
-			mUiMgr.addUi(53, 2 + num);
+			mUiMgr.addUi(53, 2 + groupBase);
 			mUiMgr.setParent(null, mUserInfo[_pos_idx], 134f, 117f);
-			int num3 = 0;
-			int[] rank_count = player_info_s.rank_count;
-			foreach (int num4 in rank_count)
+			int totalGames = 0;
+			int[] rank_count = playerInfo.rank_count;
+			foreach (int count in rank_count)
 			{
-				num3 += num4;
+				totalGames += count;
 			}
-			cQuadGroup = mUiMgr.readyNumber(58, 3 + num);
-			num2 = cQuadGroup.setNumber(num3, new Vector2(204f, 117f), 0, CQuadGroup.ALIGN.LEFT);
-			cQuadGroup.setGroupParent(mUserInfo[_pos_idx]);
-			mUiMgr.addUi(68, 2 + num);
-			mUiMgr.setParent(null, mUserInfo[_pos_idx], num2, 116f);
-			int num5 = 0;
-			float num6 = 0f;
-			int num7 = 0;
-			int num8 = 0;
-			int num9 = 0;
+			numberGroup = mUiMgr.readyNumber(58, 3 + groupBase);
+			numberLeft = numberGroup.setNumber(totalGames, new Vector2(204f, 117f), 0, CQuadGroup.ALIGN.LEFT);
+			numberGroup.setGroupParent(mUserInfo[_pos_idx]);
+			mUiMgr.addUi(68, 2 + groupBase);
+			mUiMgr.setParent(null, mUserInfo[_pos_idx], numberLeft, 116f);
+			int percent = 0;
+			float barWidth = 0f;
+			int rankIdx = 0;
+			int percentSum = 0;
+			int barX = 0;
 			// Draws a 164-pixel bar split by each rank's share, with one pixel between segments.
-			for (; num7 < 4; num7++)
+			for (; rankIdx < 4; rankIdx++)
 			{
-				num5 = 0;
-				if (num3 != 0 && player_info_s.rank_count[num7] != 0)
+				percent = 0;
+				if (totalGames != 0 && playerInfo.rank_count[rankIdx] != 0)
 				{
-					if (num7 != 3)
+					if (rankIdx != 3)
 					{
 						// Percentages round up only when the tenths digit is over 5. Example: 1 of
 						// 3 gives 33 (333 per mille). 2 of 3 gives 66, then 67 because 666 ends in
 						// 6.
-						num5 = player_info_s.rank_count[num7] * 100 / num3;
-						int num10 = player_info_s.rank_count[num7] * 1000 / num3;
-						if (num10 % 10 > 5)
+						percent = playerInfo.rank_count[rankIdx] * 100 / totalGames;
+						int perMille = playerInfo.rank_count[rankIdx] * 1000 / totalGames;
+						if (perMille % 10 > 5)
 						{
-							num5++;
+							percent++;
 						}
-						num6 = num5 * 1.64f;
-						GUIQuadObj gUIQuadObj2 = mUiMgr.addUiBorder(54 + num7, 2 + num, new RectOffset(1, 1, 0, 0));
-						mUiMgr.setSize(gUIQuadObj2, new Vector2((int)num6, 19f), new Vector2(200 + num9, 152f));
-						mUiMgr.setParent(gUIQuadObj2, mUserInfo[_pos_idx]);
-						num8 += num5;
-						num9 += (int)num6;
-						num9++;
+						barWidth = percent * 1.64f;
+						GUIQuadObj rankBar = mUiMgr.addUiBorder(54 + rankIdx, 2 + groupBase, new RectOffset(1, 1, 0, 0));
+						mUiMgr.setSize(rankBar, new Vector2((int)barWidth, 19f), new Vector2(200 + barX, 152f));
+						mUiMgr.setParent(rankBar, mUserInfo[_pos_idx]);
+						percentSum += percent;
+						barX += (int)barWidth;
+						barX++;
 					}
-					else if (player_info_s.rank_count[num7] != 0)
+					else if (playerInfo.rank_count[rankIdx] != 0)
 					{
 						// The 4th segment takes whatever width and percent remain, so the bar
 						// always fills 164 pixels and the percents sum to 100. When the 4th count
 						// is zero its shown percent stays 0.
-						num5 = 100 - num8;
-						GUIQuadObj gUIQuadObj3 = mUiMgr.addUiBorder(54 + num7, 2 + num, new RectOffset(1, 1, 0, 0));
-						mUiMgr.setSize(gUIQuadObj3, new Vector2(164 - num9, 19f), new Vector2(200 + num9, 152f));
-						mUiMgr.setParent(gUIQuadObj3, mUserInfo[_pos_idx]);
+						percent = 100 - percentSum;
+						GUIQuadObj lastRankBar = mUiMgr.addUiBorder(54 + rankIdx, 2 + groupBase, new RectOffset(1, 1, 0, 0));
+						mUiMgr.setSize(lastRankBar, new Vector2(164 - barX, 19f), new Vector2(200 + barX, 152f));
+						mUiMgr.setParent(lastRankBar, mUserInfo[_pos_idx]);
 					}
 				}
-				cQuadGroup = mUiMgr.readyNumber(70, 3 + num);
-				num2 = cQuadGroup.addNumber(num5, new Vector2(148 + num7 * 61, 180f), 0, CQuadGroup.ALIGN.LEFT);
+				numberGroup = mUiMgr.readyNumber(70, 3 + groupBase);
+				numberLeft = numberGroup.addNumber(percent, new Vector2(148 + rankIdx * 61, 180f), 0, CQuadGroup.ALIGN.LEFT);
 				mUiMgr.addUi(69, 2 + 6 * _pos_idx);
-				mUiMgr.setParent(null, mUserInfo[_pos_idx], num2, 180f);
+				mUiMgr.setParent(null, mUserInfo[_pos_idx], numberLeft, 180f);
 			}
 		}
 	}
@@ -893,31 +893,31 @@ public class CUiUserInfo : MonoBehaviour
 	public void set_avata_image(uint uid, int _pos_idx)
 	{
 		CPlayer cPlayer = sceneHud.m_scpGame.get_player(uid);
-		int num = _pos_idx;
+		int posIdx = _pos_idx;
 		CUiBase id = sceneHud.GetUiId();
-		if (m_objPhoto[num] != null)
+		if (m_objPhoto[posIdx] != null)
 		{
-			id.removeUi(m_objPhoto[num]);
-			m_objPhoto[num] = null;
+			id.removeUi(m_objPhoto[posIdx]);
+			m_objPhoto[posIdx] = null;
 		}
-		bool flag = false;
+		bool customPhotoUsed = false;
 		if (cPlayer.get_use_photo())
 		{
-			bool flag2 = false;
+			bool avatarPhotoExists = false;
 			// Existing photos for this uid are re-parented to this panel. An avatar photo that
 			// already exists stops the rebuild.
 			foreach (CUiPhoto item in m_cPhoto)
 			{
 				if (item.getUid() == uid)
 				{
-					item.setPosition(mUserInfo[num].gameObject, CUSTOM_PHOTO_POS);
+					item.setPosition(mUserInfo[posIdx].gameObject, CUSTOM_PHOTO_POS);
 					if (item.getType() == CUiPhoto.eType.PT_AVATA)
 					{
-						flag2 = true;
+						avatarPhotoExists = true;
 					}
 				}
 			}
-			if (flag2)
+			if (avatarPhotoExists)
 			{
 				return;
 			}
@@ -931,19 +931,19 @@ public class CUiUserInfo : MonoBehaviour
 			{
 				clientMatchUserInfo = sceneHud.m_scpGlobal.m_myUserInfo;
 			}
-			Texture2D texture2D = null;
+			Texture2D photoTexture = null;
 			if (clientMatchUserInfo != null)
 			{
 				if (clientMatchUserInfo.m_bUsePhotoImage)
 				{
 					if (uid == sceneHud.m_scpGame.GetMyUID())
 					{
-						texture2D = sceneHud.m_scpGlobal.m_txtrMyPhoto;
+						photoTexture = sceneHud.m_scpGlobal.m_txtrMyPhoto;
 					}
 					else
 					{
-						texture2D = new Texture2D(120, 160, TextureFormat.RGB24, false);
-						texture2D.LoadImage(clientMatchUserInfo.m_photoData);
+						photoTexture = new Texture2D(120, 160, TextureFormat.RGB24, false);
+						photoTexture.LoadImage(clientMatchUserInfo.m_photoData);
 					}
 				}
 			}
@@ -951,32 +951,32 @@ public class CUiUserInfo : MonoBehaviour
 			{
 				CUtil.LogError("CUiUserInfo::set_avata_image => Can't Find info !! uid : " + uid);
 			}
-			if (texture2D != null)
+			if (photoTexture != null)
 			{
-				CUiPhoto cUiPhoto = new CUiPhoto();
-				cUiPhoto.setUid(uid);
-				cUiPhoto.setType(CUiPhoto.eType.PT_AVATA);
-				cUiPhoto.setPhoto(texture2D);
-				cUiPhoto.setSize(new Vector2(120f, 160f));
-				cUiPhoto.setPosition(mUserInfo[num].gameObject, CUSTOM_PHOTO_POS);
-				m_cPhoto.Add(cUiPhoto);
-				flag = true;
+				CUiPhoto avatarPhoto = new CUiPhoto();
+				avatarPhoto.setUid(uid);
+				avatarPhoto.setType(CUiPhoto.eType.PT_AVATA);
+				avatarPhoto.setPhoto(photoTexture);
+				avatarPhoto.setSize(new Vector2(120f, 160f));
+				avatarPhoto.setPosition(mUserInfo[posIdx].gameObject, CUSTOM_PHOTO_POS);
+				m_cPhoto.Add(avatarPhoto);
+				customPhotoUsed = true;
 			}
 			else
 			{
 				CUtil.LogError("CUiUserInfo::set_avata_image => Can't Find Avata Image !! uid : " + uid);
 			}
 		}
-		if (!flag)
+		if (!customPhotoUsed)
 		{
-			int num2 = cPlayer.get_image_num();
-			if (num2 < 0)
+			int presetAvatarIdx = cPlayer.get_image_num();
+			if (presetAvatarIdx < 0)
 			{
-				num2 = 0;
+				presetAvatarIdx = 0;
 			}
-			num2 += 72;
-			m_objPhoto[num] = id.addUi(num2, 0, CUSTOM_PHOTO_POS.x, CUSTOM_PHOTO_POS.y);
-			id.setParent(null, mUserInfo[num]);
+			presetAvatarIdx += 72;
+			m_objPhoto[posIdx] = id.addUi(presetAvatarIdx, 0, CUSTOM_PHOTO_POS.x, CUSTOM_PHOTO_POS.y);
+			id.setParent(null, mUserInfo[posIdx]);
 		}
 	}
 
@@ -1036,8 +1036,8 @@ public class CUiUserInfo : MonoBehaviour
 		}
 		bView = true;
 		eView = CUiUserInfo.ViewType.VT_GUKRESULT;
-		int num = 0;
-		int num2 = -1;
+		int winKind = 0;
+		int discarderIdx = -1;
 		mIdxWinner.Clear();
 		mIdxLoser.Clear();
 		CGame cGame = sceneHud.m_scpGame;
@@ -1045,111 +1045,111 @@ public class CUiUserInfo : MonoBehaviour
 		{
 			CPlayer player = cGame.get_player((sbyte)j);
 			sbyte stPlayerIndex = GetStPlayerIndex(j);
-			GlobalDefines.MJ_WINNER_STATE mJ_WINNER_STATE = GlobalDefines.MJ_WINNER_STATE.MJPS_NONE;
+			GlobalDefines.MJ_WINNER_STATE winnerState = GlobalDefines.MJ_WINNER_STATE.MJPS_NONE;
 			// Not an exhaustive draw: ron or tsumo winners, the pao player, and the discarder
 			// (marked as defeated).
 			if (cGame.get_ryuukouku_type() == GlobalDefines.MJ_RYUUKOUKU_TYPE.MJRT_NONE)
 			{
-				for (sbyte b = 0; b < cGame.GetPlayerWinnerCount(); b++)
+				for (sbyte winnerIdx = 0; winnerIdx < cGame.GetPlayerWinnerCount(); winnerIdx++)
 				{
-					CGame.mj_winner_s playerWinner = cGame.GetPlayerWinner(b);
+					CGame.mj_winner_s playerWinner = cGame.GetPlayerWinner(winnerIdx);
 					if (j == playerWinner.m_player_index)
 					{
 						if (playerWinner.m_winner_state == GlobalDefines.MJ_WINNER_STATE.MJPS_RON)
 						{
-							mJ_WINNER_STATE = GlobalDefines.MJ_WINNER_STATE.MJPS_RON;
-							// num records the win kind for the stick split below: 1 means ron, 3
+							winnerState = GlobalDefines.MJ_WINNER_STATE.MJPS_RON;
+							// winKind records the win kind for the stick split below: 1 means ron, 3
 							// means tsumo-like (tsumo or nagashi). Only the last winner seen sets
 							// it.
-							num = 1;
-							num2 = cGame.GetPlayerLoser();
+							winKind = 1;
+							discarderIdx = cGame.GetPlayerLoser();
 							mIdxWinner.Add(stPlayerIndex);
 						}
 						else if (playerWinner.m_winner_state == GlobalDefines.MJ_WINNER_STATE.MJPS_TSUMO)
 						{
-							mJ_WINNER_STATE = GlobalDefines.MJ_WINNER_STATE.MJPS_TSUMO;
-							num = 3;
+							winnerState = GlobalDefines.MJ_WINNER_STATE.MJPS_TSUMO;
+							winKind = 3;
 							mIdxWinner.Add(stPlayerIndex);
 						}
 					}
 					else if (j == playerWinner.m_player_pao)
 					{
-						mJ_WINNER_STATE = GlobalDefines.MJ_WINNER_STATE.MJPS_PO;
+						winnerState = GlobalDefines.MJ_WINNER_STATE.MJPS_PO;
 					}
 				}
-				if (mJ_WINNER_STATE == GlobalDefines.MJ_WINNER_STATE.MJPS_NONE && j == cGame.GetPlayerLoser())
+				if (winnerState == GlobalDefines.MJ_WINNER_STATE.MJPS_NONE && j == cGame.GetPlayerLoser())
 				{
-					mJ_WINNER_STATE = GlobalDefines.MJ_WINNER_STATE.MJPS_DEFEAT;
+					winnerState = GlobalDefines.MJ_WINNER_STATE.MJPS_DEFEAT;
 				}
 			}
 			else if (cGame.get_ryuukouku_type() == GlobalDefines.MJ_RYUUKOUKU_TYPE.MJRT_NAGASHIMANKAN)
 			{
-				for (sbyte b2 = 0; b2 < cGame.GetPlayerWinnerCount(); b2++)
+				for (sbyte winnerIdx = 0; winnerIdx < cGame.GetPlayerWinnerCount(); winnerIdx++)
 				{
-					CGame.mj_winner_s playerWinner2 = cGame.GetPlayerWinner(b2);
-					if (j == playerWinner2.m_player_index && playerWinner2.m_winner_state == GlobalDefines.MJ_WINNER_STATE.MJPS_NAGASHI)
+					CGame.mj_winner_s playerWinner = cGame.GetPlayerWinner(winnerIdx);
+					if (j == playerWinner.m_player_index && playerWinner.m_winner_state == GlobalDefines.MJ_WINNER_STATE.MJPS_NAGASHI)
 					{
-						mJ_WINNER_STATE = GlobalDefines.MJ_WINNER_STATE.MJPS_NAGASHI;
-						num = 3;
+						winnerState = GlobalDefines.MJ_WINNER_STATE.MJPS_NAGASHI;
+						winKind = 3;
 						mIdxWinner.Add(stPlayerIndex);
 					}
 				}
-				if (mJ_WINNER_STATE == GlobalDefines.MJ_WINNER_STATE.MJPS_NONE)
+				if (winnerState == GlobalDefines.MJ_WINNER_STATE.MJPS_NONE)
 				{
 					mIdxLoser.Add(stPlayerIndex);
-					mJ_WINNER_STATE = ((!player.get_tenpai()) ? GlobalDefines.MJ_WINNER_STATE.MJPS_NOTEN : GlobalDefines.MJ_WINNER_STATE.MJPS_TENPAI);
+					winnerState = ((!player.get_tenpai()) ? GlobalDefines.MJ_WINNER_STATE.MJPS_NOTEN : GlobalDefines.MJ_WINNER_STATE.MJPS_TENPAI);
 				}
 			}
 			else if (player.get_tenpai())
 			{
-				mJ_WINNER_STATE = GlobalDefines.MJ_WINNER_STATE.MJPS_TENPAI;
+				winnerState = GlobalDefines.MJ_WINNER_STATE.MJPS_TENPAI;
 				mIdxWinner.Add(stPlayerIndex);
 			}
 			else
 			{
-				mJ_WINNER_STATE = GlobalDefines.MJ_WINNER_STATE.MJPS_NOTEN;
+				winnerState = GlobalDefines.MJ_WINNER_STATE.MJPS_NOTEN;
 				mIdxLoser.Add(stPlayerIndex);
 			}
 			stPlayer[stPlayerIndex].pre_rank = (GlobalDefines.RANKING_TYPE)player.get_pre_rank();
 			stPlayer[stPlayerIndex].rank = (GlobalDefines.RANKING_TYPE)player.get_rank();
 			stPlayer[stPlayerIndex].game_point = player.get_score();
 			stPlayer[stPlayerIndex].balance = player.get_balance();
-			stPlayer[stPlayerIndex].winner_state = mJ_WINNER_STATE;
+			stPlayer[stPlayerIndex].winner_state = winnerState;
 		}
 		// Shares are taken from the first winner only. With ron, the discarder pays 300 per tsumi
-		// (num3), and the winner takes that plus 1000 per richi stick (num4). Otherwise each of
-		// the other three pays 100 per tsumi. Example: num3 2 and num4 1 under ron gives -600 and
+		// (tsumiCount), and the winner takes that plus 1000 per richi stick (richiCount). Otherwise each of
+		// the other three pays 100 per tsumi. Example: tsumiCount 2 and richiCount 1 under ron gives -600 and
 		// +1600.
-		if (num != 0)
+		if (winKind != 0)
 		{
-			CGame.mj_winner_s playerWinner3 = cGame.GetPlayerWinner(0);
-			int num3 = playerWinner3.m_score100;
-			int num4 = playerWinner3.m_score1000;
-			sbyte b3;
-			if (num == 1)
+			CGame.mj_winner_s firstWinner = cGame.GetPlayerWinner(0);
+			int tsumiCount = firstWinner.m_score100;
+			int richiCount = firstWinner.m_score1000;
+			sbyte slot;
+			if (winKind == 1)
 			{
-				b3 = GetStPlayerIndex(num2);
-				stPlayer[b3].richi_tumi_score = -(num3 * 300);
+				slot = GetStPlayerIndex(discarderIdx);
+				stPlayer[slot].richi_tumi_score = -(tsumiCount * 300);
 				// The discarder is added to mIdxLoser here, after the per-player loop, so it
 				// appears once even though it was never listed as a loser.
-				mIdxLoser.Add(b3);
-				b3 = GetStPlayerIndex(playerWinner3.m_player_index);
-				stPlayer[b3].richi_tumi_score = num4 * 1000 + num3 * 300;
+				mIdxLoser.Add(slot);
+				slot = GetStPlayerIndex(firstWinner.m_player_index);
+				stPlayer[slot].richi_tumi_score = richiCount * 1000 + tsumiCount * 300;
 			}
 			else
 			{
-				for (sbyte b4 = 0; b4 < 4; b4++)
+				for (sbyte playerIdx = 0; playerIdx < 4; playerIdx++)
 				{
-					if (playerWinner3.m_player_index == b4)
+					if (firstWinner.m_player_index == playerIdx)
 					{
-						b3 = GetStPlayerIndex(playerWinner3.m_player_index);
-						stPlayer[b3].richi_tumi_score = num4 * 1000 + num3 * 300;
+						slot = GetStPlayerIndex(firstWinner.m_player_index);
+						stPlayer[slot].richi_tumi_score = richiCount * 1000 + tsumiCount * 300;
 					}
 					else
 					{
-						b3 = GetStPlayerIndex(b4);
-						stPlayer[b3].richi_tumi_score = -(num3 * 100);
-						mIdxLoser.Add(b3);
+						slot = GetStPlayerIndex(playerIdx);
+						stPlayer[slot].richi_tumi_score = -(tsumiCount * 100);
+						mIdxLoser.Add(slot);
 					}
 				}
 			}
@@ -1183,15 +1183,15 @@ public class CUiUserInfo : MonoBehaviour
 		stPlayer[3].richi_tumi_score = 4900;
 		mIdxWinner.Clear();
 		mIdxLoser.Clear();
-		for (sbyte b = 0; b < 4; b++)
+		for (sbyte slot = 0; slot < 4; slot++)
 		{
-			if (stPlayer[b].balance > 0)
+			if (stPlayer[slot].balance > 0)
 			{
-				mIdxWinner.Add(b);
+				mIdxWinner.Add(slot);
 			}
-			else if (stPlayer[b].balance < 0)
+			else if (stPlayer[slot].balance < 0)
 			{
-				mIdxLoser.Add(b);
+				mIdxLoser.Add(slot);
 			}
 		}
 		stPlayer[0].pre_rank = GlobalDefines.RANKING_TYPE.RANKING_2ND;
@@ -1215,37 +1215,37 @@ public class CUiUserInfo : MonoBehaviour
 	/// </summary>
 	private void UpdateGukResult(float delta_time)
 	{
-		Vector2 vector = new Vector2(369f, 81f);
-		bool flag = false;
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		CQuadGroup cQuadGroup;
-		// Loops over player indices 0..3; num3 is the player index, and the slot comes from
-		// GetStPlayerIndex, so "num3 == 0" means the local player's pass, not slot 0.
+		Vector2 scorePos = new Vector2(369f, 81f);
+		bool soundPlayed = false;
+		int numberLeft = 0;
+		int winnerCursor = 0;
+		int playerIdx = 0;
+		CQuadGroup numberGroup;
+		// Loops over player indices 0..3; playerIdx is the player index, and the slot comes from
+		// GetStPlayerIndex, so "playerIdx == 0" means the local player's pass, not slot 0.
 		while (true)
 		{
-			if (num3 >= 4)
+			if (playerIdx >= 4)
 			{
 				return;
 			}
-			int stPlayerIndex = GetStPlayerIndex(num3);
-			CUiUserInfo.player_info_s player_info_s = stPlayer[stPlayerIndex];
-			int num4 = 6 * stPlayerIndex;
+			int stPlayerIndex = GetStPlayerIndex(playerIdx);
+			CUiUserInfo.player_info_s playerInfo = stPlayer[stPlayerIndex];
+			int groupBase = 6 * stPlayerIndex;
 			switch (m_state[stPlayerIndex])
 			{
 			case 0:
 				vPlayer[stPlayerIndex] = player_intro_pos_out[stPlayerIndex];
 				aniPlayer[stPlayerIndex].SetMove(0.5f, player_intro_pos_out[stPlayerIndex], player_intro_pos_in[stPlayerIndex]);
-				cQuadGroup = mUiMgr.getGroup(1 + num4);
+				numberGroup = mUiMgr.getGroup(1 + groupBase);
 				// Shows the score before this round (game_point minus balance), so the later step
 				// can count up or down to the new total.
-				num = cQuadGroup.setNumber(player_info_s.game_point - player_info_s.balance, new Vector2(vector.x, vector.y), 18, CQuadGroup.ALIGN.RIGHT);
-				cQuadGroup.setGroupParent(mUserInfo[stPlayerIndex]);
-				mUiMgr.addUi(25, 1 + num4, 0f, 0f);
-				mUiMgr.setParent(null, mUserInfo[stPlayerIndex], num - 25, vector.y - 2f);
+				numberLeft = numberGroup.setNumber(playerInfo.game_point - playerInfo.balance, new Vector2(scorePos.x, scorePos.y), 18, CQuadGroup.ALIGN.RIGHT);
+				numberGroup.setGroupParent(mUserInfo[stPlayerIndex]);
+				mUiMgr.addUi(25, 1 + groupBase, 0f, 0f);
+				mUiMgr.setParent(null, mUserInfo[stPlayerIndex], numberLeft - 25, scorePos.y - 2f);
 				m_state[stPlayerIndex]++;
-				if (num3 == 0)
+				if (playerIdx == 0)
 				{
 					CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_PDATAIN);
 				}
@@ -1259,72 +1259,72 @@ public class CUiUserInfo : MonoBehaviour
 					m_state[stPlayerIndex]++;
 					// Resets the winner cursor used when two losers share out to several winners;
 					// it is a local, so it only carries across slots handled in the same frame.
-					num2 = 0;
+					winnerCursor = 0;
 				}
 				break;
 			case 2:
 				delayTime = 2f;
 				m_state[stPlayerIndex]++;
-				if (player_info_s.balance > 0)
+				if (playerInfo.balance > 0)
 				{
-					cQuadGroup = mUiMgr.readyNumber(38, 5 + num4);
+					numberGroup = mUiMgr.readyNumber(38, 5 + groupBase);
 					// A winner's number is shown negated through readyNumber(38, ...), so the sign
 					// is flipped for that digit set. Example: balance 8000 with richi_tumi_score
 					// 1300 shows the 6700 hand gain.
-					cQuadGroup.setNumber((player_info_s.balance - player_info_s.richi_tumi_score) * -1, Vector2.zero, 18, CQuadGroup.ALIGN.RIGHT);
-					cQuadGroup.setGroupParent(mUserInfo[stPlayerIndex], (int)vector.x, (int)vector.y - 30);
+					numberGroup.setNumber((playerInfo.balance - playerInfo.richi_tumi_score) * -1, Vector2.zero, 18, CQuadGroup.ALIGN.RIGHT);
+					numberGroup.setGroupParent(mUserInfo[stPlayerIndex], (int)scorePos.x, (int)scorePos.y - 30);
 					SetViewID(stPlayerIndex, false);
 				}
-				else if (player_info_s.balance < 0)
+				else if (playerInfo.balance < 0)
 				{
 					// The hand loss alone, with the stick and bonus share split off; that share is
 					// shown in step 3.
-					int num5 = player_info_s.balance - player_info_s.richi_tumi_score;
-					cQuadGroup = mUiMgr.readyNumber(27, 5 + num4);
-					cQuadGroup.setNumber(num5, Vector2.zero, 18, CQuadGroup.ALIGN.RIGHT);
-					cQuadGroup.setGroupParent(mUserInfo[stPlayerIndex], (int)vector.x, (int)vector.y - 30);
+					int handPoints = playerInfo.balance - playerInfo.richi_tumi_score;
+					numberGroup = mUiMgr.readyNumber(27, 5 + groupBase);
+					numberGroup.setNumber(handPoints, Vector2.zero, 18, CQuadGroup.ALIGN.RIGHT);
+					numberGroup.setGroupParent(mUserInfo[stPlayerIndex], (int)scorePos.x, (int)scorePos.y - 30);
 					SetViewID(stPlayerIndex, false);
-					float num6 = 0f;
+					float barDuration = 0f;
 					// With a single winner every loser's bar goes to that winner. With exactly two
 					// losers each loser is paired with the next winner in turn. Otherwise one bar
 					// is drawn per winner that has a positive balance.
 					if (mIdxWinner.Count == 1)
 					{
-						num6 = C2DEffectManager.Instance.showMoveBar(num5 * -1, mIdxWinner[0], stPlayerIndex);
+						barDuration = C2DEffectManager.Instance.showMoveBar(handPoints * -1, mIdxWinner[0], stPlayerIndex);
 					}
 					else if (mIdxLoser.Count == 2)
 					{
 						// Relies on mIdxWinner having at least as many entries as the losers
 						// handled before this one; a third access would run past two winners.
-						num6 = C2DEffectManager.Instance.showMoveBar(num5 * -1, mIdxWinner[num2++], stPlayerIndex);
+						barDuration = C2DEffectManager.Instance.showMoveBar(handPoints * -1, mIdxWinner[winnerCursor++], stPlayerIndex);
 					}
 					else
 					{
 						for (int i = 0; i < mIdxWinner.Count; i++)
 						{
-							CUiUserInfo.player_info_s player_info_s2 = stPlayer[mIdxWinner[i]];
-							if (player_info_s2.balance > 0)
+							CUiUserInfo.player_info_s winnerInfo = stPlayer[mIdxWinner[i]];
+							if (winnerInfo.balance > 0)
 							{
-								num5 = player_info_s2.balance - player_info_s2.richi_tumi_score;
-								num6 = C2DEffectManager.Instance.showMoveBar(num5, mIdxWinner[i], stPlayerIndex);
+								handPoints = winnerInfo.balance - winnerInfo.richi_tumi_score;
+								barDuration = C2DEffectManager.Instance.showMoveBar(handPoints, mIdxWinner[i], stPlayerIndex);
 								// delayTime ends up as the longest move-bar duration, so the phase
 								// lasts until the slowest bar finishes.
-								if (delayTime < num6)
+								if (delayTime < barDuration)
 								{
-									delayTime = num6;
+									delayTime = barDuration;
 								}
 							}
 						}
 					}
-					if (delayTime < num6)
+					if (delayTime < barDuration)
 					{
-						delayTime = num6;
+						delayTime = barDuration;
 					}
-					// flag is local to this call, so the loss sounds play at most once per frame
+					// soundPlayed is local to this call, so the loss sounds play at most once per frame
 					// even when several losers enter this step together.
-					if (!flag)
+					if (!soundPlayed)
 					{
-						flag = true;
+						soundPlayed = true;
 						CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_BEEPNEGATIVE);
 						CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_NUMBERDOWN);
 						CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_STICKMOVE);
@@ -1332,35 +1332,35 @@ public class CUiUserInfo : MonoBehaviour
 				}
 				else
 				{
-					mUiMgr.clearGroup(5 + num4);
+					mUiMgr.clearGroup(5 + groupBase);
 					SetViewID(stPlayerIndex, true);
 				}
-				if (player_info_s.winner_state == GlobalDefines.MJ_WINNER_STATE.MJPS_PO)
+				if (playerInfo.winner_state == GlobalDefines.MJ_WINNER_STATE.MJPS_PO)
 				{
-					Vector3 position = Vector3.zero;
+					Vector3 paoPos = Vector3.zero;
 					switch (stPlayerIndex)
 					{
 					case 0:
-						position.z = 210f;
+						paoPos.z = 210f;
 						break;
 					case 1:
-						position.x = -280f;
+						paoPos.x = -280f;
 						break;
 					case 2:
-						position.z = -210f;
+						paoPos.z = -210f;
 						break;
 					case 3:
-						position.x = 280f;
+						paoPos.x = 280f;
 						break;
 					}
-					C2DEffectManager.Instance.playEffect(C2DEffectManager.EFFECT.TE_GUKRESULT_PAO_REMAIN, position);
+					C2DEffectManager.Instance.playEffect(C2DEffectManager.EFFECT.TE_GUKRESULT_PAO_REMAIN, paoPos);
 					CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_LIABILITY);
 				}
 				break;
 			case 3:
 				// Only the local player's pass advances the shared step, and only after every move
 				// bar has finished.
-				if (num3 != 0 || !C2DEffectManager.Instance.isMoveBarDone())
+				if (playerIdx != 0 || !C2DEffectManager.Instance.isMoveBarDone())
 				{
 					break;
 				}
@@ -1372,70 +1372,70 @@ public class CUiUserInfo : MonoBehaviour
 				m_state[3]++;
 				for (sbyte b = 0; b < 4; b++)
 				{
-					sbyte stPlayerIndex2 = GetStPlayerIndex(b);
-					int num7 = 6 * stPlayerIndex2;
+					sbyte slotIdx = GetStPlayerIndex(b);
+					int slotGroupBase = 6 * slotIdx;
 					// A score at or below zero plays the cold-game effect at that slot's side of
 					// the board.
-					if (stPlayer[stPlayerIndex2].game_point <= 0)
+					if (stPlayer[slotIdx].game_point <= 0)
 					{
-						Vector3 position2 = Vector3.zero;
-						switch (stPlayerIndex2)
+						Vector3 coldGamePos = Vector3.zero;
+						switch (slotIdx)
 						{
 						case 0:
-							position2.z = 210f;
+							coldGamePos.z = 210f;
 							break;
 						case 1:
-							position2.x = -280f;
+							coldGamePos.x = -280f;
 							break;
 						case 2:
-							position2.z = -210f;
+							coldGamePos.z = -210f;
 							break;
 						case 3:
-							position2.x = 280f;
+							coldGamePos.x = 280f;
 							break;
 						}
-						C2DEffectManager.Instance.playEffect(C2DEffectManager.EFFECT.TE_GUKRESULT_COLDGAME_REMAIN, position2);
+						C2DEffectManager.Instance.playEffect(C2DEffectManager.EFFECT.TE_GUKRESULT_COLDGAME_REMAIN, coldGamePos);
 						CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_MIDRESBURSTOUT);
 					}
-					cQuadGroup = mUiMgr.getGroup(1 + num7);
-					num = cQuadGroup.setNumber(stPlayer[stPlayerIndex2].game_point, new Vector2(vector.x, vector.y), 18, CQuadGroup.ALIGN.RIGHT);
-					cQuadGroup.setGroupParent(mUserInfo[stPlayerIndex2]);
-					mUiMgr.addUi(25, 1 + num7, num - 25, vector.y - 2f);
-					mUiMgr.setParent(null, mUserInfo[stPlayerIndex2]);
-					if (stPlayer[stPlayerIndex2].richi_tumi_score > 0)
+					numberGroup = mUiMgr.getGroup(1 + slotGroupBase);
+					numberLeft = numberGroup.setNumber(stPlayer[slotIdx].game_point, new Vector2(scorePos.x, scorePos.y), 18, CQuadGroup.ALIGN.RIGHT);
+					numberGroup.setGroupParent(mUserInfo[slotIdx]);
+					mUiMgr.addUi(25, 1 + slotGroupBase, numberLeft - 25, scorePos.y - 2f);
+					mUiMgr.setParent(null, mUserInfo[slotIdx]);
+					if (stPlayer[slotIdx].richi_tumi_score > 0)
 					{
 						// Positive stick and bonus income is negated for the same sign-flipped
 						// digit set used for winners in step 2.
-						mUiMgr.setNumber(5 + num7, stPlayer[stPlayerIndex2].richi_tumi_score * -1, Vector2.zero, 18, CQuadGroup.ALIGN.RIGHT);
-						cQuadGroup = mUiMgr.getGroup(5 + num7);
-						cQuadGroup.setGroupParent(mUserInfo[stPlayerIndex2], (int)vector.x, (int)vector.y - 30);
-						SetViewID(stPlayerIndex2, false);
-						if (!flag)
+						mUiMgr.setNumber(5 + slotGroupBase, stPlayer[slotIdx].richi_tumi_score * -1, Vector2.zero, 18, CQuadGroup.ALIGN.RIGHT);
+						numberGroup = mUiMgr.getGroup(5 + slotGroupBase);
+						numberGroup.setGroupParent(mUserInfo[slotIdx], (int)scorePos.x, (int)scorePos.y - 30);
+						SetViewID(slotIdx, false);
+						if (!soundPlayed)
 						{
-							flag = true;
+							soundPlayed = true;
 							CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_BEEPPOSITIVE);
 							CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_NUMBERUP);
 						}
 						// Only one slot's sticks stay on screen, because SetRichiTumiUi clears the
 						// previous ones first.
-						SetRichiTumiUi(mUserInfo[stPlayerIndex2].gameObject, stPlayer[stPlayerIndex2].richi_tumi_score);
+						SetRichiTumiUi(mUserInfo[slotIdx].gameObject, stPlayer[slotIdx].richi_tumi_score);
 					}
-					else if (stPlayer[stPlayerIndex2].richi_tumi_score < 0)
+					else if (stPlayer[slotIdx].richi_tumi_score < 0)
 					{
-						mUiMgr.setNumber(5 + num7, stPlayer[stPlayerIndex2].richi_tumi_score, Vector2.zero, 18, CQuadGroup.ALIGN.RIGHT);
-						cQuadGroup = mUiMgr.getGroup(5 + num7);
-						cQuadGroup.setGroupParent(mUserInfo[stPlayerIndex2], (int)vector.x, (int)vector.y - 30);
-						SetViewID(stPlayerIndex2, false);
+						mUiMgr.setNumber(5 + slotGroupBase, stPlayer[slotIdx].richi_tumi_score, Vector2.zero, 18, CQuadGroup.ALIGN.RIGHT);
+						numberGroup = mUiMgr.getGroup(5 + slotGroupBase);
+						numberGroup.setGroupParent(mUserInfo[slotIdx], (int)scorePos.x, (int)scorePos.y - 30);
+						SetViewID(slotIdx, false);
 					}
 					else
 					{
-						mUiMgr.clearGroup(5 + num7);
-						SetViewID(stPlayerIndex2, true);
+						mUiMgr.clearGroup(5 + slotGroupBase);
+						SetViewID(slotIdx, true);
 					}
 				}
 				break;
 			case 4:
-				if (num3 == 0)
+				if (playerIdx == 0)
 				{
 					delayTime -= delta_time;
 					if (delayTime < 0f)
@@ -1454,38 +1454,38 @@ public class CUiUserInfo : MonoBehaviour
 							SetViewID(j, true);
 						}
 						ClearRichiTumiUi();
-						C2DEffectManager.EFFECT eFFECT = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK01_OUT;
+						C2DEffectManager.EFFECT rankOutEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK01_OUT;
 						for (int k = 0; k < 4; k++)
 						{
-							int num8 = GetStPlayerIndex(k);
-							CUiUserInfo.player_info_s player_info_s3 = stPlayer[num8];
-							switch (player_info_s3.pre_rank)
+							int slotIdx = GetStPlayerIndex(k);
+							CUiUserInfo.player_info_s rankOutInfo = stPlayer[slotIdx];
+							switch (rankOutInfo.pre_rank)
 							{
 							case GlobalDefines.RANKING_TYPE.RANKING_1ST:
-								eFFECT = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK01_OUT;
+								rankOutEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK01_OUT;
 								break;
 							case GlobalDefines.RANKING_TYPE.RANKING_3RD:
-								eFFECT = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK03_OUT;
+								rankOutEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK03_OUT;
 								break;
 							case GlobalDefines.RANKING_TYPE.RANKING_2ND:
-								eFFECT = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK02_OUT;
+								rankOutEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK02_OUT;
 								break;
 							case GlobalDefines.RANKING_TYPE.RANKING_4TH:
 							case GlobalDefines.RANKING_TYPE.RANKING_COLDGAME:
-								eFFECT = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK04_OUT;
+								rankOutEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK04_OUT;
 								break;
 							}
-							int num9 = -269;
+							int effectOffsetX = -269;
 							// Converts the panel's local UI position into effect space. Example: x
 							// 292 gives 480 + 292 - 269 = 503.
-							Vector3 position3 = new Vector3(480f + mUserInfo[num8].transform.localPosition.x + num9, 0f, -320f - mUserInfo[num8].transform.localPosition.y + 129f - 11.5f);
-							C2DEffectManager.Instance.playEffect(eFFECT, position3);
+							Vector3 rankOutPos = new Vector3(480f + mUserInfo[slotIdx].transform.localPosition.x + effectOffsetX, 0f, -320f - mUserInfo[slotIdx].transform.localPosition.y + 129f - 11.5f);
+							C2DEffectManager.Instance.playEffect(rankOutEffect, rankOutPos);
 						}
 					}
 				}
 				break;
 			case 5:
-				if (num3 == 0)
+				if (playerIdx == 0)
 				{
 					delayTime -= delta_time;
 					if (delayTime < 0f)
@@ -1501,48 +1501,48 @@ public class CUiUserInfo : MonoBehaviour
 						break;
 					}
 				}
-				bool flag2 = false;
-				C2DEffectManager.EFFECT eFFECT2 = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK01_REMAIN;
-				switch (player_info_s.rank)
+				bool showRankEffect = false;
+				C2DEffectManager.EFFECT rankRemainEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK01_REMAIN;
+				switch (playerInfo.rank)
 				{
 				case GlobalDefines.RANKING_TYPE.RANKING_1ST:
-					eFFECT2 = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK01_REMAIN;
+					rankRemainEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK01_REMAIN;
 					if (delayTime < 1.6f)
 					{
-						flag2 = true;
+						showRankEffect = true;
 					}
 					break;
 				case GlobalDefines.RANKING_TYPE.RANKING_3RD:
-					eFFECT2 = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK03_REMAIN;
+					rankRemainEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK03_REMAIN;
 					if (delayTime < 2.2f)
 					{
-						flag2 = true;
+						showRankEffect = true;
 					}
 					break;
 				case GlobalDefines.RANKING_TYPE.RANKING_2ND:
-					eFFECT2 = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK02_REMAIN;
+					rankRemainEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK02_REMAIN;
 					if (delayTime < 1.9f)
 					{
-						flag2 = true;
+						showRankEffect = true;
 					}
 					break;
 				case GlobalDefines.RANKING_TYPE.RANKING_4TH:
 				case GlobalDefines.RANKING_TYPE.RANKING_COLDGAME:
-					eFFECT2 = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK04_REMAIN;
+					rankRemainEffect = C2DEffectManager.EFFECT.TE_GUKRESULT_RANK04_REMAIN;
 					if (delayTime < 2.5f)
 					{
-						flag2 = true;
+						showRankEffect = true;
 					}
 					break;
 				}
 				// The isEffectExist check keeps one instance per rank effect; it also stops two
 				// players with the same rank from both getting the effect.
-				if (flag2 && !C2DEffectManager.Instance.isEffectExist(eFFECT2))
+				if (showRankEffect && !C2DEffectManager.Instance.isEffectExist(rankRemainEffect))
 				{
-					int num10 = -269;
-					Vector3 position4 = new Vector3(480f + mUserInfo[stPlayerIndex].transform.localPosition.x + num10, 0f, -320f - mUserInfo[stPlayerIndex].transform.localPosition.y + 129f - 11.5f);
-					C2DEffectManager.Instance.playEffect(eFFECT2, position4);
-					if (player_info_s.rank == GlobalDefines.RANKING_TYPE.RANKING_1ST)
+					int effectOffsetX = -269;
+					Vector3 rankRemainPos = new Vector3(480f + mUserInfo[stPlayerIndex].transform.localPosition.x + effectOffsetX, 0f, -320f - mUserInfo[stPlayerIndex].transform.localPosition.y + 129f - 11.5f);
+					C2DEffectManager.Instance.playEffect(rankRemainEffect, rankRemainPos);
+					if (playerInfo.rank == GlobalDefines.RANKING_TYPE.RANKING_1ST)
 					{
 						CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_MIDRESRANKCHANGE1);
 					}
@@ -1555,7 +1555,7 @@ public class CUiUserInfo : MonoBehaviour
 			case 6:
 				aniPlayer[stPlayerIndex].SetMove(0.5f, player_intro_pos_in[stPlayerIndex], player_intro_pos_out[stPlayerIndex]);
 				m_state[stPlayerIndex]++;
-				if (num3 == 0)
+				if (playerIdx == 0)
 				{
 					CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_PDATAOUT);
 				}
@@ -1572,7 +1572,7 @@ public class CUiUserInfo : MonoBehaviour
 				}
 				break;
 			}
-			num3++;
+			playerIdx++;
 		}
 	}
 
@@ -1588,25 +1588,25 @@ public class CUiUserInfo : MonoBehaviour
 		{
 			return;
 		}
-		string text = "UiImage/common/UiGame/UiResult/";
-		Vector2 vector = new Vector2(12f, 159f);
-		int num = _point;
+		string imageDir = "UiImage/common/UiGame/UiResult/";
+		Vector2 iconPos = new Vector2(12f, 159f);
+		int remaining = _point;
 		// The two entries are iterated in insertion order, so larger sticks are placed first. That
 		// order is what Dictionary shows with adds only, no removals.
-		Dictionary<int, string> dictionary = new Dictionary<int, string>();
-		dictionary.Add(1000, "user_point_icon_richibong");
-		dictionary.Add(100, "user_point_icon_zumibong");
-		foreach (KeyValuePair<int, string> item in dictionary)
+		Dictionary<int, string> stickImages = new Dictionary<int, string>();
+		stickImages.Add(1000, "user_point_icon_richibong");
+		stickImages.Add(100, "user_point_icon_zumibong");
+		foreach (KeyValuePair<int, string> item in stickImages)
 		{
-			while (num >= item.Key)
+			while (remaining >= item.Key)
 			{
-				num -= item.Key;
-				CUiPhoto cUiPhoto = new CUiPhoto();
-				cUiPhoto.setType(CUiPhoto.eType.PT_RANK);
-				cUiPhoto.setPhoto(CResourceManager.Instance.Load(text + item.Value, "png") as Texture2D);
-				cUiPhoto.setPosition(_parent, vector);
-				mRichiTumiUi.Add(cUiPhoto);
-				vector.y -= 12f;
+				remaining -= item.Key;
+				CUiPhoto stickIcon = new CUiPhoto();
+				stickIcon.setType(CUiPhoto.eType.PT_RANK);
+				stickIcon.setPhoto(CResourceManager.Instance.Load(imageDir + item.Value, "png") as Texture2D);
+				stickIcon.setPosition(_parent, iconPos);
+				mRichiTumiUi.Add(stickIcon);
+				iconPos.y -= 12f;
 			}
 		}
 		CSoundManager.Instance.PlaySound(CSoundManager.SFX.EFF_BONUSSTICK);
