@@ -964,8 +964,7 @@ public partial class CServer : UnityEngine.MonoBehaviour
         {
             return CYaku.MJ_YAKU_TYPE.MJYT_JAPAN_MIN;
         }
-        CYaku.MJ_YAKU_TYPE[] array = yaku_effect;
-        foreach (CYaku.MJ_YAKU_TYPE effect_yaku in array)
+        foreach (CYaku.MJ_YAKU_TYPE effect_yaku in yaku_effect)
         {
             foreach (CYaku.MJ_YAKU_TYPE winner_yaku in list)
             {

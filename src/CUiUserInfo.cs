@@ -319,9 +319,7 @@ public class CUiUserInfo : MonoBehaviour
 		float halfWideGap = CUtil.UiWideGab() / 2f;
 		for (int i = 0; i < 4; i++)
 		{
-			Rect[] hitAreas = m_rcHitArea;
-			int areaIdx = i;
-			hitAreas[areaIdx].x += halfWideGap;
+			m_rcHitArea[i].x += halfWideGap;
 		}
 		// Side panels move outward by half the extra width of a wide screen, capped at 60 pixels.
 		float sideShift = Math.Min(60f, CUtil.UiWideGab() / 2f);
@@ -362,8 +360,7 @@ public class CUiUserInfo : MonoBehaviour
 					Vector2 retinaPos = CUtil.GetRetinaPos(CInputManager.Touches[0].pos);
 					retinaPos.y = 640f - retinaPos.y;
 					bool touchInHitArea = false;
-					Rect[] hitAreas = m_rcHitArea;
-					foreach (Rect rect in hitAreas)
+					foreach (Rect rect in m_rcHitArea)
 					{
 						if (rect.Contains(retinaPos))
 						{
@@ -381,8 +378,7 @@ public class CUiUserInfo : MonoBehaviour
 							bPress = true;
 							bView = true;
 							int slot = 0;
-							GUIQuadObj[] panels = mUserInfo;
-							foreach (GUIQuadObj panel in panels)
+							foreach (GUIQuadObj panel in mUserInfo)
 							{
 								mUiMgr.setPos(panel, player_info_pos[slot].x, player_info_pos[slot].y);
 								panel.gameObject.BroadcastMessage("UpdateTransform");
@@ -407,8 +403,7 @@ public class CUiUserInfo : MonoBehaviour
 					if (!bView)
 					{
 						int slot = 0;
-						GUIQuadObj[] panels = mUserInfo;
-						foreach (GUIQuadObj panel in panels)
+						foreach (GUIQuadObj panel in mUserInfo)
 						{
 							mUiMgr.setPos(panel, player_intro_pos_out[slot].x, player_intro_pos_out[slot].y);
 							panel.gameObject.BroadcastMessage("UpdateTransform");
@@ -796,8 +791,7 @@ public class CUiUserInfo : MonoBehaviour
 			mUiMgr.addUi(53, 2 + groupBase);
 			mUiMgr.setParent(null, mUserInfo[_pos_idx], 134f, 117f);
 			int totalGames = 0;
-			int[] rank_count = playerInfo.rank_count;
-			foreach (int count in rank_count)
+			foreach (int count in playerInfo.rank_count)
 			{
 				totalGames += count;
 			}
