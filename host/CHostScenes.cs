@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// What the scenes and prefabs of the game would hold: the GameObjects the scripts look up by
-/// name, with their components and inspector references (shared/gaps/scenes.md). Roots are built
+/// name, with their components and inspector references. Roots are built
 /// inactive and switched on together, so every Awake finds the whole scene as Unity's load would.
 /// </summary>
 public static class CHostScenes
