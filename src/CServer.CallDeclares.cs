@@ -261,7 +261,7 @@ public partial class CServer : MonoBehaviour
 				ptr_player.set_wininfo_flag(CServer.MJ_PLAYER_WININFO_FLAG.MJ_PWF_1FAN);
 			}
 
-			if (CYakuUtilities.calc_game_result_type(play_winner.fan, play_winner.point) >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_BAIMAN)
+			if (CYakuUtilities.calc_game_result_type(ptr.fan_sum, ptr.point.total_ceiling_point) >= CYaku.MJ_YAKU_GAME_RESULT_TYPE.MJY_GRT_BAIMAN)
 			{
 				ptr_player.set_player_check_flag(CServer.MJ_PLAYER_CHECK_FLAG.MJ_PCF_BAIMAN_RON);
 			}
