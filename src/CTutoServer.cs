@@ -363,8 +363,7 @@ public class CTutoServer : CServer
 	}
 
 	/// <summary>
-	/// Writes the same wall slots as tuto_dora_tiles, so it is called after it and overwrites those
-	/// positions.
+	/// Writes the ura-dora into the wall slot just after each dora indicator (CServer.URA_DORA_INDEX).
 	/// </summary>
 	public void tuto_uradora_tiles( string src_tiles )
 	{
@@ -380,7 +379,7 @@ public class CTutoServer : CServer
 		string[]	groups = src_tiles.Split( str_sub, System.StringSplitOptions.None );
 		for( int i=0; i<groups.Length; i++ )
 		{
-			m_game.tiles[(m_game.broken-6-(2*i)+136)%136] = GlobalDefines.MJWcsToTiletype( groups[i] );
+			m_game.tiles[(m_game.broken-6-(2*i)+1+136)%136] = GlobalDefines.MJWcsToTiletype( groups[i] );
 		}
 	}
 	
