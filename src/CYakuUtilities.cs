@@ -358,15 +358,10 @@ public class CYakuUtilities
         tmp_array.CopyTo(0, tiles, 0, tile_count);
     }
 
-    /// <summary>
-    /// Unlike the other overloads, this sorts the whole array by type and then copies back only the
-    /// first tile_count entries. Entries past tile_count can still be moved into the front part by
-    /// the sort.
-    /// </summary>
     public static void tile_sort(mj_tile_type_s[] tiles, int tile_count)
     {
         List<mj_tile_type_s> tmp_array = new List<mj_tile_type_s>(tiles);
-        tmp_array.Sort(new tile_type_less_c());
+        tmp_array.Sort(0, tile_count, new tile_type_less_c());
         tmp_array.CopyTo(0, tiles, 0, tile_count);
     }
     
