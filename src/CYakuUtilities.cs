@@ -551,17 +551,19 @@ public class CYakuUtilities
     }
     
     /// <summary>
-    /// Each entry of dora_tiles is turned into the attribute it marks through g_dora_attrs. A tile
-    /// scores once for every entry that matches, so repeated entries count repeatedly. Flag bit 1
-    /// adds one more per tile.
+    /// Each of the first dora_tile_count entries of dora_tiles is turned into the attribute it marks
+    /// through g_dora_attrs. Each of the first tile_count tiles scores once for every entry that
+    /// matches, so repeated entries count repeatedly. Flag bit 1 adds one more per tile.
     /// </summary>
     public static int calc_dora_count(MJ_TILE_TYPE[] tiles, int tile_count, MJ_TILE_TYPE[] dora_tiles, int dora_tile_count)
     {
         int count = 0;
-        foreach(MJ_TILE_TYPE tc in tiles)
+        for (int i = 0; i < tile_count; i++)
         {
-            foreach (MJ_TILE_TYPE dt in dora_tiles)
+            MJ_TILE_TYPE tc = tiles[i];
+            for (int j = 0; j < dora_tile_count; j++)
             {
+                MJ_TILE_TYPE dt = dora_tiles[j];
                 if (MJGetTileAttr(tc) == g_dora_attrs[(int)dt])
                 {
                     count++;
